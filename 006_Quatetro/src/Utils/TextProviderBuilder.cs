@@ -1,0 +1,15 @@
+using System;
+
+using Joker.Contracts;
+
+namespace Quatetro.Utils
+{
+    public class TextProviderBuilder : Joker.Utils.TextProviderBuilder
+    {
+        /// <summary>
+        /// The two strings are passed to the base builder unchanged.
+        /// </summary>
+        public TextProviderBuilder() : base("Quatetro", "TextResources") { }
+        protected override Type BaseAppType => typeof(App);
+    }
+}
