@@ -17,6 +17,7 @@ namespace Echo
         public enum DBLockMode {
             Shared = 0,
             Exclusive = 1,
+            Disabled = 2,
         }
 
         [Flags]
@@ -83,13 +84,12 @@ namespace Echo
         private static LiteDatabase GetConnection()
         {
             string connectionString = "Filename=" + _storage.GetDatabaseFile();
-            Logger logger = null;
             
-            // Mode is appended only for the two named values; any other LockMode value leaves the
-            // connection string without it.
+            // The connection type is appended only for the two named values (Exclusive opens the
+            // file directly, Shared as shared); any other LockMode value leaves it out.
             if (_storage.LockMode == DBLockMode.Exclusive || _storage.LockMode == DBLockMode.Shared )
             {
-                connectionString += ";Mode=" + _storage.LockMode.ToString("G");
+                connectionString += ";Connection=" + (_storage.LockMode == DBLockMode.Exclusive ? "direct" : "shared");
             }
 
              if( !string.IsNullOrEmpty(_storage.Password) )
@@ -97,14 +97,7 @@ namespace Echo
                 connectionString += ";Password=" + _storage.Password;
             }
 
-            // Logging is off unless the storage service supplies a target; LogLevel is cast to its
-            // byte flags.
-            if (_storage.Logging != null)
-            {
-                logger = new Logger((byte)_storage.LogLevel, _storage.Logging);
-            }
-             
-            return new LiteDatabase(connectionString, null, logger);
+            return new LiteDatabase(connectionString);
         }
         public static void DropCollection<TType>()
         {
@@ -156,7 +149,7 @@ namespace Echo
                 return;
             }
 
-            Connection.GetCollection(collection).Delete(doc => true);
+            Connection.GetCollection(collection).DeleteAll();
         }
 
         /// <summary>
@@ -165,7 +158,7 @@ namespace Echo
         /// </summary>
         public static void ClearCollectionUnsafe(string collection)
         {
-            Connection.GetCollection(collection).Delete(doc => true);
+            Connection.GetCollection(collection).DeleteAll();
         }
 
         /// <summary>
@@ -205,7 +198,7 @@ namespace Echo
                 return;
             }
 
-            Connection.Shrink();
+            Connection.Rebuild();
         }
     }
 }

@@ -5,7 +5,6 @@ using Echo.Contracts;
 using Echo.Exceptions;
 using Echo.Services.Network.Builder;
 using Echo.Services.Network.ChangeData;
-using Echo.Settings;
 using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.Logging;
@@ -152,7 +151,7 @@ namespace Echo.Services.Network
 		/// <param name="SourceException">The exception that needs to be handled</param>
 		/// <param name="IgnoreNetworkExceptions">If set to <c>true</c> errorNetwork exceptions will be ignored;
 		/// If set to <c>false</c> returns networkErrorException.</param>
-		protected Exception HandleException(Exception SourceException, bool IgnoreNetworkExceptions)
+		protected Exception HandleException(Exception SourceException, bool IgnoreNetworkExceptions = true)
 		{
 			Exception NewException;
 			

@@ -15,7 +15,7 @@ namespace Echo.Services.Repository
     /// </summary>
     public abstract class RepositoryService<T> : RepositoryServiceBase, IRepositoryService<T> where T : Entities.EntityAbstract, new()
     {
-        protected LiteCollection<T> _collection;
+        protected ILiteCollection<T> _collection;
 
         public virtual CacheDuration CacheLifeTime => CacheDuration.THREE_MONTH;
 
