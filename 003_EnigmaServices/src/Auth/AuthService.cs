@@ -264,7 +264,7 @@ namespace Enigma.Services.Auth
 
             // Built without post-processing so the resource signature is not applied; registration
             // carries encrypted credentials instead of a signature.
-            CoreJsonRestRequest myReq = (CoreJsonRestRequest)AuthBuilder.BuildRestRequest_WithoutPostProcessing("/auth/register", RequestBuilderServiceCore.RequestTypes.SYNC_POST);
+            CoreJsonRestRequest myReq = (CoreJsonRestRequest)AuthBuilder.BuildRestRequest_WithoutPostProcessing("/auth/register", RequestBuilderServiceCore.RequestTypes.Post);
 
             myReq.Request_Parameters = new Dictionary<string, dynamic>
                 {
@@ -322,7 +322,7 @@ namespace Enigma.Services.Auth
         {
             var appData = Resolve_AppData(Platform, Description, Notes, ApplicationVersion, DeviceToken);
 
-            CoreJsonRestRequest myReq = (CoreJsonRestRequest)AuthBuilder.BuildRestRequest_WithoutPostProcessing("/auth/update", RequestBuilderServiceCore.RequestTypes.SYNC_POST);
+            CoreJsonRestRequest myReq = (CoreJsonRestRequest)AuthBuilder.BuildRestRequest_WithoutPostProcessing("/auth/update", RequestBuilderServiceCore.RequestTypes.Post);
 
             // Update identifies the device by the stored consumer key rather than by a signature.
             myReq.Request_Parameters = new Dictionary<string, dynamic>
@@ -360,7 +360,7 @@ namespace Enigma.Services.Auth
         /// <param name="error">Error.</param>
         private void RequestConsumer(Action success = null, Action<LocalizedException> error = null)
         {
-            CoreJsonRestRequest myReq = (CoreJsonRestRequest)AuthBuilder.BuildRestRequest_WithoutPostProcessing("/auth/request", RequestBuilderServiceCore.RequestTypes.ASYNC_GET);
+            CoreJsonRestRequest myReq = (CoreJsonRestRequest)AuthBuilder.BuildRestRequest_WithoutPostProcessing("/auth/request", RequestBuilderServiceCore.RequestTypes.Get);
             // Signed as a request step before content type is set, so the signature parameters
             // travel in the body.
             AuthBuilder.Sign(myReq, SigningType.Request);
@@ -406,7 +406,7 @@ namespace Enigma.Services.Auth
         /// <param name="error">Error.</param>
         private void AuthenticateConsumer(Action success = null, Action<LocalizedException> error = null)
         {
-            CoreJsonRestRequest myReq = (CoreJsonRestRequest)AuthBuilder.BuildRestRequest_WithoutPostProcessing("/auth/authorize", RequestBuilderServiceCore.RequestTypes.SYNC_POST);
+            CoreJsonRestRequest myReq = (CoreJsonRestRequest)AuthBuilder.BuildRestRequest_WithoutPostProcessing("/auth/authorize", RequestBuilderServiceCore.RequestTypes.Post);
             AuthBuilder.Sign(myReq, SigningType.Authorize);
 
             myReq.UpdateContentType(); //For some security reasons, it's better to send the nonce and signature not in URL
@@ -434,7 +434,7 @@ namespace Enigma.Services.Auth
         /// <param name="error">Error.</param>
         private void GetAccessToken(Action success = null, Action<LocalizedException> error = null)
         {
-            CoreJsonRestRequest myReq = (CoreJsonRestRequest)AuthBuilder.BuildRestRequest_WithoutPostProcessing("/auth/access", RequestBuilderServiceCore.RequestTypes.ASYNC_GET);
+            CoreJsonRestRequest myReq = (CoreJsonRestRequest)AuthBuilder.BuildRestRequest_WithoutPostProcessing("/auth/access", RequestBuilderServiceCore.RequestTypes.Get);
             // Uses the request token stored by RequestConsumer, so it must run after that step has
             // succeeded.
             AuthBuilder.Sign(myReq, SigningType.Access);
@@ -474,7 +474,7 @@ namespace Enigma.Services.Auth
         /// <param name="error">Error.</param>
         private void RemoveConsumer(Action success = null, Action<LocalizedException> error = null)
         {
-            CoreJsonRestRequest myReq = (CoreJsonRestRequest)AuthBuilder.BuildRestRequest_WithoutPostProcessing("/auth/invalidate", RequestBuilderServiceCore.RequestTypes.SYNC_POST);
+            CoreJsonRestRequest myReq = (CoreJsonRestRequest)AuthBuilder.BuildRestRequest_WithoutPostProcessing("/auth/invalidate", RequestBuilderServiceCore.RequestTypes.Post);
             AuthBuilder.Sign(myReq, SigningType.Invalidate);
 
             myReq.UpdateContentType(); //For some security reasons, it's better to send the nonce and signature not in URL

@@ -14,11 +14,30 @@ namespace Joker.Job
     {
         System.WeakReference<IOnErrorHandler> m_OnErrorHandler;
 
+        /// <summary>
+        /// The screens name their loads by purpose; each name shows the flag of the kind it is, and
+        /// a load that shows no loading view sets none.
+        /// </summary>
         public enum LoadingType
         {
             InitialLoad,
             Refresh,
-            Paginate
+            Paginate,
+            DONT_SHOW_LOADING_VIEW,
+            Page = Paginate,
+            Pagination = Paginate,
+            Force = Refresh,
+            RefreshingData = Refresh,
+            NoBlock = DONT_SHOW_LOADING_VIEW,
+            Blocking = InitialLoad,
+            DEFAULT = InitialLoad,
+            Full = InitialLoad,
+            Global = InitialLoad,
+            Hold_On_And_Wait = InitialLoad,
+            Normal = InitialLoad,
+            Processing = InitialLoad,
+            Section = InitialLoad,
+            SmallBlock = InitialLoad,
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using Echo.Services.Network;
 using Echo.Services.Network.Builder;
 using Enigma.Services.Auth;
 

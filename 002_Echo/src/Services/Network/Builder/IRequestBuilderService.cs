@@ -21,7 +21,7 @@ namespace Echo.Services.Network.Builder
         /// Builds a request of the given type from URL parameters; Request_Object is the body to
         /// send.
         /// </summary>
-        ApiPlugin.MvxRestRequest BuildRestRequest(string URL_Params, RequestBuilderServiceCore.RequestTypes Request_Type, object Request_Object);
+        ApiPlugin.MvxRestRequest BuildRestRequest(string URL_Params, RequestBuilderServiceCore.RequestTypes Request_Type, object Request_Object = null);
         ApiPlugin.MvxRestRequest Create(ICreatable Capability, object Request_Object);
         ApiPlugin.MvxRestRequest Update(int id, IUpdateable Capability, object Request_Object);
         ApiPlugin.MvxRestRequest Delete(int id, IDeletable Capability, object Request_Object);

@@ -62,7 +62,7 @@ namespace Echo.Services.Network.Builder
 		/// The body is set before PostProcessingRequest so an override can read or replace it.
 		/// UpdateContentType runs afterwards so it reflects those changes.
 		/// </summary>
-		public MvxRestRequest BuildRestRequest(string URL_Params, RequestTypes Request_Type, object Request_Object)
+		public MvxRestRequest BuildRestRequest(string URL_Params, RequestTypes Request_Type, object Request_Object = null)
 		{
 			var newRequest = new Echo.Services.Network.CoreJsonRestRequest(this.ConcatBaseUrl(URL_Params), this.GetRequestType(Request_Type), "application/json");
 			newRequest.Body = Request_Object;
@@ -77,7 +77,7 @@ namespace Echo.Services.Network.Builder
 		/// <summary>
 		/// Same request, but PostProcessingRequest is never called.
 		/// </summary>
-		public MvxRestRequest BuildRestRequest_WithoutPostProcessing(string URL_Params, RequestTypes Request_Type, object Request_Object)
+		public MvxRestRequest BuildRestRequest_WithoutPostProcessing(string URL_Params, RequestTypes Request_Type, object Request_Object = null)
 		{
 			var newRequest = new Echo.Services.Network.CoreJsonRestRequest(this.ConcatBaseUrl(URL_Params), this.GetRequestType(Request_Type), "application/json") { Body = Request_Object };
 

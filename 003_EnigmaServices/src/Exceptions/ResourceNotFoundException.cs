@@ -1,0 +1,9 @@
+namespace Enigma.Exceptions
+{
+    public class ResourceNotFoundException : LocalizedException
+    {
+        public ResourceNotFoundException(string message) : base(message)
+        {
+        }
+    }
+}

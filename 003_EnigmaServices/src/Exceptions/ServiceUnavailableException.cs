@@ -1,0 +1,9 @@
+namespace Enigma.Exceptions
+{
+    public class ServiceUnavailableException : LocalizedException
+    {
+        public ServiceUnavailableException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Enigma.Services.Network
+{
+    public interface INetworkService
+    {
+        bool IsNetworkReachable();
+    }
+}
