@@ -11,7 +11,6 @@ using Quatetro.Services.Network.Client;
 using Enigma.Services.Auth;
 using Enigma.Services.Network;
 using Joker.Utils;
-using Enigma.Services.Network.Tracking;
 
 namespace Quatetro {
 	public class App : Joker.App {

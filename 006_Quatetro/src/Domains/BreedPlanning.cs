@@ -1,4 +1,3 @@
-using Breed;
 using Echo.Entities;
 using Newtonsoft.Json;
 using System.Text;
@@ -164,6 +163,12 @@ namespace Quatetro.Domains
 
         [JsonProperty("homepage")]
         public string Homepage { get; set; }
+
+        /// <summary>
+        /// The breed (litter) this plan leads to.
+        /// </summary>
+        [JsonProperty("breed_id")]
+        public int Breed_ID { get; set; }
 
         [JsonProperty("breeder_id")]
         public int Breeder_ID { get; set; }

@@ -1,4 +1,3 @@
-using Breed;
 using Echo.Entities;
 using Quatetro.Services;
 using Quatetro.Utils;
@@ -36,11 +35,22 @@ namespace Quatetro.Domains
         }
 
         /// <summary>
+        /// Sent as a number in "gender_type"; unknown is 0, so a missing field reads as unknown.
+        /// </summary>
+        public enum GenderTypes
+        {
+            unknown = 0,
+            male = 1,
+            female = 2
+        }
+
+        /// <summary>
         /// Open is 0, so a missing "relationship" field reads as no relationship.
         /// </summary>
         public enum RelationshipTypes
         {
             Open = 0,
+            NotConnected = Open,
             RequestSent = 1,
             RequestReceived = 2,
             Denied = 3,

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Echo.Entities.Extensions;
 using Quatetro.Domains;
 using Quatetro.Services.Network.Contact;
 using Quatetro.Services.Workflow;

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Echo;
 using Quatetro.Domains.Message;
-using Quatetro.Domains.Notification;
 using Quatetro.Services.Network.Member;
 using Quatetro.Services.Network.Message;
 using Quatetro.Services.Network.News;

@@ -1,6 +1,5 @@
 using System;
 
-using Joker.Contracts;
 
 namespace Quatetro.Utils
 {

@@ -5,7 +5,6 @@ using Quatetro.Services.Network.CommonChilds;
 using Quatetro.Services.Network.Image;
 using Quatetro.Services.Network.News;
 using Quatetro.Services.Repository;
-using Quatetro.Services.Repository.Common;
 using Quatetro.Utils;
 using Quatetro.ViewModels.Common;
 using MvvmCross;

@@ -1,6 +1,5 @@
 using Joker.Job;
 using Quatetro.Services.Network;
-using Quatetro.Services.Network.ConErr_Log;
 using Quatetro.Utils;
 using Quatetro.ViewModels.Common;
 using MvvmCross;

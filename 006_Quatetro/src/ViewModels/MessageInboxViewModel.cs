@@ -1,5 +1,4 @@
 using Echo.Entities;
-using Joker.Extensions.Converter;
 using Joker.Job;
 using Quatetro.Domains;
 using Quatetro.Services;

@@ -1,4 +1,3 @@
-using Joker.Extensions.Converter;
 using Joker.Job;
 using Quatetro.Domains;
 using Quatetro.Services.Network.Message;

@@ -1,7 +1,6 @@
 using Enigma.Helpers;
 using Quatetro.Domains;
 using Quatetro.Utils;
-using Quatetro.Utils.Input;
 using Quatetro.ViewModels.Common;
 using MvvmCross;
 using MvvmCross.Commands;

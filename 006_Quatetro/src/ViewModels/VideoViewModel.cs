@@ -3,7 +3,6 @@ namespace Quatetro.ViewModels
     using System;
     using System.Threading.Tasks;
 
-    using Joker.Extensions;
     using Joker.ViewModels;
     using Quatetro.Domains;
     using Quatetro.Services.Workflow;

@@ -1,5 +1,4 @@
 using Echo.Exceptions;
-using Echo.Models.MainScreen;
 using Enigma.Exceptions;
 using Enigma.Services.Auth;
 using Joker.Job;

@@ -1,5 +1,4 @@
 using Quatetro.Domains;
-using Quatetro.Constant;
 using Quatetro.Services.Network.Contact;
 using Quatetro.Services.Workflow;
 using Quatetro.Utils;

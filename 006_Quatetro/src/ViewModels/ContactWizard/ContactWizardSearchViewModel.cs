@@ -1,5 +1,4 @@
 using Quatetro.Domains;
-using Quatetro.Constant;
 using Quatetro.Services;
 using Quatetro.Utils;
 using Quatetro.ViewModels.Common;

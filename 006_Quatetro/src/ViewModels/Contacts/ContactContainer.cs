@@ -1,7 +1,6 @@
 using System.Windows.Input;
 using Echo.Entities;
 using Joker.Job;
-using Quatetro.Data.Database;
 using Quatetro.Domains;
 using Quatetro.Utils;
 using MvvmCross;

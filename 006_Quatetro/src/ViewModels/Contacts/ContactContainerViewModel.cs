@@ -3,8 +3,6 @@ using Quatetro.Domains;
 using System.Linq.Expressions;
 using Quatetro.Utils;
 using Quatetro.ViewModels.Dialog;
-using Quatetro.Constant;
-using Joker.Dialog;
 using Joker.Job;
 
 namespace Quatetro.ViewModels.Contacts

@@ -1,5 +1,4 @@
 using Quatetro.Domains;
-using Quatetro.Constant;
 using Quatetro.Utils;
 using MvvmCross.Commands;
 using System.Windows.Input;

@@ -7,7 +7,6 @@ using Quatetro.Domains;
 using Quatetro.Services.Network.Animal;
 using Quatetro.Services.Repository;
 using MvvmCross.Navigation;
-using Quatetro.Constant;
 using Quatetro.ViewModels.Animals;
 using Quatetro.Utils;
 

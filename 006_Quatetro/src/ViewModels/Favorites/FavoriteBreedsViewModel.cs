@@ -1,4 +1,3 @@
-using Quatetro.Constant;
 using Quatetro.Domains;
 using Quatetro.Services.Network.Animal;
 using Quatetro.Services.Network.Breed;

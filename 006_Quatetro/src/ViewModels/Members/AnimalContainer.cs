@@ -1,5 +1,3 @@
-using Echo.Converter;
-using Echo.Converter.Service;
 using Quatetro.Domains;
 using Quatetro.Utils;
 using Quatetro.ViewModels;

@@ -12,7 +12,6 @@ using Enigma.Helpers;
 using Joker.Job;
 using Joker.ViewModels;
 using Quatetro.Domains;
-using Quatetro.Service;
 using Quatetro.Services.Network.Animal;
 using Quatetro.Services.Network.Album;
 using Quatetro.Services.Network.Contact;

@@ -1,6 +1,5 @@
 using Echo.Utils;
 using Quatetro.Domains;
-using Quatetro.Validation.Extensions;
 using Quatetro.ViewModels.Members;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;

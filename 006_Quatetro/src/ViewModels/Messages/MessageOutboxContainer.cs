@@ -4,8 +4,6 @@ using MvvmCross.Commands;
 using Quatetro.Domains;
 using Quatetro.ViewModels.Messages;
 using Quatetro.Utils;
-using Quatetro.Domains.Network;
-using Joker.Resources;
 
 namespace Quatetro.ViewModels.Messages
 {

@@ -5,7 +5,6 @@ using Echo.Exceptions;
 using Joker.Job;
 using Joker.ViewModels;
 using Quatetro.Domains;
-using Quatetro.Domains.Network;
 using Quatetro.Services;
 using Quatetro.Services.Network.Contact;
 using Quatetro.Services.Network.Event;

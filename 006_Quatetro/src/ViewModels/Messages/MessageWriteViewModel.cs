@@ -7,7 +7,6 @@ using Echo.Entities;
 using Echo.Services.Network.ChangeData;
 using Joker.ViewModels;
 using Quatetro.Domains;
-using Quatetro.Domains.Network;
 using Quatetro.Services;
 using Quatetro.Services.Network.Message;
 using Quatetro.Services.Network.Search;

@@ -2,7 +2,6 @@ using System.Windows.Input;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using Quatetro.Domains;
-using Quatetro.Domains.Network;
 using Quatetro.Services.Network.Contact;
 using Quatetro.Services.Network.Member;
 using Quatetro.Utils;

@@ -1,7 +1,6 @@
 using Quatetro.Domains;
 using Quatetro.Services;
 using Quatetro.ViewModels.Animals;
-using Quatetro.ViewModels.Breeds;
 using Quatetro.Utils;
 using MvvmCross.Commands;
 using System.Windows.Input;

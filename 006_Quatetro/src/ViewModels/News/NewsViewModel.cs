@@ -1,5 +1,4 @@
 using Enigma.Helpers;
-using Echo.Helpers;
 using Echo.Services.Repository;
 using Joker.Job;
 using Quatetro.Domains;
@@ -12,7 +11,6 @@ using Quatetro.Utils;
 using Quatetro.ViewModels.Animals;
 using Quatetro.ViewModels.Common;
 using Quatetro.ViewModels.ContactWizard;
-using Quatetro.ViewModels.Events;
 using Quatetro.ViewModels.Members;
 using Quatetro.ViewModels.Search;
 using MvvmCross;

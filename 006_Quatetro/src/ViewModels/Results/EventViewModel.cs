@@ -5,7 +5,6 @@ using System.Windows.Input;
 using Quatetro.Domains;
 using Quatetro.Services.Network.Event;
 using Quatetro.ViewModels.Common;
-using Quatetro.ViewModels.Event;
 using MvvmCross.Commands;
 
 namespace Quatetro.ViewModels.Results {

@@ -4,9 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 
-using Joker.Contracts;
-using Joker.Extensions;
-using Quatetro.Connections;
 using Quatetro.Services;
 using Quatetro.Services.Network.Download;
 using Quatetro.Services.Network.Rules;
@@ -14,7 +11,6 @@ using Quatetro.Services.Workflow;
 using Quatetro.Utils;
 using Quatetro.ViewModels.Common;
 using Quatetro.ViewModels.Dialog;
-using Quatetro.Views;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation.EventArguments;

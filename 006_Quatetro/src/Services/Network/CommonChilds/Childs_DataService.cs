@@ -1,21 +1,16 @@
 using System.Collections.Generic;
 using Echo.Contracts;
 using Echo.Entities;
-using Echo.Http;
 using Echo.Services.Network;
 using Echo.Services.Network.QueryData;
 using Echo.Services.Repository;
 using Quatetro.Services.Repository;
 
 using System.Threading.Tasks;
-using Echo.Contracts.Services;
-using Echo.DataManagement;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
 using Quatetro.Domains;
 using Echo.Services.Network.Builder;
-using Joker.Managers;
-using Echo.Cache;
 using Newtonsoft.Json.Converters;
 using Echo.Services.Network.ChangeData;
 

@@ -8,7 +8,6 @@ using Echo.Services.Repository;
 using Quatetro.Services.Repository;
 using Echo.Services.Network.Builder;
 using Quatetro.Utils;
-using Echo.Http;
 
 namespace Quatetro.Services.Network.CommonChilds
 {

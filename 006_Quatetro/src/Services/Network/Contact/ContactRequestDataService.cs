@@ -5,7 +5,6 @@ using Echo.Services.Network;
 using Echo.Services.Network.ChangeData;
 using Echo.Services.Network.QueryData;
 using Echo.Utils;
-using Joker.Contracts;
 using Quatetro.Domains;
 using Quatetro.Services.Repository;
 using Quatetro.Utils;

@@ -2,7 +2,6 @@ using Echo.Entities;
 using Echo.Services.Network;
 using Echo.Services.Network.ChangeData;
 using Echo.Utils;
-using Joker.Contracts;
 using Quatetro.Domains;
 using Quatetro.Utils;
 using Newtonsoft.Json;

@@ -5,7 +5,6 @@ using Echo.Services.Network;
 using Echo.Services.Network.ChangeData;
 using Echo.Services.Network.QueryData;
 using Echo.Utils;
-using Joker.Contracts;
 using Joker.Job;
 using Quatetro.Domains;
 using Quatetro.Services.Repository;
@@ -16,7 +15,6 @@ using Quatetro.Utils;
 using Echo.Services.Network.Builder;
 using Echo.Services.Repository;
 using System;
-using Echo.DataManagement;
 
 namespace Quatetro.Services.Network.Contact
 {

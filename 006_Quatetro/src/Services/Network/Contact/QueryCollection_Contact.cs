@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Echo;
 using Echo.Contracts;
-using Echo.DataManagement;
 using Echo.Entities;
 using Echo.Services.Network;
 using Echo.Services.Network.QueryData;

@@ -1,5 +1,4 @@
 using Quatetro.Domains;
-using Quatetro.Security;
 using Quatetro.Services.Repository;
 using Quatetro.Utils;
 using System;
@@ -10,7 +9,6 @@ using Echo.Entities;
 using Echo.Services.Network;
 using Echo.Services.Network.QueryData;
 using Echo.Services.Repository;
-using Echo.Utils.Log;
 using MvvmCross;
 using Echo.Services.Network.Builder;
 

@@ -1,5 +1,4 @@
 using Quatetro.Domains;
-using Quatetro.Security;
 using Quatetro.Services.Repository;
 using Quatetro.Utils;
 using System.Threading.Tasks;
@@ -7,7 +6,6 @@ using Echo.Services.Network;
 using Echo.Services.Network.ChangeData;
 using Echo.Services.Network.QueryData;
 using Echo.Services.Repository;
-using Echo.Utils.Log;
 using Echo.Contracts;
 using MvvmCross;
 using Echo.Services.Network.Builder;

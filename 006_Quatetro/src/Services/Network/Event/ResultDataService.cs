@@ -1,16 +1,13 @@
 using Quatetro.Domains;
 using Quatetro.Services.Repository;
-using Quatetro.Security;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Echo.Contracts;
 using Echo.Entities;
-using Echo.Services.Exceptions.Network;
 using Echo.Services.Network;
 using Echo.Services.Network.QueryData;
 using Echo.Services.Repository;
-using Echo.Utils.Log;
 using MvvmCross;
 using Echo.Services.Network.Builder;
 using Quatetro.Services.Network.CommonChilds;

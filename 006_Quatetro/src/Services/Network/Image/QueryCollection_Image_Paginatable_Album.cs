@@ -1,7 +1,6 @@
 using Echo.Services.Network.QueryData;
 using Echo.Services.Repository;
 using Quatetro.Domains;
-using Quatetro.Enums;
 using Quatetro.Utils;
 using System;
 using System.Collections.Generic;
