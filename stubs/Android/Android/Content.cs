@@ -1,0 +1,149 @@
+// Stand-in for Xamarin.Android (Mono.Android) Android.Content(.PM/.Res): plain signatures so the app compiles; the host is not rebuilt.
+using System;
+using Android.Runtime;
+
+namespace Android.Content
+{
+    [Flags] public enum ActivityFlags { NewTask = 268435456, ClearTop = 67108864 }
+    public enum DialogButtonType { Positive = -1, Negative = -2, Neutral = -3 }
+    public enum TrimMemory { Complete = 80 }
+
+    public abstract class Context : Java.Lang.Object
+    {
+        public const string DownloadService = "download";
+        public const string InputMethodService = "input_method";
+        public const string LayoutInflaterService = "layout_inflater";
+        public const string NotificationService = "notification";
+        public const string SensorService = "sensor";
+        public const string TelephonyService = "phone";
+        protected Context() { }
+        protected Context(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public virtual Context ApplicationContext => null;
+        public virtual ContentResolver ContentResolver => null;
+        public virtual PM.PackageManager PackageManager => null;
+        public virtual string PackageName => null;
+        public virtual Res.Resources Resources => null;
+        public virtual Res.Resources.Theme Theme => null;
+        public virtual Java.Lang.Object GetSystemService(string name) => null;
+        public T GetSystemService<T>(string name) where T : Java.Lang.Object => null;
+        public virtual void StartActivity(Intent intent) { }
+        public virtual ComponentName StartService(Intent service) => null;
+        public virtual void SendBroadcast(Intent intent) { }
+        public Res.TypedArray ObtainStyledAttributes(int[] attrs) => null;
+        public Res.TypedArray ObtainStyledAttributes(int resid, int[] attrs) => null;
+        public Res.TypedArray ObtainStyledAttributes(Util.IAttributeSet set, int[] attrs) => null;
+        public Res.TypedArray ObtainStyledAttributes(Util.IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes) => null;
+    }
+
+    public class ContextWrapper : Context
+    {
+        public ContextWrapper() { }
+        protected ContextWrapper(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
+
+    public sealed class ComponentName : Java.Lang.Object { }
+
+    public class ContentResolver : Java.Lang.Object
+    {
+        public Database.ICursor Query(Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) => null;
+    }
+
+    public static class ContentUris { public static Net.Uri WithAppendedId(Net.Uri contentUri, long id) => null; }
+
+    public class CursorLoader : Java.Lang.Object
+    {
+        public CursorLoader(Context context, Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) { }
+        public Database.ICursor LoadInBackground() => null;
+    }
+
+    public interface IDialogInterface { }
+    public interface IDialogInterfaceOnClickListener { void OnClick(IDialogInterface dialog, int which); }
+    public interface IDialogInterfaceOnCancelListener { void OnCancel(IDialogInterface dialog); }
+
+    public class DialogClickEventArgs : EventArgs { public int Which { get; } }
+
+    public class Intent : Java.Lang.Object
+    {
+        public const string ActionCall = "android.intent.action.CALL";
+        public const string ActionDial = "android.intent.action.DIAL";
+        public const string ActionGetContent = "android.intent.action.GET_CONTENT";
+        public const string ActionSendto = "android.intent.action.SENDTO";
+        public const string ActionView = "android.intent.action.VIEW";
+        public const string CategoryLauncher = "android.intent.category.LAUNCHER";
+        public const string ExtraEmail = "android.intent.extra.EMAIL";
+        public Intent() { }
+        public Intent(string action) { }
+        public Intent(string action, Net.Uri uri) { }
+        public Intent(Context packageContext, Type type) { }
+        public Net.Uri Data => null;
+        public string DataString => null;
+        public static Intent CreateChooser(Intent target, string title) => null;
+        public Intent AddCategory(string category) => this;
+        public Intent AddFlags(ActivityFlags flags) => this;
+        public Intent SetAction(string action) => this;
+        public Intent SetData(Net.Uri data) => this;
+        public Intent SetType(string type) => this;
+        public Intent PutExtra(string name, bool value) => this;
+        public Intent PutExtra(string name, int value) => this;
+        public Intent PutExtra(string name, string[] value) => this;
+        public Intent PutExtra(string name, OS.IParcelable value) => this;
+        public Intent PutExtras(OS.Bundle extras) => this;
+        public System.Collections.IList GetParcelableArrayListExtra(string name) => null;
+        public ComponentName ResolveActivity(PM.PackageManager pm) => null;
+    }
+}
+
+namespace Android.Content.PM
+{
+    [Flags] public enum ConfigChanges { Keyboard = 16, KeyboardHidden = 32, Orientation = 128, ScreenSize = 1024 }
+    public enum LaunchMode { SingleTop = 1, SingleTask = 2 }
+    public enum ScreenOrientation { Landscape = 0, Portrait = 1 }
+    public enum Permission { Denied = -1, Granted = 0 }
+    [Flags] public enum PackageInfoFlags { None = 0 }
+
+    public class PackageInfo : Java.Lang.Object { public int VersionCode { get; set; } public string VersionName { get; set; } }
+
+    public class ApplicationInfo : Java.Lang.Object { }
+
+    public abstract class PackageManager : Java.Lang.Object
+    {
+        public abstract PackageInfo GetPackageInfo(string packageName, [GeneratedEnum] PackageInfoFlags flags);
+        public abstract ApplicationInfo GetApplicationInfo(string packageName, [GeneratedEnum] PackageInfoFlags flags);
+        public abstract Intent GetLaunchIntentForPackage(string packageName);
+        public class NameNotFoundException : Java.Lang.Exception { }
+    }
+}
+
+namespace Android.Content.Res
+{
+    public enum Orientation { Portrait = 1, Landscape = 2 }
+    [Flags] public enum ScreenLayout { SizeMask = 15, SizeLarge = 3 }
+
+    public class ColorStateList : Java.Lang.Object { }
+
+    public sealed class Configuration : Java.Lang.Object
+    {
+        public Java.Util.Locale Locale { get; set; }
+        public Orientation Orientation { get; set; }
+        public ScreenLayout ScreenLayout { get; set; }
+    }
+
+    public class TypedArray : Java.Lang.Object { public bool GetBoolean(int index, bool defValue) => defValue; public void Recycle() { } }
+
+    public class Resources : Java.Lang.Object
+    {
+        public static Resources System => null;
+        public virtual Configuration Configuration => null;
+        public virtual Util.DisplayMetrics DisplayMetrics => null;
+        public ColorStateList GetColorStateList(int id) => null;
+        public float GetDimension(int id) => 0;
+        public Graphics.Drawables.Drawable GetDrawable(int id) => null;
+        public string GetString(int id) => null;
+
+        public sealed class Theme : Java.Lang.Object
+        {
+            public TypedArray ObtainStyledAttributes(Util.IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes) => null;
+            public bool ResolveAttribute(int resid, Util.TypedValue outValue, bool resolveRefs) => false;
+        }
+    }
+}

@@ -1,0 +1,234 @@
+// Stand-in for Xamarin.Android (Mono.Android) Android.Views/Text/Util: plain signatures so the app compiles; the host is not rebuilt.
+using System;
+using Android.Content;
+using Android.Runtime;
+
+namespace Android.Views
+{
+    public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
+    public enum MotionEventActions { Down = 0, Up = 1 }
+    [Flags] public enum ShowAsAction { Always = 2 }
+    [Flags] public enum SoftInput { StateHidden = 2 }
+    public enum SurfaceType { PushBuffers = 3 }
+    public enum WindowFeatures { NoTitle = 1 }
+    [Flags] public enum WindowManagerFlags { DimBehind = 2, Fullscreen = 1024 }
+
+    public class ContextThemeWrapper : ContextWrapper
+    {
+        public ContextThemeWrapper() { }
+        protected ContextThemeWrapper(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
+
+    public interface IViewParent : IJavaObject { IViewParent Parent { get; } }
+
+    public interface IMenu : IJavaObject { IMenuItem Add(int groupId, int itemId, int order, Java.Lang.ICharSequence title); }
+
+    public interface IMenuItem : IJavaObject
+    {
+        int ItemId { get; }
+        IMenuItem SetIcon(int iconRes);
+        IMenuItem SetShowAsAction([GeneratedEnum] ShowAsAction actionEnum);
+    }
+
+    public class MenuInflater : Java.Lang.Object { }
+
+    public sealed class MotionEvent : Java.Lang.Object { public MotionEventActions Action => default; }
+
+    public class Display : Java.Lang.Object
+    {
+        public virtual int Height => 0;
+        public virtual int Width => 0;
+        public virtual void GetSize(Graphics.Point outSize) { }
+    }
+
+    public interface IWindowManager : IJavaObject { Display DefaultDisplay { get; } }
+
+    public class LayoutInflater : Java.Lang.Object
+    {
+        public static LayoutInflater From(Context context) => null;
+        public virtual View Inflate(int resource, ViewGroup root) => null;
+        public virtual View Inflate(int resource, ViewGroup root, bool attachToRoot) => null;
+    }
+
+    public class Surface : Java.Lang.Object { public Surface(Graphics.SurfaceTexture surfaceTexture) { } }
+
+    public interface ISurfaceHolder : IJavaObject
+    {
+        Surface Surface { get; }
+        void AddCallback(ISurfaceHolderCallback callback);
+        void SetType([GeneratedEnum] SurfaceType type);
+    }
+
+    public interface ISurfaceHolderCallback
+    {
+        void SurfaceChanged(ISurfaceHolder holder, [GeneratedEnum] Graphics.Format format, int width, int height);
+        void SurfaceCreated(ISurfaceHolder holder);
+        void SurfaceDestroyed(ISurfaceHolder holder);
+    }
+
+    public class ViewPropertyAnimator : Java.Lang.Object
+    {
+        public ViewPropertyAnimator Alpha(float value) => this;
+        public ViewPropertyAnimator SetDuration(long duration) => this;
+        public void Start() { }
+    }
+
+    public sealed class ViewTreeObserver : Java.Lang.Object { public event EventHandler GlobalLayout; }
+
+    public class Window : Java.Lang.Object
+    {
+        public virtual WindowManagerLayoutParams Attributes { get; set; }
+        public virtual View DecorView => null;
+        public T FindViewById<T>(int id) where T : View => null;
+        public virtual View FindViewById(int id) => null;
+        public bool RequestFeature([GeneratedEnum] WindowFeatures featureId) => false;
+        public virtual void SetBackgroundDrawable(Graphics.Drawables.Drawable drawable) { }
+        public virtual void SetFlags([GeneratedEnum] WindowManagerFlags flags, [GeneratedEnum] WindowManagerFlags mask) { }
+        public virtual void SetLayout(int width, int height) { }
+    }
+
+    public class WindowManagerLayoutParams : ViewGroup.LayoutParams
+    {
+        public WindowManagerLayoutParams() : base(0, 0) { }
+        public float DimAmount { get; set; }
+        public WindowManagerFlags Flags { get; set; }
+    }
+
+    public class View : Java.Lang.Object
+    {
+        public View(Context context) { }
+        public View(Context context, Util.IAttributeSet attrs) { }
+        protected View(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public Context Context => null;
+        public virtual ViewStates Visibility { get; set; }
+        public virtual bool Enabled { get; set; }
+        public virtual bool Clickable { get; set; }
+        public virtual bool Focusable { get; set; }
+        public virtual float Alpha { get; set; }
+        public virtual string ContentDescription { get; set; }
+        public virtual Graphics.Drawables.Drawable Background { get; set; }
+        public virtual ViewGroup.LayoutParams LayoutParameters { get; set; }
+        public IViewParent Parent => null;
+        public Content.Res.Resources Resources => null;
+        public ViewTreeObserver ViewTreeObserver => null;
+        public IOnFocusChangeListener OnFocusChangeListener { get; set; }
+        public int Top { get; set; }
+        public int Bottom { get; set; }
+        public int ScrollX { get; set; }
+        public int ScrollY { get; set; }
+        public event EventHandler Click;
+        public event EventHandler<TouchEventArgs> Touch;
+        public T FindViewById<T>(int id) where T : View => null;
+        public View FindViewById(int id) => null;
+        public ViewPropertyAnimator Animate() => null;
+        public void GetWindowVisibleDisplayFrame(Graphics.Rect outRect) { }
+        public bool Post(Action action) => false;
+        public bool PostDelayed(Action action, long delayMillis) => false;
+        public bool RequestFocus() => false;
+        public virtual void ScrollTo(int x, int y) { }
+        public virtual void SetBackgroundColor(Graphics.Color color) { }
+        public virtual void SetBackgroundResource(int resid) { }
+        public void SetBackgroundDrawable(Graphics.Drawables.Drawable background) { }
+        public virtual void SetOnClickListener(IOnClickListener l) { }
+        public virtual bool OnTouchEvent(MotionEvent e) => false;
+        protected virtual void OnScrollChanged(int l, int t, int oldl, int oldt) { }
+        public virtual InputMethods.IInputConnection OnCreateInputConnection(InputMethods.EditorInfo outAttrs) => null;
+
+        public interface IOnClickListener { void OnClick(View v); }
+        public interface IOnFocusChangeListener { void OnFocusChange(View v, bool hasFocus); }
+        public class TouchEventArgs : EventArgs
+        {
+            public TouchEventArgs(bool handled, MotionEvent e) { Handled = handled; Event = e; }
+            public bool Handled { get; set; }
+            public MotionEvent Event { get; }
+        }
+    }
+
+    public abstract class ViewGroup : View
+    {
+        public ViewGroup(Context context) : base(context) { }
+        public ViewGroup(Context context, Util.IAttributeSet attrs) : base(context, attrs) { }
+        public ViewGroup(Context context, Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
+        protected ViewGroup(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public virtual int ChildCount => 0;
+        public virtual View GetChildAt(int index) => null;
+        public virtual void AddView(View child) { }
+
+        public class LayoutParams : Java.Lang.Object
+        {
+            public const int MatchParent = -1;
+            public LayoutParams(int width, int height) { }
+            public int Width { get; set; }
+            public int Height { get; set; }
+        }
+    }
+
+    public class SurfaceView : View { public SurfaceView(Context context) : base(context) { } public virtual ISurfaceHolder Holder => null; }
+
+    public class TextureView : View
+    {
+        public TextureView(Context context) : base(context) { }
+        public Graphics.SurfaceTexture SurfaceTexture { get; set; }
+        public ISurfaceTextureListener SurfaceTextureListener { get; set; }
+        public interface ISurfaceTextureListener
+        {
+            void OnSurfaceTextureAvailable(Graphics.SurfaceTexture surface, int width, int height);
+            bool OnSurfaceTextureDestroyed(Graphics.SurfaceTexture surface);
+            void OnSurfaceTextureSizeChanged(Graphics.SurfaceTexture surface, int width, int height);
+            void OnSurfaceTextureUpdated(Graphics.SurfaceTexture surface);
+        }
+    }
+}
+
+namespace Android.Views.Animations { internal static class NamespaceMarker { } }
+
+namespace Android.Views.InputMethods
+{
+    [Flags] public enum HideSoftInputFlags { ImplicitOnly = 1 }
+    [Flags] public enum ShowFlags { Forced = 2 }
+    [Flags] public enum ImeFlags { NoPersonalizedLearning = 16777216 }
+
+    public interface IInputConnection : IJavaObject { }
+
+    public class EditorInfo : Java.Lang.Object { public ImeFlags ImeOptions; }
+
+    public sealed class InputMethodManager : Java.Lang.Object
+    {
+        public bool ShowSoftInput(View view, [GeneratedEnum] ShowFlags flags) => false;
+        public void ToggleSoftInput([GeneratedEnum] ShowFlags showFlags, [GeneratedEnum] HideSoftInputFlags hideFlags) { }
+    }
+}
+
+namespace Android.Text
+{
+    public interface IEditable : Java.Lang.ICharSequence { int Length(); Java.Lang.ICharSequence SubSequence(int start, int end); }
+
+    public static class EditableExtensions { public static IEditable Replace(this IEditable self, int start, int end, string text) => self; }
+
+    public interface ITextWatcher : IJavaObject
+    {
+        void AfterTextChanged(IEditable s);
+        void BeforeTextChanged(Java.Lang.ICharSequence s, int start, int count, int after);
+        void OnTextChanged(Java.Lang.ICharSequence s, int start, int before, int count);
+    }
+
+    public class TextChangedEventArgs : EventArgs { }
+}
+
+namespace Android.Util
+{
+    public enum DisplayMetricsDensity { Low = 120, Medium = 160, High = 240, Xhigh = 320, Xxhigh = 480, Xxxhigh = 640 }
+
+    public interface IAttributeSet : IJavaObject { }
+
+    public class DisplayMetrics : Java.Lang.Object
+    {
+        public DisplayMetricsDensity DensityDpi => default;
+        public int HeightPixels { get; set; }
+        public int WidthPixels { get; set; }
+    }
+
+    public static class Log { public static int Debug(string tag, string msg) => 0; public static int Error(string tag, string msg) => 0; }
+
+    public class TypedValue : Java.Lang.Object { public int Data; public static int ComplexToDimensionPixelSize(int data, DisplayMetrics metrics) => 0; }
+}

@@ -1,0 +1,209 @@
+// Stand-in for Xamarin.GooglePlayServices (Base, Location, Places, Maps, Gcm, Iid): plain signatures so the app compiles; the host is not rebuilt.
+using System;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+
+namespace Android.Gms.Common
+{
+    public class ConnectionResult : Java.Lang.Object { }
+
+    public class GooglePlayServicesNotAvailableException : Java.Lang.Exception { }
+    public class GooglePlayServicesRepairableException : Java.Lang.Exception { }
+}
+
+namespace Android.Gms.Common.Apis
+{
+    public class Api : Java.Lang.Object { }
+
+    public abstract class GoogleApiClient : Java.Lang.Object
+    {
+        public abstract bool IsConnected { get; }
+        public abstract void Connect();
+        public abstract void Disconnect();
+
+        public sealed class Builder : Java.Lang.Object
+        {
+            public Builder(Context context) { }
+            public Builder AddApi(Api api) => this;
+            public Builder AddConnectionCallbacks(IConnectionCallbacks listener) => this;
+            public Builder AddOnConnectionFailedListener(IOnConnectionFailedListener listener) => this;
+            public GoogleApiClient Build() => null;
+        }
+
+        public interface IConnectionCallbacks
+        {
+            void OnConnected(Bundle connectionHint);
+            void OnConnectionSuspended(int cause);
+        }
+
+        public interface IOnConnectionFailedListener { void OnConnectionFailed(Common.ConnectionResult result); }
+    }
+}
+
+namespace Android.Gms.Location
+{
+    public interface ILocationListener { void OnLocationChanged(Android.Locations.Location location); }
+
+    public interface IFusedLocationProviderApi
+    {
+        Android.Locations.Location GetLastLocation(Common.Apis.GoogleApiClient client);
+        System.Threading.Tasks.Task RequestLocationUpdates(Common.Apis.GoogleApiClient client, LocationRequest request, ILocationListener listener);
+        System.Threading.Tasks.Task RemoveLocationUpdates(Common.Apis.GoogleApiClient client, ILocationListener listener);
+    }
+
+    public sealed class LocationRequest : Java.Lang.Object
+    {
+        public const int PriorityHighAccuracy = 100;
+        public LocationRequest SetFastestInterval(long millis) => this;
+        public LocationRequest SetInterval(long millis) => this;
+        public LocationRequest SetPriority(int priority) => this;
+        public LocationRequest SetSmallestDisplacement(float smallestDisplacementMeters) => this;
+    }
+
+    public class LocationServices : Java.Lang.Object { public static Common.Apis.Api API => null; public static IFusedLocationProviderApi FusedLocationApi => null; }
+}
+
+namespace Android.Gms.Location.Places
+{
+    public interface IPlace : IJavaObject { Maps.Model.LatLng LatLng { get; } Java.Lang.ICharSequence NameFormatted { get; } }
+}
+
+namespace Android.Gms.Location.Places.UI
+{
+    public class PlaceAutocomplete : Java.Lang.Object
+    {
+        public const int ModeFullscreen = 1;
+        public static IPlace GetPlace(Context context, Intent intent) => null;
+        public static Java.Lang.Object GetStatus(Context context, Intent intent) => null;
+        public class IntentBuilder : Java.Lang.Object
+        {
+            public IntentBuilder(int mode) { }
+            public Intent Build(global::Android.App.Activity activity) => null;
+        }
+    }
+}
+
+namespace Android.Gms.Maps
+{
+    public interface IOnMapReadyCallback { void OnMapReady(GoogleMap googleMap); }
+
+    public sealed class CameraUpdate : Java.Lang.Object { }
+
+    public sealed class CameraUpdateFactory : Java.Lang.Object { public static CameraUpdate NewCameraPosition(Model.CameraPosition cameraPosition) => null; }
+
+    public sealed class UiSettings : Java.Lang.Object { public bool ZoomControlsEnabled { get; set; } }
+
+    public sealed class GoogleMap : Java.Lang.Object
+    {
+        public UiSettings UiSettings => null;
+        public Model.Marker AddMarker(Model.MarkerOptions options) => null;
+        public void AnimateCamera(CameraUpdate update) { }
+        public event EventHandler<MapClickEventArgs> MapClick;
+        public event EventHandler<MarkerDragEndEventArgs> MarkerDragEnd;
+        public class MapClickEventArgs : EventArgs { public Model.LatLng Point => null; }
+        public class MarkerDragEndEventArgs : EventArgs { public Model.Marker Marker => null; }
+    }
+
+    public class MapFragment : global::Android.App.Fragment { public void GetMapAsync(IOnMapReadyCallback callback) { } }
+}
+
+namespace Android.Gms.Maps.Model
+{
+    public sealed class BitmapDescriptor : Java.Lang.Object { }
+
+    public sealed class BitmapDescriptorFactory : Java.Lang.Object { public static BitmapDescriptor FromResource(int resourceId) => null; }
+
+    public sealed class CameraPosition : Java.Lang.Object
+    {
+        public static Builder InvokeBuilder() => null;
+        public sealed class Builder : Java.Lang.Object
+        {
+            public Builder Target(LatLng location) => this;
+            public Builder Zoom(float zoom) => this;
+            public CameraPosition Build() => null;
+        }
+    }
+
+    public sealed class LatLng : Java.Lang.Object
+    {
+        public LatLng(double latitude, double longitude) { Latitude = latitude; Longitude = longitude; }
+        public double Latitude { get; }
+        public double Longitude { get; }
+    }
+
+    public sealed class Marker : Java.Lang.Object { public LatLng Position => null; public void Remove() { } }
+
+    public sealed class MarkerOptions : Java.Lang.Object
+    {
+        public MarkerOptions Draggable(bool draggable) => this;
+        public MarkerOptions SetIcon(BitmapDescriptor iconDescriptor) => this;
+        public MarkerOptions SetPosition(LatLng latlng) => this;
+    }
+}
+
+namespace Android.Gms.Gcm
+{
+    public class GoogleCloudMessaging : Java.Lang.Object { public const string InstanceIdScope = "GCM"; }
+
+    public class Task : Java.Lang.Object
+    {
+        public const int NetworkStateConnected = 0;
+        public abstract class Builder : Java.Lang.Object
+        {
+            public virtual Task Build() => null;
+            public virtual Builder SetService(Java.Lang.Class gcmTaskService) => this;
+            public virtual Builder SetRequiredNetwork(int requiredNetworkState) => this;
+            public virtual Builder SetTag(string tag) => this;
+        }
+    }
+
+    public class OneoffTask : Task
+    {
+        public new class Builder : Task.Builder { public Builder SetExecutionWindow(long windowStartDelaySeconds, long windowEndDelaySeconds) => this; }
+    }
+
+    public class PeriodicTask : Task { public new class Builder : Task.Builder { public Builder SetPeriod(long periodInSeconds) => this; } }
+
+    public class TaskParams : Java.Lang.Object { }
+
+    public class GcmNetworkManager : Java.Lang.Object
+    {
+        public const int ResultSuccess = 0;
+        public const int ResultReschedule = 1;
+        public const int ResultFailure = 2;
+        public static GcmNetworkManager GetInstance(Context context) => null;
+        public void Schedule(Task task) { }
+    }
+
+    public abstract class GcmTaskService : global::Android.App.Service
+    {
+        public GcmTaskService() { }
+        protected GcmTaskService(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public abstract int OnRunTask(TaskParams @params);
+    }
+
+    public abstract class GcmListenerService : global::Android.App.Service
+    {
+        public GcmListenerService() { }
+        protected GcmListenerService(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public virtual void OnMessageReceived(string from, Bundle data) { }
+    }
+}
+
+namespace Android.Gms.Iid
+{
+    public class InstanceID : Java.Lang.Object
+    {
+        public static InstanceID GetInstance(Context context) => null;
+        public void DeleteInstanceID() { }
+        public string GetToken(string authorizedEntity, string scope, Bundle extras) => null;
+    }
+
+    public class InstanceIDListenerService : global::Android.App.Service
+    {
+        public InstanceIDListenerService() { }
+        protected InstanceIDListenerService(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public virtual void OnTokenRefresh() { }
+    }
+}

@@ -1,0 +1,66 @@
+// Stand-in for Xamarin.Android (Mono.Android) Java.* bindings: plain signatures so the app compiles; the host is not rebuilt.
+using System;
+using Android.Runtime;
+
+namespace Java.Lang
+{
+    public class Object : IJavaObject, IDisposable
+    {
+        public Object() { }
+        public Object(IntPtr handle, JniHandleOwnership transfer) { Handle = handle; }
+        public IntPtr Handle { get; private set; }
+        protected virtual IntPtr ThresholdClass => IntPtr.Zero;
+        protected virtual Type ThresholdType => typeof(Object);
+        protected void SetHandle(IntPtr value, JniHandleOwnership transfer) { Handle = value; }
+        public void Dispose() { Dispose(true); }
+        protected virtual void Dispose(bool disposing) { }
+        public static implicit operator Object(Object[] value) => null;
+        public static T GetObject<T>(IntPtr handle, JniHandleOwnership transfer) where T : class => null;
+        public static T GetObject<T>(IntPtr jnienv, IntPtr handle, JniHandleOwnership transfer) where T : class => null;
+    }
+
+    public interface ICharSequence : IJavaObject { }
+    public interface IRunnable { void Run(); }
+
+    public sealed class String : Object, ICharSequence { public String(string value) { } }
+
+    public sealed class Class : Object { public static Class FromType(Type type) => null; }
+
+    public class Throwable : System.Exception, IJavaObject { public IntPtr Handle => IntPtr.Zero; public void Dispose() { } }
+
+    public class Exception : Throwable { }
+    public class RuntimeException : Exception { }
+    public class SecurityException : RuntimeException { }
+    public class NoSuchMethodError : Throwable { }
+
+    public static class JavaSystem { public static long CurrentTimeMillis() => 0; }
+}
+
+namespace Java.IO
+{
+    public class File : Java.Lang.Object
+    {
+        public File(File dir, string name) { }
+        public File(string dir, string name) { }
+        public string Path => null;
+        public bool Mkdirs() => false;
+    }
+}
+
+namespace Java.Util
+{
+    public sealed class Locale : Java.Lang.Object
+    {
+        public static Locale Default => null;
+        public string Country => null;
+        public string Language => null;
+        public string ISO3Country => null;
+    }
+}
+
+namespace Java.Util.Concurrent { internal static class NamespaceMarker { } }
+
+namespace Java.Interop
+{
+    public class JniPeerMembers { public JniPeerMembers(string jniPeerTypeName, Type managedPeerType) { } }
+}

@@ -1,0 +1,152 @@
+// Stand-in for MvvmCross 6 Android platform (MvvmCross.Platforms.Android.*): plain signatures so the Android parts compile; the host is not rebuilt.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Reflection;
+using System.Threading.Tasks;
+using global::Android.Content;
+using global::Android.OS;
+using global::Android.Runtime;
+using global::Android.Util;
+using global::Android.Views;
+using global::Android.Widget;
+using MvvmCross.Binding;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.ViewModels;
+
+namespace MvvmCross.Platforms.Android
+{
+    public interface IMvxAndroidCurrentTopActivity { global::Android.App.Activity Activity { get; } }
+
+    public class MvxAndroidTask { protected void StartActivity(Intent intent) { } }
+}
+
+namespace MvvmCross.Platforms.Android.Core
+{
+    public interface IMvxSavedStateConverter { }
+
+    public class MvxAndroidSetup
+    {
+        public virtual void EnsureInitialized() { }
+        protected virtual void InitializeFirstChance() { }
+        protected virtual void InitializeLastChance() { }
+    }
+
+    public class MvxAndroidSetupSingleton
+    {
+        public static MvxAndroidSetupSingleton EnsureSingletonAvailable(Context applicationContext) => null;
+        public virtual void EnsureInitialized() { }
+    }
+}
+
+namespace MvvmCross.Platforms.Android.Binding
+{
+    internal static class NamespaceMarker { }
+}
+
+namespace MvvmCross.Platforms.Android.Binding.BindingContext
+{
+    public interface IMvxAndroidBindingContext : IMvxBindingContext { object LayoutInflaterHolder { get; } View BindingInflate(int resourceId, ViewGroup viewGroup); }
+
+    public static class MvxAndroidBindingContextHelpers { public static IMvxAndroidBindingContext Current() => null; }
+
+    public static class MvxAndroidBindingContextOwnerExtensions
+    {
+        public static View BindingInflate(this IMvxBindingContextOwner owner, int resourceId, ViewGroup viewGroup) => null;
+    }
+}
+
+namespace MvvmCross.Platforms.Android.Binding.Target
+{
+    public abstract class MvxAndroidTargetBinding : IDisposable
+    {
+        protected MvxAndroidTargetBinding(object target) { Target = target; }
+        protected object Target { get; }
+        public abstract Type TargetType { get; }
+        public virtual MvxBindingMode DefaultMode => MvxBindingMode.OneWay;
+        public virtual void SubscribeToEvents() { }
+        protected abstract void SetValueImpl(object target, object value);
+        protected void FireValueChanged(object newValue) { }
+        public void Dispose() => Dispose(true);
+        protected virtual void Dispose(bool isDisposing) { }
+    }
+}
+
+namespace MvvmCross.Platforms.Android.Binding.Views
+{
+    public interface IMvxAdapter : IListAdapter { }
+
+    public static class MvxAttributeHelpers { public static int ReadListItemTemplateId(Context context, IAttributeSet attrs) => 0; }
+
+    public class MvxAdapter : BaseAdapter, IMvxAdapter
+    {
+        public MvxAdapter(Context context) : this(context, null) { }
+        public MvxAdapter(Context context, BindingContext.IMvxAndroidBindingContext bindingContext) { Context = context; }
+        protected MvxAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public Context Context { get; }
+        private IEnumerable _itemsSource;
+        public IEnumerable ItemsSource { get => _itemsSource; set => SetItemsSource(value); }
+        public int ItemTemplateId { get; set; }
+        protected virtual void SetItemsSource(IEnumerable value) => _itemsSource = value;
+        public virtual object GetRawItem(int position) => null;
+        public override int Count => 0;
+        public override Java.Lang.Object GetItem(int position) => null;
+        public override long GetItemId(int position) => position;
+        public override View GetView(int position, View convertView, ViewGroup parent) => null;
+        protected virtual View GetBindableView(View convertView, object dataContext, ViewGroup parent, int templateId) => null;
+        public override void NotifyDataSetChanged() { }
+        public virtual void NotifyDataSetChanged(NotifyCollectionChangedEventArgs e) { }
+    }
+
+    public class MvxListView : ListView
+    {
+        public MvxListView(Context context, IAttributeSet attrs) : this(context, attrs, new MvxAdapter(context)) { }
+        public MvxListView(Context context, IAttributeSet attrs, IMvxAdapter adapter) : base(context, attrs) { }
+        protected MvxListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public new IMvxAdapter Adapter { get; set; }
+    }
+}
+
+namespace MvvmCross.Platforms.Android.Presenters
+{
+    public class MvxAndroidViewPresenter : MvvmCross.Views.IMvxViewPresenter
+    {
+        public MvxAndroidViewPresenter(IEnumerable<Assembly> androidViewAssemblies) { }
+        public virtual Task<bool> Show(IMvxViewModel viewModel) => Task.FromResult(false);
+        public virtual Task<bool> Close(IMvxViewModel viewModel) => Task.FromResult(false);
+    }
+}
+
+namespace MvvmCross.Platforms.Android.Presenters.Attributes
+{
+    public enum MvxPopBackStack { Inclusive = 1 }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public class MvxFragmentPresentationAttribute : Attribute
+    {
+        public MvxFragmentPresentationAttribute(Type activityHostViewModelType = null, int fragmentContentId = global::Android.Resource.Id.Content,
+            bool addToBackStack = false, string popBackStackImmediateName = "", MvxPopBackStack popBackStackImmediateFlag = MvxPopBackStack.Inclusive)
+        { }
+        public bool AddToBackStack { get; set; }
+        public bool PopBackStack { get; set; }
+    }
+}
+
+namespace MvvmCross.Platforms.Android.Views
+{
+    public abstract class MvxActivity : global::Android.App.Activity, IMvxBindingContextOwner
+    {
+        protected MvxActivity() { }
+        protected MvxActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public IMvxBindingContext BindingContext { get; set; }
+        public IMvxViewModel ViewModel { get; set; }
+    }
+
+    public abstract class MvxActivity<TViewModel> : MvxActivity where TViewModel : class, IMvxViewModel
+    {
+        protected MvxActivity() { }
+        protected MvxActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public new TViewModel ViewModel { get => (TViewModel)base.ViewModel; set => base.ViewModel = value; }
+    }
+}
