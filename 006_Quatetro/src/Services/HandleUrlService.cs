@@ -2,7 +2,7 @@ using System;
 using Echo;
 using Enigma.Services.Auth;
 using Quatetro.Domains;
-using Quatetro.Domains.Message;
+using static Quatetro.Domains.Message;
 using Quatetro.Utils;
 using Quatetro.ViewModels;
 using Quatetro.ViewModels.Animals;

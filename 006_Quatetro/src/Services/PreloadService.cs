@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Echo;
-using Quatetro.Domains.Message;
+using static Quatetro.Domains.Message;
 using Quatetro.Services.Network.Member;
 using Quatetro.Services.Network.Message;
 using Quatetro.Services.Network.News;
@@ -49,12 +49,12 @@ namespace Quatetro.Services
             });
         }
 
-        private async Task PreloadNews() => await Mvx.IoCProvider.IoCConstruct<NewsViewModel>().LoadNewsItems(true, false);
+        private async Task PreloadNews() => await Mvx.IoCProvider.IoCConstruct<NewsViewModel>().LoadNewsItems(true, false, false, false);
 
         private async Task PreloadMessages()
         {
-            await m_MessageDataService.GetCollection(Quatetro.Domains.Message.Mailbox_Type.Inbox, preload: true);
-            await m_MessageDataService.GetCollection(Quatetro.Domains.Message.Mailbox_Type.Outbox, preload: true);
+            await m_MessageDataService.GetCollection(Quatetro.Domains.Message.Mailbox_Type.Inbox, 10, 0, true);
+            await m_MessageDataService.GetCollection(Quatetro.Domains.Message.Mailbox_Type.Outbox, 10, 0, true);
         }
 
         private async Task PreloadBirthdays() => await m_BirthdayService.GetCollection(true);

@@ -1,4 +1,4 @@
-using Echo.DBHelper;
+using static Echo.DBHelper;
 using Echo.Services;
 using Quatetro.Domains;
 using Quatetro.Utils;

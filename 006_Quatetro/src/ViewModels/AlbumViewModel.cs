@@ -261,7 +261,7 @@ namespace Quatetro.ViewModels {
 				}
 				ImageContainers = new List<ImageContainer>();
 			} else if (ProcessJob.Total == 0) {
-				var response = await m_AlbumImageDataService.GetCollection(Album_ID, pageIndex: 1, Album_ID: 0);
+				var response = await m_AlbumImageDataService.GetCollection(Album_ID, 1, 0, true);
 				ProcessJob.UpdateTotal(response?.MetaData?.Total ?? 0);
 			}
 

@@ -12,6 +12,7 @@ using Quatetro.Services.Workflow;
 using Quatetro.Utils;
 using Quatetro.ViewModels.Animals;
 using Quatetro.ViewModels.Common;
+using Quatetro.ViewModels.Favorites;
 using Quatetro.ViewModels.Members;
 using MvvmCross;
 using MvvmCross.Commands;

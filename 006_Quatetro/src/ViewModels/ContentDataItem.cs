@@ -95,7 +95,7 @@ namespace Quatetro.ViewModels
         /// <summary>
         /// A row counts as clickable for any ClickActionType other than NONE.
         /// </summary>
-        public bool HasAction { get => ClickActionType != ClickActionTypes.NONE; }
+        public bool HasAction { get => ClickActionType != ClickActionTypes.None; }
 
         public bool ShowLoadProgress { get => m_ShowLoadProgress; set { m_ShowLoadProgress = value; RaisePropertyChanged(() => ShowLoadProgress); } }
 

@@ -275,7 +275,7 @@ namespace Quatetro.ViewModels
             // and the footer is refreshed.
             this.MessageList = new List<MessageInboxContainer>(this.MessageList);
             m_BadgeTasks.Add(m_BadgeService.Notify());
-          }, showError: false);
+          }, IgnoreSameOperation: false);
     }
 
     public void ToggleReadStatus(int pos)
@@ -303,7 +303,7 @@ namespace Quatetro.ViewModels
         }
         RaisePropertyChanged(() => this.MessageList);
         m_BadgeTasks.Add(m_BadgeService.Notify());
-      }, showError: false);
+      }, IgnoreSameOperation: false);
     }
 
     public void CheckMessage()

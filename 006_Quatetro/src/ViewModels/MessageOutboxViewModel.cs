@@ -230,7 +230,7 @@ namespace Quatetro.ViewModels
         }
         // A fresh list instance makes the setter raise change events for the list and footer.
         this.MessageList = new List<MessageOutboxContainer>(this.MessageList);
-      }, showError: false);
+      }, IgnoreSameOperation: false);
     }
 
     public void CheckMessage()

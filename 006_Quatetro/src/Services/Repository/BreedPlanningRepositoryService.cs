@@ -1,5 +1,5 @@
 using Quatetro.Domains;
-using Echo.DBHelper;
+using static Echo.DBHelper;
 using Echo.Services;
 using Echo.Services.Repository;
 using System.Linq.Expressions;

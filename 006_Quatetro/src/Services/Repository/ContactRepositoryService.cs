@@ -23,7 +23,6 @@ namespace Quatetro.Services.Repository
             // sorting, so offset and limit count only matching contacts.
             if (filter == null)
                 return Connection.GetCollection<Contact>()
-                   .IncludeAll()
                    .FindAll()
                    .OrderByDescending(x => x.Name)
                    .Skip(offset)
@@ -31,7 +30,6 @@ namespace Quatetro.Services.Repository
                    .ToList();
             else
                 return Connection.GetCollection<Contact>()
-                   .IncludeAll()
                    .FindAll()
                    .Where(filter)
                    .OrderByDescending(x => x.Name)

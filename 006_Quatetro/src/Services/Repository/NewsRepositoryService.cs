@@ -19,11 +19,11 @@ namespace Quatetro.Services.Repository
 
         public override List<News> Paginate(int limit, int offset, System.Func<News, bool> filter = null)
         {
-            // IncludeAll loads referenced documents along with each item. Filtering happens before
+            // The includes load the referenced creator, referrers and media along with each item. Filtering happens before
             // Skip and Take, so offset counts only matching news.
             if (filter == null)
                 return _collection
-                   .IncludeAll()
+                   .Include(x => x.News_Creator).Include(x => x.News_Referrer).Include(x => x.News_Media)
                    .FindAll()
                    .OrderByDescending(x => x.Create_Date)
                    .Skip(offset)
@@ -31,7 +31,7 @@ namespace Quatetro.Services.Repository
                    .ToList();
             else
                 return _collection
-                   .IncludeAll()
+                   .Include(x => x.News_Creator).Include(x => x.News_Referrer).Include(x => x.News_Media)
                    .FindAll()
                    .Where(filter)
                    .OrderByDescending(x => x.Create_Date)

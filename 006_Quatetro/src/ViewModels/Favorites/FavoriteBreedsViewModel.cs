@@ -3,6 +3,7 @@ using Quatetro.Services.Network.Animal;
 using Quatetro.Services.Network.Breed;
 using Quatetro.Services.Repository;
 using Quatetro.Services.Workflow;
+using Quatetro.Utils;
 using Quatetro.ViewModels.Animals;
 using Quatetro.ViewModels.Common;
 using MvvmCross.Commands;

@@ -214,7 +214,7 @@ namespace Quatetro.ViewModels.Members
         {
             get
             {
-                return m_CurrentMember != null && m_CurrentMember.ID == Settings.UserId;
+                return m_CurrentMember != null && m_CurrentMember.ID == Enigma.Helpers.Settings.UserId;
             }
         }
 

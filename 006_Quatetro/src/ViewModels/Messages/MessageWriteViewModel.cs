@@ -116,7 +116,7 @@ namespace Quatetro.ViewModels.Messages
 
 		#region Properties
 
-		public List<Search> Contacts { get; set; }
+		public List<Domains.Search> Contacts { get; set; }
 
 		public ReplyType Reply_Type
 		{
@@ -207,7 +207,7 @@ namespace Quatetro.ViewModels.Messages
 				m_IsQuerying = true;
 			}
 
-			EntityMeta<Meta, Search> result = await m_SearchService.SearchMember(query, SEARCH_LIMIT, SEARCH_OFFSET);
+			EntityMeta<Meta, Domains.Search> result = await m_SearchService.SearchMember(query, SEARCH_LIMIT, SEARCH_OFFSET);
 			Contacts = result.Items;
 			RaisePropertyChanged(() => Contacts);
 

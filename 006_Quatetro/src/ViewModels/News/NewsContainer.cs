@@ -168,7 +168,7 @@ namespace Quatetro.ViewModels.News
         {
             get
             {
-                var mediaList = new List<NewsMediaContainer>(this.BaseEntity.News_Media).Select(m => new NewsMediaContainer(this, m)).ToList();
+                var mediaList = new List<NewsMedia>(this.BaseEntity.News_Media).Select(m => new NewsMediaContainer(this, m)).ToList();
 
                 if (CanDisplayPics() == false)
                 {

@@ -211,7 +211,7 @@ namespace Quatetro.ViewModels.News
             {
                 // A new command is built on each read, unlike the cached search and message
                 // commands. It opens the member page of the signed-in user.
-                return new MvxCommand(() => SelectNewsCreator(Settings.UserId));
+                return new MvxCommand(() => SelectNewsCreator(Enigma.Helpers.Settings.UserId));
             }
         }
 
@@ -337,7 +337,7 @@ namespace Quatetro.ViewModels.News
                 var memberDataService = Mvx.IoCProvider.Resolve<IMemberDataService>();
                 memberDataService.ImageDim = ImageDimension.DIM_Types.DIM_40_40;
 
-                var Profile = await memberDataService.Get(Settings.UserId, IgnoreCache);
+                var Profile = await memberDataService.Get(Enigma.Helpers.Settings.UserId, IgnoreCache);
                 UserImageURL = Profile.Thumbnail;
             }
 

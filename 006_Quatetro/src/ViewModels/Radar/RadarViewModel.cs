@@ -138,7 +138,7 @@ namespace Quatetro.ViewModels.Radar
                 if (CrossConnectivity.Current.IsConnected)
                 {
                     // The current user's id from settings is sent as a string.
-                    var commonResponseModel = await WebServiceMethods.RequestRadarDeactivate(Constants.BASE_URL, Settings.UserId.ToString());
+                    var commonResponseModel = await WebServiceMethods.RequestRadarDeactivate(Constants.BASE_URL, Enigma.Helpers.Settings.UserId.ToString());
                     if (commonResponseModel != null && commonResponseModel.status == "1")
                     {
                         return true;

@@ -12,6 +12,7 @@ using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 
 namespace Quatetro.ViewModels.Search {
+#if false // Second copy of AnimalSearchContainer; the fuller one in AnimalSearchContainer.cs builds.
     /// <summary>
     /// Wraps one animal search hit so a list row can reach this view model as its parent.
     /// </summary>
@@ -19,6 +20,7 @@ namespace Quatetro.ViewModels.Search {
         public AnimalSearchContainer(AnimalSearchViewModel Parent_ViewModel, Domains.Search baseSearch) : base(Parent_ViewModel, baseSearch) {
         }
     }
+#endif
 
     /// <summary>
     /// Paged animal search, opened with the query typed in the quick search; each LoadData call

@@ -155,7 +155,7 @@ namespace Quatetro.Services.Network.Contact
                 // A null path becomes an empty string so the builder always gets a value.
                 return RequestBuilder.BuildRestRequest(
                     path ?? "",
-                    RequestBuilderServiceCore.RequestTypes.GET,
+                    RequestBuilderServiceCore.RequestTypes.Get,
                     m_RequestData
                 );
             }

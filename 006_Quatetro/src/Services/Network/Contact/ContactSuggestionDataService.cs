@@ -6,6 +6,7 @@ using Echo.Services.Network.QueryData;
 using Echo.Utils;
 using Quatetro.Domains;
 using Quatetro.Services.Repository;
+using Quatetro.Utils;
 using Newtonsoft.Json;
 
 using System.Threading.Tasks;

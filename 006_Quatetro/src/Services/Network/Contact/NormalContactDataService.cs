@@ -66,7 +66,7 @@ namespace Quatetro.Services.Network.Contact
             // server.
             var problems        =   await GetCollection(
                 new QueryCollection_Contact(this, Domains.Contact.ContactTypes.NormalContact, false),
-                forceNetworkRequest:true
+                IgnoreCache:true
             );
             m_BaseUrl      =   "contacts";
 

@@ -26,7 +26,7 @@ namespace Quatetro.Services.Network.Image
     {
         public AlbumImageDataService(IMvxJsonRestClient restClient, IImageRepositoryService repository, IRequestBuilderService builder) : base(restClient, repository, builder)
         {
-            CacheDuration = Echo.Contracts.CacheDuration.Month;
+            CacheDuration = Echo.Contracts.CacheDuration.ONE_MONTH;
             ImageDim = ImageDimension.DIM_Types.DIM_205_205_MIN;
         }
 
@@ -75,7 +75,7 @@ namespace Quatetro.Services.Network.Image
         /// Loads the next page of an album into TargetAlbum. Once every page is loaded, it returns
         /// a copy of the cached list unless IgnoreCache is set.
         /// </summary>
-        public static async Task<List<Image>> LoadImages(Album TargetAlbum, ProcessingJobPaginated SubProcessJob, bool IgnoreCache)
+        public static async Task<List<Image>> LoadImages(Domains.Album TargetAlbum, ProcessingJobPaginated SubProcessJob, bool IgnoreCache)
         {
             if (TargetAlbum.AllImagesLoaded && !IgnoreCache)
                 return new List<Image>(TargetAlbum.Images);

@@ -26,7 +26,7 @@ namespace Quatetro.Services.Network.Image
     {
         public AnimalImageDataService(IMvxJsonRestClient restClient, IImageRepositoryService repository, IRequestBuilderService builder) : base(restClient, repository, builder)
         {
-            CacheDuration = Echo.Contracts.CacheDuration.Month;
+            CacheDuration = Echo.Contracts.CacheDuration.ONE_MONTH;
             ImageDim = ImageDimension.DIM_Types.DIM_300_400;
         }
 
@@ -59,7 +59,7 @@ namespace Quatetro.Services.Network.Image
         /// Same paging rules as the album loader. A page shorter than Limit, or no page at all,
         /// marks the animal complete, and each page is appended to Images.
         /// </summary>
-        public static async Task<List<Image>> LoadImages(Animal TargetAnimal, ProcessingJobPaginated SubProcessJob, bool IgnoreCache)
+        public static async Task<List<Image>> LoadImages(Domains.Animal TargetAnimal, ProcessingJobPaginated SubProcessJob, bool IgnoreCache)
         {
             if (TargetAnimal.AllImagesLoaded && !IgnoreCache)
                 return new List<Image>(TargetAnimal.Images);
@@ -102,7 +102,7 @@ namespace Quatetro.Services.Network.Image
         /// <summary>
         /// Fetches a single image just to read the lock flag from the metadata.
         /// </summary>
-        public static async Task<bool> ImagesLocked(Animal TargetAnimal)
+        public static async Task<bool> ImagesLocked(Domains.Animal TargetAnimal)
         {
             var AnimalImages = await Mvx.IoCProvider.Resolve<IAnimalImageDataService>().GetCollection(TargetAnimal.ID, 1, 0, true);
             // A missing response or missing metadata counts as locked.

@@ -15,7 +15,7 @@ namespace Quatetro.Services.Network.Member
 		public AnimalBreederDataService(IMvxJsonRestClient restClient, IMemberRepositoryService repository, IRequestBuilderService builder)
 			: base(restClient, repository, builder)
 		{
-			CacheDuration = Echo.Contracts.CacheDuration.CacheForMonth;
+			CacheDuration = Echo.Contracts.CacheDuration.ONE_MONTH;
 		}
 
 
@@ -25,7 +25,7 @@ namespace Quatetro.Services.Network.Member
 			return $"animals/{Parent_Data_ID}/breeders?dim={ImageDimension.Get_DimType_Name(DimType)}";
 		}
 
-		public async static Task LoadAndResolveBreeder(Animal TargetAnimal, bool IgnoreCache)
+		public async static Task LoadAndResolveBreeder(Domains.Animal TargetAnimal, bool IgnoreCache)
 		{
 			// Breeders already loaded are kept unless the caller asks to bypass the cache.
 			if (TargetAnimal.AllBreedersLoaded && !IgnoreCache)

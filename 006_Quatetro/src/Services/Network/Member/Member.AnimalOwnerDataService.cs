@@ -15,7 +15,7 @@ namespace Quatetro.Services.Network.Member
 		public AnimalOwnerDataService(IMvxJsonRestClient restClient, IMemberRepositoryService repository, IRequestBuilderService builder)
 			: base(restClient, repository, builder)
 		{
-			CacheDuration = Echo.Contracts.CacheDuration.CacheForMonth;
+			CacheDuration = Echo.Contracts.CacheDuration.ONE_MONTH;
 		}
 
 
@@ -25,7 +25,7 @@ namespace Quatetro.Services.Network.Member
 			return $"animals/{Parent_Data_ID}/owners?dim={ImageDimension.Get_DimType_Name(DimType)}";
 		}
 
-		public async static Task LoadAndResolveOwner(Animal TargetAnimal, bool IgnoreCache)
+		public async static Task LoadAndResolveOwner(Domains.Animal TargetAnimal, bool IgnoreCache)
 		{
 			// Owners already loaded are kept unless the caller asks to bypass the cache.
 			if (TargetAnimal.AllOwnersLoaded && !IgnoreCache)

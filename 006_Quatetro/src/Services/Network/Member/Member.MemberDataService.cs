@@ -12,7 +12,7 @@ using Echo.Entities;
 using Echo.Services.Network;
 using Echo.Services.Network.QueryData;
 using Echo.Services.Network.Builder;
-using Enigma.Helpers;
+using Settings = Enigma.Helpers.Settings;
 using LiteDB;
 using Echo.Services.Repository;
 using Echo.Services.Network.ChangeData;
@@ -92,10 +92,10 @@ namespace Quatetro.Services.Network.Member
 
         public ImageDimension.DIM_Types ImageDim { get; set; }
 
-        public MemberDataService(IMvxJsonRestClient restClient, IMemberRepositoryService repository, IRequestBuilderService builder)
+        public MemberDataService(Echo.Services.Network.IMvxJsonRestClient restClient, IMemberRepositoryService repository, IRequestBuilderService builder)
 			: base(restClient, repository, builder)
 		{
-            this.CacheDuration = Echo.Contracts.CacheDuration.CacheForMonth;
+            this.CacheDuration = Echo.Contracts.CacheDuration.ONE_MONTH;
 			this.ImageDim = ImageDimension.DIM_Types.DIM_250_188;
 		}
 
@@ -152,7 +152,7 @@ namespace Quatetro.Services.Network.Member
 			{
 				// Sends a PUT to the member's profile path rather than the default create path,
 				// using the member's ID.
-				var request = RequestBuilder.BuildRestRequest(String.Format("members/{0}/profile", m_EntityData.ID), RequestBuilderServiceCore.RequestTypes.PUT, m_RequestData);
+				var request = RequestBuilder.BuildRestRequest(String.Format("members/{0}/profile", m_EntityData.ID), RequestBuilderServiceCore.RequestTypes.Put, m_RequestData);
 
 				return request;
 			}
@@ -169,7 +169,7 @@ namespace Quatetro.Services.Network.Member
 			var updateItem = new UploadProfilePicItem(this, uploadPackage, member);
 
 			// Called with skipCache true, so the profile upload is not answered from the cache.
-			return await Change(updateItem, skipCache:true);
+			return await Change(updateItem, IgnoreRepository:true);
         }
 
 

@@ -34,7 +34,7 @@ namespace Quatetro.Services.Network.Message
 			// The capability is assumed to be a MessageDataService; any other capability makes the
 			// cast yield null and this line throw.
 			string path = (m_CapabilityType as MessageDataService).CollectionPath(Limit, Offset, Needed_MailboxType);
-			return RequestBuilder.BuildRestRequest(path, RequestBuilderServiceCore.RequestTypes.GET, null);
+			return RequestBuilder.BuildRestRequest(path, RequestBuilderServiceCore.RequestTypes.Get, null);
 		}
 
 		public override void SaveDataInRepository(IRepositoryService<Domains.Message> Repository, List<Domains.Message> data)
@@ -103,7 +103,7 @@ namespace Quatetro.Services.Network.Message
         public MessageDataService(IMvxJsonRestClient restClient, IMessageRepositoryService repository, IRequestBuilderService builder)
             : base(restClient, repository, builder)
         {
-            this.CacheDuration = Echo.Contracts.CacheDuration.CacheForDay;
+            this.CacheDuration = Echo.Contracts.CacheDuration.ONE_DAY;
 			ImageDim = ImageDimension.DIM_Types.DIM_205_205_MIN;
 		}
 

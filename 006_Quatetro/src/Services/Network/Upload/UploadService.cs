@@ -14,7 +14,7 @@ namespace Quatetro.Services.Network.Upload
     /// <summary>
     /// Gets an upload host and hands files to the helper for sending.
     /// </summary>
-    public class UploadService : OnlineDataServiceWithGet<UploadHost>, IUploadService
+    public class UploadService : OnlineDataServiceWithGet<UploadHost>, IUploadService, IRequestable
     {
         public string Ident { get; private set; }
 

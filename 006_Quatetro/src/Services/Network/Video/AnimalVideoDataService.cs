@@ -52,7 +52,7 @@ namespace Quatetro.Services.Network.Video
         /// Appends the next page of videos to the animal and stores both. The job's Limit and
         /// Offset pick the page.
         /// </summary>
-        public static async Task LoadVideos(Animal TargetAnimal, ProcessingJobPaginated SubProcessJob, bool IgnoreCache)
+        public static async Task LoadVideos(Domains.Animal TargetAnimal, ProcessingJobPaginated SubProcessJob, bool IgnoreCache)
         {
             // Once every video is loaded, further calls do nothing unless IgnoreCache is set.
             if (TargetAnimal.AllVideosLoaded && !IgnoreCache)
@@ -95,7 +95,7 @@ namespace Quatetro.Services.Network.Video
         /// Requests a single item only to read the locked flag. A missing result or missing
         /// metadata counts as locked.
         /// </summary>
-        public static async Task<bool> VideosLocked(Animal TargetAnimal)
+        public static async Task<bool> VideosLocked(Domains.Animal TargetAnimal)
         {
             return (await Mvx.IoCProvider.Resolve<IAnimalVideoDataService>().GetCollection(TargetAnimal.ID, 1, 0, true))?.MetaData?.IsLocked ?? true;
         }
