@@ -24,7 +24,7 @@ namespace MvvmCross.Platforms.Android
 
 namespace MvvmCross.Platforms.Android.Core
 {
-    public interface IMvxSavedStateConverter { }
+    public interface IMvxSavedStateConverter { MvvmCross.ViewModels.IMvxBundle Read(global::Android.OS.Bundle bundle); }
 
     public class MvxAndroidSetup
     {

@@ -6,5 +6,7 @@ namespace MvvmCross
     public static class Mvx
     {
         public static IMvxIoCProvider IoCProvider { get; set; } = new MvxIoCProvider();
+
+        public static T Resolve<T>() where T : class => IoCProvider.Resolve<T>();
     }
 }

@@ -39,6 +39,22 @@ namespace Server
             var app = builder.Build();
             var api = app.MapGroup(ApiPrefix);
             AuthEndpoints.Map(api);
+            // Everything else under /api/v2 needs the access token of a user (HttpContext.CurrentUser()).
+            var user = app.MapGroup(ApiPrefix).RequireUser();
+            NewsEndpoints.Map(user);
+            MembersEndpoints.Map(user);
+            ContactsEndpoints.Map(user);
+            MessagesEndpoints.Map(user);
+            AnimalsEndpoints.Map(user);
+            AlbumsEndpoints.Map(user);
+            BreedsEndpoints.Map(user);
+            EventsEndpoints.Map(user);
+            SearchEndpoints.Map(user);
+            FavoritesEndpoints.Map(user);
+            SettingsEndpoints.Map(user);
+            UploadsEndpoints.Map(user, app);   // also the upload host itself and /media/*
+            MiscEndpoints.Map(user, app);
+            RadarEndpoints.Map(app);           // BASE_URL + "/radar/...", not under /api/v2
             app.StartAsync().GetAwaiter().GetResult();
             return app;
         }

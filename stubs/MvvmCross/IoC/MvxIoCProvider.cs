@@ -13,6 +13,7 @@ namespace MvvmCross.IoC
         T Resolve<T>() where T : class;
         object Resolve(Type type);
         bool TryResolve<T>(out T resolved) where T : class;
+        bool TryResolve(Type type, out object resolved);
         T GetSingleton<T>() where T : class;
         T IoCConstruct<T>() where T : class;
         object IoCConstruct(Type type);
@@ -48,6 +49,12 @@ namespace MvvmCross.IoC
         public bool TryResolve<T>(out T resolved) where T : class
         {
             resolved = CanResolve(typeof(T)) ? Resolve<T>() : null;
+            return resolved != null;
+        }
+
+        public bool TryResolve(Type type, out object resolved)
+        {
+            resolved = CanResolve(type) ? Resolve(type) : null;
             return resolved != null;
         }
 

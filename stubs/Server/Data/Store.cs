@@ -12,6 +12,18 @@ namespace Server
     {
         public string CredentialsPassphrase { get; set; }
         public List<User> Users { get; set; } = new List<User>();
+        public List<int[]> Contacts { get; set; } = new List<int[]>();                // accepted pairs
+        public List<ContactRequest> Requests { get; set; } = new List<ContactRequest>();
+        public List<MessageSeed> Messages { get; set; } = new List<MessageSeed>();
+        public List<NewsSeed> News { get; set; } = new List<NewsSeed>();
+        public List<AnimalSeed> Animals { get; set; } = new List<AnimalSeed>();
+        public List<AlbumSeed> Albums { get; set; } = new List<AlbumSeed>();
+        public List<BreedSeed> Breeds { get; set; } = new List<BreedSeed>();
+        public List<BreedSeed> BreedPlannings { get; set; } = new List<BreedSeed>();
+        public List<EventSeed> Events { get; set; } = new List<EventSeed>();
+        public List<FavoritesSeed> Favorites { get; set; } = new List<FavoritesSeed>();
+        public Dictionary<string, RulesSeed> Rules { get; set; } = new Dictionary<string, RulesSeed>();
+        public Dictionary<string, string> AppVersions { get; set; } = new Dictionary<string, string>(); // platform -> "x.y.z"
     }
 
     public class User
@@ -21,6 +33,9 @@ namespace Server
         public string Password { get; set; }
         public int Role { get; set; }         // 100 Guest, 200 Classic, 300 Premium, ...
         public Profile Profile { get; set; } = new Profile();
+        public RadarPosition Radar { get; set; }                                     // null: never located
+        public NotificationSettings Notifications { get; set; } = new NotificationSettings();
+        public string DisplayName => (Profile.FirstName + " " + Profile.LastName).Trim();  // display name
     }
 
     public class Profile
@@ -31,6 +46,24 @@ namespace Server
         public string City { get; set; }
         public int Gender { get; set; }
         public long Birthday { get; set; }    // Unix seconds
+        public string Street { get; set; }
+        public string Zipcode { get; set; }
+        public string Country { get; set; }
+        public string Phone { get; set; }
+        public string MobilePhone { get; set; }
+        public string Email { get; set; }
+        public string Homepage { get; set; }
+        public long CreatedAt { get; set; }
+        public string Kennel { get; set; }    // "breed": the kennel name
+        public string KennelHomepage { get; set; }
+        public string RaceExperience { get; set; }
+        public string Club { get; set; }
+        public string Federation { get; set; }
+        public string Quote { get; set; }
+        public string Job { get; set; }
+        public string Company { get; set; }
+        public string Industry { get; set; }
+        public string Position { get; set; }
     }
 
     public class Consumer
@@ -51,7 +84,7 @@ namespace Server
         public long ExpiresAt;                // Unix seconds
     }
 
-    public class Store
+    public partial class Store
     {
         public static readonly JsonSerializerOptions SeedJson = new JsonSerializerOptions
         {
@@ -71,7 +104,25 @@ namespace Server
         private readonly Dictionary<string, Token> _requestTokens = new Dictionary<string, Token>();
         private readonly Dictionary<string, Token> _accessTokens = new Dictionary<string, Token>();
 
-        public Store(Seed seed) { Seed = seed ?? new Seed(); }
+        // Runtime state built from the seed (see Data/State.cs).
+        public readonly HashSet<(int, int)> Contacts = new HashSet<(int, int)>();
+        public List<ContactRequest> Requests => Seed.Requests;
+        public readonly List<Mail> Mails = new List<Mail>();
+        public readonly Dictionary<int, List<int>> FavoriteAnimals = new Dictionary<int, List<int>>();
+        public readonly Dictionary<int, List<int>> FavoriteBreeds = new Dictionary<int, List<int>>();
+        public readonly Dictionary<int, HashSet<int>> KnownContacts = new Dictionary<int, HashSet<int>>(); // what each user's contacts/diff compares with
+        public readonly Dictionary<string, int> UploadBatches = new Dictionary<string, int>();            // upload-host ident -> user
+        public readonly Dictionary<string, Upload> Uploads = new Dictionary<string, Upload>();            // file ident -> file
+        public readonly HashSet<(int, int)> TeasersViewed = new HashSet<(int, int)>();                    // (user, news)
+        public readonly Dictionary<(int, int), string> EventAnswers = new Dictionary<(int, int), string>(); // (user, event) -> participate/tentative/accept/decline
+        public readonly List<object> Insights = new List<object>();
+        public readonly List<(long At, int User, string Kind, int Id)> PushResets = new List<(long, int, string, int)>();
+        private int _nextId = 90000;
+
+        public Store(Seed seed) { Seed = seed ?? new Seed(); Init(); }
+
+        // A fresh id for anything created at run time (above every seed id).
+        public int NextId() => ++_nextId;
 
         public static Store Load(string path)
         {

@@ -152,10 +152,11 @@ namespace Quatetro.Services.Network.Contact
                 path                =   (m_CapabilityType as ContactSearchDataService).QueryPath();
 
 
-                // A null path becomes an empty string so the builder always gets a value.
+                // A null path becomes an empty string so the builder always gets a value. The
+                // query travels as the body, so it is posted.
                 return RequestBuilder.BuildRestRequest(
                     path ?? "",
-                    RequestBuilderServiceCore.RequestTypes.Get,
+                    RequestBuilderServiceCore.RequestTypes.Post,
                     m_RequestData
                 );
             }
