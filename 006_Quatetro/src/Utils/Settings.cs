@@ -199,16 +199,16 @@ namespace Quatetro.Utils
         private const string agilityPurchaseTokenKey = "agilityPurchaseToken";
         private const string agilityPurchaseTokenDefault = "";
 
-        private const string MondioringRevKey = "ipoRev";
+        private const string MondioringRevKey = "mondioringRev";
         private const string MondioringRevDefault = "";
 
         private const string MondioringPurchaseTokenKey = "mondioringPurchaseToken";
         private const string MondioringPurchaseTokenDefault = "";
 
-        private const string ObedienceRevKey = "agilityRev";
+        private const string ObedienceRevKey = "obedienceRev";
         private const string ObedienceRevDefault = "";
 
-        private const string ObediencePurchaseTokenKey = "agilityPurchaseToken";
+        private const string ObediencePurchaseTokenKey = "obediencePurchaseToken";
         private const string ObediencePurchaseTokenDefault = "";
 
         public static bool ContactPermissionRequested

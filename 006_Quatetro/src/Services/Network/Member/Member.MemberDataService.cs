@@ -55,7 +55,7 @@ namespace Quatetro.Services.Network.Member
 						// Animals live in their own collection and are joined here by ID through
 						// an In query.
 						member.Animals = DBHelper.Connection.GetCollection<Domains.Animal>()
-					                                        .Find(Query.In("ID", member.Animal_IDs.Select(id => new BsonValue(id))))
+					                                        .Find(Query.In("_id", member.Animal_IDs.Select(id => new BsonValue(id))))
 						                                    .ToList();
 					}
 				}
@@ -70,9 +70,8 @@ namespace Quatetro.Services.Network.Member
 					{
 						foreach (MemberResult result in data.Results)
 						{
-                            // Each result must have its Member set before saving, otherwise this
-                            // line throws.
-                            result.Member_ID = result.Member.ID;
+                            // The back-reference is stored as the member's id.
+                            result.Member_ID = data.ID;
 						}
 					}
 					if (data.Animals != null)
