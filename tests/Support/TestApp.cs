@@ -102,11 +102,17 @@ namespace Quatetro.Tests.Support
             app.Initialize();
             ioc.Resolve<IMvxAppStart>().Start();
             FirstScreen = Top<object>();
+            ioc.Resolve<Joker.Utils.IErrorApplicationObject>().ExceptionReported += (sender, e) => { lock (Errors) Errors.Add(e.ExObject); };
         }
 
         public static IMvxNavigationService Navigation => Mvx.IoCProvider.Resolve<IMvxNavigationService>();
 
         public static object FirstScreen { get; private set; }
+
+        /// <summary>
+        /// What the screens reported to the user, newest last.
+        /// </summary>
+        public static readonly List<Exception> Errors = new List<Exception>();
 
         /// <summary>
         /// Signs in through the screens, from the wizard the app shows a signed-out user, and

@@ -31,6 +31,8 @@ namespace Quatetro.Services.Network.Contact
         {
             m_Use_Contact_Type          =   Use_Contact_Type;
             m_Should_Use_Repository     =   Should_Use_Repository;
+            // Without the repository the data service hands on what the server sent.
+            UseRepository               =   Should_Use_Repository;
         }
 
 

@@ -255,6 +255,8 @@ namespace Quatetro.Services.Network.Message
 			public CreateMessageItem(ICapabilityType CapabilityType, object RequestData, Domains.Message EntityData)
 				: base(CapabilityType, RequestData, EntityData)
 			{
+				// There is no local message to give the new id to or to store.
+				UseRepository = false;
 			}
 
 			public override void SaveDataInRepository(IRepositoryService<Domains.Message> Repository)

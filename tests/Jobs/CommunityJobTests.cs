@@ -1,0 +1,118 @@
+using System;
+using System.Linq;
+using Quatetro.Domains;
+using Quatetro.Tests.Support;
+using Quatetro.Utils.Exceptions;
+using Quatetro.ViewModels;
+using Quatetro.ViewModels.Animals;
+using Quatetro.ViewModels.Contacts;
+using Quatetro.ViewModels.Favorites;
+using Quatetro.ViewModels.Messages;
+using Quatetro.ViewModels.News;
+using Quatetro.ViewModels.Radar;
+using Quatetro.ViewModels.Search;
+using Xunit;
+
+namespace Quatetro.Tests.Jobs
+{
+    public class CommunityJobTests
+    {
+        [Fact]
+        public void NewsFeedPagesUntilTheServerHasNoMore()
+        {
+            TestApp.SignIn("anna");
+            var news = TestApp.Show<NewsViewModel>();
+            TestApp.Until(() => !news.ProcessJob.IsBusy && news.NewsList.Count > 0);
+            while (news.ProcessJob.HasMorePages)
+            {
+                var count = news.NewsList.Count;
+                news.PaginateNext();
+                TestApp.Until(() => !news.ProcessJob.IsBusy && (news.NewsList.Count > count || !news.ProcessJob.HasMorePages));
+            }
+            Assert.Equal(26, news.NewsList.Count);
+            Assert.Equal(news.NewsList.Count, news.NewsList.Select(n => n.BaseEntity.ID).Distinct().Count());
+            Assert.Contains("26", news.FooterText);
+        }
+
+        [Fact]
+        public void MessageWrittenToAMemberLandsInTheirInbox()
+        {
+            TestApp.SignIn("ben");
+            var subject = "Training on " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            TestApp.Navigation.Navigate<MessageWriteViewModel, MessageWriteViewModel.InitParameter>(
+                new MessageWriteViewModel.InitParameter { Member_ID = 1003, Member_Name = "clara" }).Wait();
+            var write = TestApp.WaitFor<MessageWriteViewModel>();
+            write.MessageTitle = subject;
+            write.MessageText = "See you at the field.";
+            write.SendMessageCommand.Execute(null);
+            TestApp.Until(() => TestApp.Top<MessageWriteViewModel>() == null);
+
+            TestApp.SignIn("clara");
+            var inbox = TestApp.Show<MessageInboxViewModel>();
+            TestApp.Until(() => inbox.MessageList.Any(m => m.BaseEntity.Subject == subject && m.BaseEntity.SenderID == 1002));
+        }
+
+        [Fact]
+        public void MessageWithoutTitleTextOrRecipientIsRefused()
+        {
+            TestApp.SignIn("ben");
+            var write = TestApp.Show<MessageWriteViewModel>();
+            write.MessageTitle = "No recipient";
+            write.MessageText = "text";
+            TestApp.Errors.Clear();
+            write.SendMessageCommand.Execute(null);
+            TestApp.Until(() => TestApp.Errors.OfType<InputFieldsEmptyException>().Any());
+            Assert.Same(write, TestApp.Top<MessageWriteViewModel>());
+        }
+
+        [Fact]
+        public void AcceptedContactRequestLeavesTheRequestsAndJoinsTheContacts()
+        {
+            TestApp.SignIn("ben");
+            var contacts = TestApp.Show<ContactListViewModel>();
+            var events = TestApp.Show<ContactEventViewModel>();
+            TestApp.Until(() => events.ContactRequests?.Any(c => c.BaseEntity.ID == 1004) == true);
+            Assert.DoesNotContain(contacts.ContactList, c => c.BaseEntity.ID == 1004);
+            events.ContactRequests.First(c => c.BaseEntity.ID == 1004).AddContactCommand.Execute(null);
+            TestApp.Until(() => events.ContactRequests?.Any(c => c.BaseEntity.ID == 1004) == false);
+            TestApp.Until(() => contacts.ContactList?.Any(c => c.BaseEntity.ID == 1004) == true);
+        }
+
+        [Fact]
+        public void FavouritedAnimalAppearsInTheFavourites()
+        {
+            TestApp.SignIn("david");
+            TestApp.Navigation.Navigate<AnimalViewModel, AnimalViewModel.InitParameter>(new AnimalViewModel.InitParameter { Animal_ID = 2003 }).Wait();
+            var animal = TestApp.WaitFor<AnimalViewModel>();
+            TestApp.Until(() => animal.CurrentAnimal != null && !animal.ProcessJob.IsBusy);
+            Assert.False(animal.CurrentAnimal.IsFavorite);
+            animal.ToggleFavoriteCommand.Execute(null);
+            TestApp.Until(() => animal.CurrentAnimal.IsFavorite);
+
+            var favourites = TestApp.Show<FavoriteAnimalsViewModel>();
+            TestApp.Until(() => favourites.FavoriteAnimals?.Any(a => a.BaseEntity.ID == 2003) == true);
+        }
+
+        [Fact]
+        public void SearchFindsMembersByName()
+        {
+            TestApp.SignIn("anna");
+            var search = TestApp.Show<SearchViewModel>();
+            search.SearchQuery = "cla";
+            TestApp.Until(() => search.Results?.Any(r => r.ID == 1003 && r.Type == Search.SearchItemType.Member) == true);
+        }
+
+        [Fact]
+        public void RadarListsTheMembersAroundNearestFirst()
+        {
+            TestApp.SignIn("anna");
+            var radar = TestApp.Show<RadarViewModel>();
+            Assert.Equal("1", radar.GetRadarMembers(53.55, 10.0).Result);
+            radar.RadarMembersViewModel.GetRadarMembers();
+            var members = radar.RadarMembersViewModel.Members;
+            Assert.NotEmpty(members);
+            Assert.DoesNotContain(members, m => m.UserId == "1001");
+            Assert.Equal(members.OrderBy(m => m.Distance).Select(m => m.UserId), members.Select(m => m.UserId));
+        }
+    }
+}
