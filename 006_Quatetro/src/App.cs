@@ -46,6 +46,7 @@ namespace Quatetro {
 
 			//datastore init
 			DBHelper.Init(Mvx.IoCProvider.Resolve<IStorageService>());
+			DBHelper.InitCollections();
 
 			//messenger services
 			Mvx.IoCProvider.ConstructAndRegisterSingleton<IMvxMessenger, MvxMessengerHub>();

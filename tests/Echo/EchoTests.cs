@@ -38,17 +38,6 @@ namespace Quatetro.Tests.Echo
             protected override string BASE_URL => Base;
         }
 
-        class Storage : IStorageService
-        {
-            public string File;
-            public string Password => null;
-            public DBHelper.DBLockMode LockMode => DBHelper.DBLockMode.Shared;
-            public Action<string> Logging => null;
-            public DBHelper.DBLogLevel LogLevel => DBHelper.DBLogLevel.None;
-            public string GetDatabaseFile() => File;
-            public void InitCollections() { }
-        }
-
         class ItemRepository : RepositoryService<Item>
         {
             public ItemRepository(IStorageService storage) : base(storage) { }
@@ -72,7 +61,6 @@ namespace Quatetro.Tests.Echo
 
         readonly HttpListener m_Listener = new HttpListener();
         readonly string m_Base;
-        readonly string m_Dir = Path.Combine(Path.GetTempPath(), "echo-" + Guid.NewGuid().ToString("N"));
         readonly ItemService m_Service;
         int m_Status = 200;
         string m_Body = "";
@@ -92,11 +80,10 @@ namespace Quatetro.Tests.Echo
             Mvx.IoCProvider.RegisterSingleton<IMvxJsonConverter>(new Json());
             Mvx.IoCProvider.RegisterSingleton<IMvxLog>(new MvxConsoleLog());
             new PluginLoader().EnsureLoaded();
-            Directory.CreateDirectory(m_Dir);
-            DBHelper.Init(new Storage { File = Path.Combine(m_Dir, "echo.db") });
-            DBHelper.ReInit();
-            DBHelper.ClearDatabase();
+            _ = Support.TestBackend.Url;
+            DBHelper.Init(new Quatetro.Services.StorageService());
             m_Service = new ItemService(Mvx.IoCProvider.Resolve<IMvxJsonRestClient>(), new ItemRepository(null), new Builder { Base = m_Base });
+            m_Service.Repository.Clear();
         }
 
         async Task Serve()

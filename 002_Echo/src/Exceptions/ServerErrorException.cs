@@ -37,21 +37,24 @@ namespace Echo.Exceptions
 					&& (webException.Response as HttpWebResponse).StatusCode == HttpStatusCode.InternalServerError);
 			}
 		}
+		private ErrorResponse m_ServerError;
 		public ErrorResponse ServerError
 		{
 			get
 			{
 				if (!this.IsServerError) return null;
+				// The response stream can be read once, so the error is kept after the first
+				// access; Message reads it too.
+				if (m_ServerError != null) return m_ServerError;
 
 				string serverResponse;
-				// Reads the response stream again on every access, and Message calls this too.
 				using (var reader = new StreamReader((this.InnerException as WebException).Response.GetResponseStream()))
 				{
 					serverResponse = reader.ReadToEnd();
 				}
 
-				var request_ex = Mvx.IoCProvider.Resolve<IMvxJsonConverter>().DeserializeObject<ErrorResponse>(serverResponse);
-				return request_ex;
+				m_ServerError = Mvx.IoCProvider.Resolve<IMvxJsonConverter>().DeserializeObject<ErrorResponse>(serverResponse);
+				return m_ServerError;
 			}
 		}
 		public override string Message

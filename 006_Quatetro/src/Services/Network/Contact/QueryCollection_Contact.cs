@@ -44,14 +44,15 @@ namespace Quatetro.Services.Network.Contact
                 return new List<Domains.Contact>();
 
             // Type check only; the read itself goes straight to the LiteDB collection through
-            // DBHelper, not through Repository.
+            // DBHelper, not through Repository, on the stored value of the type.
             if ((Repository is IContactRepositoryService) == false)
                 throw new Exception("Contact RepositoryService needed");
             
+            var contactType =   (int)m_Use_Contact_Type;
             return DBHelper
                 .Connection
                 .GetCollection<Domains.Contact>()
-                .Find(x => x.ContactType == m_Use_Contact_Type)
+                .Find(x => x.ContactType_Value == contactType)
                 .ToList();
         }
 
