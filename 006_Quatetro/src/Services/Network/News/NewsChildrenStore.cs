@@ -22,12 +22,6 @@ namespace Quatetro.Services.Network.News
                 return;
 
             var db = DBHelper.Connection;
-            if (db == null)
-            {
-                Repository.InsertOrReplace(news);
-                return;
-            }
-
             var stored = db.GetCollection<Domains.News>()
                 .Include(n => n.News_Creator)
                 .Include(n => n.News_Referrer)

@@ -30,7 +30,6 @@ namespace Quatetro.Services.Network.Radar
         public const string STATUS_NO_NEW_MEMBERS = "3";
 
         static readonly object s_Sync = new object();
-        static readonly List<RadarMember> s_NoDatabase = new List<RadarMember>();
 
         public void InsertData(List<RadarMember> members)
         {
@@ -40,15 +39,9 @@ namespace Quatetro.Services.Network.Radar
             lock (s_Sync)
             {
                 var db = DBHelper.Connection;
-                if (db == null)
-                {
-                    s_NoDatabase.AddRange(members.Where(m => m != null));
-                    return;
-                }
-
                 var coordinates = db.GetCollection<LatLong>();
                 var collection = db.GetCollection<RadarMember>();
-                foreach (var member in members.Where(m => m != null))
+                foreach (var member in members)
                 {
                     // New entries get local ids; the coordinates are stored first, since the member
                     // refers to them.
@@ -67,11 +60,7 @@ namespace Quatetro.Services.Network.Radar
         {
             lock (s_Sync)
             {
-                var db = DBHelper.Connection;
-                if (db == null)
-                    return new List<RadarMember>(s_NoDatabase);
-
-                return db.GetCollection<RadarMember>()
+                return DBHelper.Connection.GetCollection<RadarMember>()
                     .Include(m => m.Coordinates)
                     .FindAll()
                     .OrderBy(m => m.ID)
@@ -83,12 +72,7 @@ namespace Quatetro.Services.Network.Radar
         {
             lock (s_Sync)
             {
-                s_NoDatabase.Clear();
-
                 var db = DBHelper.Connection;
-                if (db == null)
-                    return;
-
                 db.GetCollection<RadarMember>().DeleteAll();
                 db.GetCollection<LatLong>().DeleteAll();
             }
@@ -153,7 +137,7 @@ namespace Quatetro.Services.Network.Radar
         internal static List<RadarMember> ReadMembers(CommonResponseModel response, bool ForList)
         {
             if (response == null)
-                throw new RadarLoadException(Text("error_connection_failure", "global", "Radar service not reachable"));
+                throw new RadarLoadException(Text("error_connection_failure", "global"));
 
             var status = response.status?.Trim();
 
@@ -165,7 +149,7 @@ namespace Quatetro.Services.Network.Radar
                 if (ForList)
                     return new List<RadarMember>();
 
-                var message = !string.IsNullOrEmpty(response.msg) ? response.msg : Text("no_members", "RadarViewModel", "No members found");
+                var message = !string.IsNullOrEmpty(response.msg) ? response.msg : Text("no_members", "RadarViewModel");
                 if (status == STATUS_NO_MEMBERS)
                     throw new MemberNotFoundException(message);
                 throw new NewMemberNotFoundException(message);
@@ -175,38 +159,16 @@ namespace Quatetro.Services.Network.Radar
         }
 
         /// <summary>
-        /// "members" is kept as raw JSON by the response model; it may also come as a JSON string.
+        /// "members" is kept as raw JSON by the response model.
         /// </summary>
         internal static List<RadarMember> ParseMembers(object members)
         {
-            if (members == null)
-                return new List<RadarMember>();
-
-            JToken token = members as JToken ?? JToken.FromObject(members);
-            if (token.Type == JTokenType.String)
-            {
-                var text = token.Value<string>();
-                if (string.IsNullOrWhiteSpace(text))
-                    return new List<RadarMember>();
-                token = JToken.Parse(text);
-            }
-
-            if (token.Type != JTokenType.Array)
-                return new List<RadarMember>();
-
-            return token.ToObject<List<RadarMember>>()?.Where(m => m != null).ToList() ?? new List<RadarMember>();
+            return members == null ? new List<RadarMember>() : JToken.FromObject(members).ToObject<List<RadarMember>>();
         }
 
-        private static string Text(string key, string file, string fallback)
+        private static string Text(string key, string file)
         {
-            ILangService lang;
-            if (Mvx.IoCProvider != null && Mvx.IoCProvider.TryResolve(out lang))
-            {
-                var text = lang.GetText(key, file, "Quatetro");
-                if (!string.IsNullOrEmpty(text))
-                    return text;
-            }
-            return fallback;
+            return Mvx.IoCProvider.Resolve<ILangService>().GetText(key, file, "Quatetro");
         }
 
         #endregion
