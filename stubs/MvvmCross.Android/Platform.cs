@@ -26,17 +26,57 @@ namespace MvvmCross.Platforms.Android.Core
 {
     public interface IMvxSavedStateConverter { MvvmCross.ViewModels.IMvxBundle Read(global::Android.OS.Bundle bundle); }
 
+    /// <summary>
+    /// The start sequence (working): IoC with the core MvvmCross services, the app's platform
+    /// registrations (InitializeFirstChance), the application created and initialized, then
+    /// InitializeLastChance. It runs once.
+    /// </summary>
     public class MvxAndroidSetup
     {
-        public virtual void EnsureInitialized() { }
+        private bool _initialized;
+
+        public virtual void EnsureInitialized()
+        {
+            if (_initialized) return;
+            _initialized = true;
+            var ioc = Mvx.IoCProvider;
+            if (!ioc.CanResolve(typeof(MvvmCross.Logging.IMvxLog)))
+                ioc.RegisterSingleton<MvvmCross.Logging.IMvxLog>(new MvvmCross.Logging.MvxConsoleLog());
+            ioc.RegisterSingleton<MvvmCross.Views.IMvxViewDispatcher>(new MvvmCross.Views.MvxViewDispatcher());
+            ioc.RegisterSingleton<MvvmCross.Navigation.IMvxNavigationService>(new MvvmCross.Navigation.MvxNavigationService());
+            ioc.RegisterSingleton<IMvxViewModelLoader>(new MvxViewModelLoader());
+            ioc.RegisterSingleton<MvvmCross.Views.IMvxViewPresenter>(CreateViewPresenter());
+            InitializeFirstChance();
+            var app = CreateApp();
+            ioc.RegisterSingleton(app);
+            app.Initialize();
+            InitializeLastChance();
+        }
+
+        protected virtual IMvxApplication CreateApp() => throw new InvalidOperationException("No application to create");
+
+        protected virtual MvvmCross.Views.IMvxViewPresenter CreateViewPresenter()
+            => new MvvmCross.Platforms.Android.Presenters.MvxAndroidViewPresenter(new Assembly[0]);
+
         protected virtual void InitializeFirstChance() { }
         protected virtual void InitializeLastChance() { }
     }
 
+    /// <summary>
+    /// Holds the one setup of the process; the application registers its type on OnCreate.
+    /// </summary>
     public class MvxAndroidSetupSingleton
     {
-        public static MvxAndroidSetupSingleton EnsureSingletonAvailable(Context applicationContext) => null;
-        public virtual void EnsureInitialized() { }
+        private static Func<MvxAndroidSetup> s_Factory;
+        private static MvxAndroidSetupSingleton s_Instance;
+        private MvxAndroidSetup _setup;
+
+        public static void RegisterSetupType<TSetup>() where TSetup : MvxAndroidSetup, new() => s_Factory = () => new TSetup();
+
+        public static MvxAndroidSetupSingleton EnsureSingletonAvailable(Context applicationContext)
+            => s_Instance ?? (s_Instance = new MvxAndroidSetupSingleton { _setup = s_Factory() });
+
+        public virtual void EnsureInitialized() => _setup.EnsureInitialized();
     }
 }
 
@@ -110,11 +150,16 @@ namespace MvvmCross.Platforms.Android.Binding.Views
 
 namespace MvvmCross.Platforms.Android.Presenters
 {
+    /// <summary>
+    /// Hands each view model navigated to, or closed, to whoever shows the screens (the host).
+    /// </summary>
     public class MvxAndroidViewPresenter : MvvmCross.Views.IMvxViewPresenter
     {
+        public static MvvmCross.Views.IMvxViewPresenter Host { get; set; }
+
         public MvxAndroidViewPresenter(IEnumerable<Assembly> androidViewAssemblies) { }
-        public virtual Task<bool> Show(IMvxViewModel viewModel) => Task.FromResult(false);
-        public virtual Task<bool> Close(IMvxViewModel viewModel) => Task.FromResult(false);
+        public virtual Task<bool> Show(IMvxViewModel viewModel) => Host?.Show(viewModel) ?? Task.FromResult(false);
+        public virtual Task<bool> Close(IMvxViewModel viewModel) => Host?.Close(viewModel) ?? Task.FromResult(false);
     }
 }
 

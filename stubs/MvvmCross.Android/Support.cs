@@ -49,18 +49,43 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
         public new TViewModel ViewModel { get => (TViewModel)base.ViewModel; set => base.ViewModel = value; }
     }
 
-    public abstract class MvxSplashScreenAppCompatActivity : MvxAppCompatActivity { protected MvxSplashScreenAppCompatActivity(int resourceId = 0) { } }
+    /// <summary>
+    /// The launcher activity: creating it finishes the setup and starts the app's app start.
+    /// </summary>
+    public abstract class MvxSplashScreenAppCompatActivity : MvxAppCompatActivity
+    {
+        protected MvxSplashScreenAppCompatActivity(int resourceId = 0) { }
+
+        protected override void OnCreate(global::Android.OS.Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            MvvmCross.Platforms.Android.Core.MvxAndroidSetupSingleton.EnsureSingletonAvailable(ApplicationContext).EnsureInitialized();
+            Mvx.IoCProvider.Resolve<IMvxAppStart>().Start();
+        }
+    }
 
     public class MvxAppCompatSetup : MvvmCross.Platforms.Android.Core.MvxAndroidSetup { }
 
-    public class MvxAppCompatSetup<TApplication> : MvxAppCompatSetup where TApplication : class, IMvxApplication, new() { }
+    public class MvxAppCompatSetup<TApplication> : MvxAppCompatSetup where TApplication : class, IMvxApplication, new()
+    {
+        protected override IMvxApplication CreateApp() => new TApplication();
+    }
 
+    /// <summary>
+    /// The application: on OnCreate it registers its setup type, which the launcher activity runs.
+    /// </summary>
     public abstract class MvxAppCompatApplication<TMvxAndroidSetup, TApplication> : global::Android.App.Application
         where TMvxAndroidSetup : MvxAppCompatSetup<TApplication>, new()
         where TApplication : class, IMvxApplication, new()
     {
         protected MvxAppCompatApplication() { }
         protected MvxAppCompatApplication(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+        public override void OnCreate()
+        {
+            base.OnCreate();
+            MvvmCross.Platforms.Android.Core.MvxAndroidSetupSingleton.RegisterSetupType<TMvxAndroidSetup>();
+        }
     }
 
     public class MvxAppCompatViewPresenter : MvvmCross.Platforms.Android.Presenters.MvxAndroidViewPresenter
