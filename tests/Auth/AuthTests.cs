@@ -55,6 +55,17 @@ namespace Quatetro.Tests.Auth
         }
 
         [Fact]
+        public void HttpStatusesAndApiCodesMapToTheirErrors()
+        {
+            var handler = new NetworkErrorHandler();
+            Assert.IsType<AuthExceptionNew>(handler.TryHandle(403));
+            Assert.IsType<ResourceNotFoundException>(handler.TryHandle(404));
+            Assert.IsType<ServiceUnavailableException>(handler.TryHandle(502));
+            Assert.IsType<LocalizedException>(handler.TryHandle(20404));
+            Assert.IsType<AuthExceptionNew>(handler.Handle_ApiError(401));
+        }
+
+        [Fact]
         public async Task WrongPasswordEndsInAuthExceptionAndResetsCredentials()
         {
             Settings.ConsumerKey = "stale";

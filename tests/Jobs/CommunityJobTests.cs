@@ -32,6 +32,7 @@ namespace Quatetro.Tests.Jobs
             Assert.Equal(26, news.NewsList.Count);
             Assert.Equal(news.NewsList.Count, news.NewsList.Select(n => n.BaseEntity.ID).Distinct().Count());
             Assert.Contains("26", news.FooterText);
+            Assert.DoesNotContain(news.NewsList, n => n.Summary != null && n.Summary.Contains('%'));
         }
 
         [Fact]
