@@ -29,9 +29,10 @@ namespace Quatetro.Tests.Jobs
                 news.PaginateNext();
                 TestApp.Until(() => !news.ProcessJob.IsBusy && (news.NewsList.Count > count || !news.ProcessJob.HasMorePages));
             }
-            Assert.Equal(26, news.NewsList.Count);
+            Assert.True(news.NewsList.Count > 20);
+            Assert.Equal(news.ProcessJob.Total, news.NewsList.Count);
             Assert.Equal(news.NewsList.Count, news.NewsList.Select(n => n.BaseEntity.ID).Distinct().Count());
-            Assert.Contains("26", news.FooterText);
+            Assert.Contains(news.NewsList.Count.ToString(), news.FooterText);
             Assert.DoesNotContain(news.NewsList, n => n.Summary != null && n.Summary.Contains('%'));
         }
 
