@@ -1,3 +1,4 @@
+using System.Linq;
 using Quatetro.Tests.Support;
 using Quatetro.ViewModels;
 using Xunit;
@@ -22,11 +23,14 @@ namespace Quatetro.Tests.Jobs
             TestApp.Start();
             Enigma.Helpers.Settings.Reset_Credentials();
             var login = TestApp.Show<LoginViewModel>();
-            login.Username = "an";
-            login.Password = "anna-pass";
+            TestApp.Errors.Clear();
+            login.Username = "anna";
+            login.Password = "an";
             login.LoginCommand.Execute(null);
+            TestApp.Until(() => TestApp.Errors.Count > 0);
+            var error = Assert.IsType<Quatetro.Utils.Exceptions.LoginException>(TestApp.Errors.Single());
+            Assert.Equal(login.TextSource.GetText("error_no_credentials"), error.Message);
             Assert.Null(Enigma.Helpers.Settings.ConsumerKey);
-            Assert.Same(login, TestApp.Top<LoginViewModel>());
         }
     }
 }

@@ -15,7 +15,7 @@ namespace MvvmCross.Navigation
     }
 
     /// <summary>
-    /// Builds the view model with constructor injection, calls Prepare(parameter), Prepare(), awaits
+    /// Builds the view model with constructor injection, calls Prepare(), Prepare(parameter), awaits
     /// Initialize(), then asks the registered IMvxViewPresenter to show it. Without a presenter the
     /// view model is still built and the result is false.
     /// </summary>
@@ -28,12 +28,15 @@ namespace MvvmCross.Navigation
         {
             if (!typeof(IMvxViewModel).IsAssignableFrom(viewModelType))
                 throw new ArgumentException(viewModelType + " is not a view model", nameof(viewModelType));
-            return Show((IMvxViewModel)Mvx.IoCProvider.IoCConstruct(viewModelType));
+            var viewModel = (IMvxViewModel)Mvx.IoCProvider.IoCConstruct(viewModelType);
+            viewModel.Prepare();
+            return Show(viewModel);
         }
 
         public Task<bool> Navigate<TViewModel, TParameter>(TParameter param) where TViewModel : IMvxViewModel<TParameter>
         {
             var viewModel = (TViewModel)Mvx.IoCProvider.IoCConstruct(typeof(TViewModel));
+            viewModel.Prepare();
             viewModel.Prepare(param);
             return Show(viewModel);
         }
@@ -43,7 +46,6 @@ namespace MvvmCross.Navigation
 
         async Task<bool> Show(IMvxViewModel viewModel)
         {
-            viewModel.Prepare();
             await viewModel.Initialize();
             return Mvx.IoCProvider.TryResolve<IMvxViewPresenter>(out var presenter) && await presenter.Show(viewModel);
         }

@@ -116,6 +116,7 @@ namespace Server
         public readonly HashSet<(int, int)> TeasersViewed = new HashSet<(int, int)>();                    // (user, news)
         public readonly Dictionary<(int, int), string> EventAnswers = new Dictionary<(int, int), string>(); // (user, event) -> participate/tentative/accept/decline
         public readonly List<object> Insights = new List<object>();
+        public readonly HashSet<string> MediaPaths = new HashSet<string> { Shapes.SystemLogo, Shapes.VideoThumbnail }; // the media files the seed names, served under /media/
         public readonly List<(long At, int User, string Kind, int Id)> PushResets = new List<(long, int, string, int)>();
         private int _nextId = 90000;
 
@@ -126,8 +127,11 @@ namespace Server
 
         public static Store Load(string path)
         {
-            var seed = JsonSerializer.Deserialize<Seed>(File.ReadAllText(path), SeedJson);
-            return new Store(seed);
+            var text = File.ReadAllText(path);
+            var store = new Store(JsonSerializer.Deserialize<Seed>(text, SeedJson));
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(text, "\"(/media/[^\"]+)\""))
+                store.MediaPaths.Add(m.Groups[1].Value);
+            return store;
         }
 
         public static long Now => DateTimeOffset.UtcNow.ToUnixTimeSeconds();

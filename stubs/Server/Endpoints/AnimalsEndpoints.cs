@@ -31,6 +31,27 @@ namespace Server
                 Api.Page(http.Request, a.Videos.Select((v, i) => (v, i)), p => Shapes.Video(http.Request, p.v, p.i),
                          new Dictionary<string, object> { ["is_locked"] = !s.OwnsAnimal(http.Me().Id, a) })));
 
+            // The pedigree page (signed in the query): the animal, its parents and grandparents from the seed, each a wd://animals/{id} link (0: unknown).
+            api.MapGet("/animals/{id:int}/pedigree", (int id, Store s) =>
+            {
+                lock (s.Sync)
+                {
+                    var a = s.Animal(id);
+                    if (a == null) return Results.NotFound();
+                    var html = new System.Text.StringBuilder("<html><body><h1>" + System.Net.WebUtility.HtmlEncode(a.Name) + "</h1>");
+                    void Ancestor(int aid, string role, int depth)
+                    {
+                        var p = aid == 0 ? null : s.Animal(aid);
+                        html.Append("<p style=\"margin-left:" + depth * 2 + "em\">" + role + ": <a href=\"wd://animals/" + (p?.Id ?? 0) + "\">"
+                                    + System.Net.WebUtility.HtmlEncode(p?.Name ?? "?") + "</a></p>");
+                        if (p != null && depth < 2) { Ancestor(p.FatherId, "Father", depth + 1); Ancestor(p.MotherId, "Mother", depth + 1); }
+                    }
+                    Ancestor(a.FatherId, "Father", 1);
+                    Ancestor(a.MotherId, "Mother", 1);
+                    return Results.Content(html.Append("</body></html>").ToString(), "text/html");
+                }
+            });
+
             // Registering uploaded files: {"files":[ident...],"ident":batch,"descriptions":[...],"main":index}; videos also "classic":["1"|"0",...].
             api.MapPost("/animals/{id:int}/images", (int id, HttpContext http, Store s) => AddMedia(http, s, id, false));
             api.MapPost("/animals/{id:int}/videos", (int id, HttpContext http, Store s) => AddMedia(http, s, id, true));
@@ -72,7 +93,7 @@ namespace Server
                 if (!s.OwnsAnimal(me.Id, a)) return Api.Fail(20403, "not your animal");
                 var added = UploadsEndpoints.TakeAll(s, b).Select((up, i) => new MediaSeed
                 {
-                    Id = s.NextId(), Src = UploadsEndpoints.MediaPath(up), Thumbnail = videos ? "/media/videos/thumb.jpg" : UploadsEndpoints.MediaPath(up),
+                    Id = s.NextId(), Src = UploadsEndpoints.MediaPath(up), Thumbnail = videos ? Shapes.VideoThumbnail : UploadsEndpoints.MediaPath(up),
                     Description = UploadsEndpoints.Nth(b.Strs("descriptions"), i), CreatedAt = Store.Now, HasAudio = videos,
                     IsPremium = videos && UploadsEndpoints.Nth(b.Strs("classic"), i) == "0",
                 }).ToList();

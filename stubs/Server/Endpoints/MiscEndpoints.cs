@@ -1,4 +1,4 @@
-// Stand-in for the app's backend (which can't be had): insights, push badge resets, app version, rules PDFs and the registration web page.
+// Stand-in for the app's backend (which can't be had): insights, push badge resets, app version, rules PDFs, the registration and forgotten-password pages.
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -46,11 +46,14 @@ namespace Server
                     }));
             });
 
-            // Host-root pages: reachability and the web registration (which the stand-in cannot do).
+            // Host-root pages: reachability, the web registration and the forgotten-password page (which the stand-in cannot do).
             app.MapGet("/", () => Results.Text("Quatetro backend stand-in"));
             app.MapGet("/apiv2/user_register/index", () => Results.Content(
                 "<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>Register</title></head><body><h1>Registration</h1>"
                 + "<p>New accounts cannot be made on this stand-in server; sign in with a seed user.</p></body></html>", "text/html; charset=utf-8"));
+            app.MapGet("/password/forgot", () => Results.Content(
+                "<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>Forgot password</title></head><body><h1>Forgot password</h1>"
+                + "<p>This stand-in server sends no e-mail; the seed users' passwords are in the README.</p></body></html>", "text/html; charset=utf-8"));
         }
 
         private static IResult Reset(HttpContext http, Store s, string kind, int id)

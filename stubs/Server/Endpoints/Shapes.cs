@@ -7,6 +7,8 @@ namespace Server
 {
     public static class Shapes
     {
+        public const string SystemLogo = "/media/system/logo.png", VideoThumbnail = "/media/videos/thumb.jpg";
+
         // Member; street, phones and e-mail only for the member and their contacts. full=false gives the short form (lists).
         public static object Member(Store s, HttpRequest r, User u, int viewer, bool full = true)
         {
@@ -118,7 +120,7 @@ namespace Server
             {
                 id = n.Id, news_type = n.Type, title = n.Title, subtitle = n.Subtitle, content = n.Content, created_at = n.CreatedAt,
                 creator = creator == null
-                    ? new { id = 0, name = "Quatetro", thumbnail = r.Url("/media/system/logo.png"), role = 500 }
+                    ? new { id = 0, name = "Quatetro", thumbnail = r.Url(SystemLogo), role = 500 }
                     : new { id = creator.Id, name = creator.DisplayName, thumbnail = r.Url(creator.Profile.Image), role = creator.Role },
                 referrer = n.Refs.Select(id => Referrer(s, r, n.Type, id)).Where(x => x != null).ToList(),
                 media = NewsMedia(s, n).Select(m => new

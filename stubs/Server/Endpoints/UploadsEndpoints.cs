@@ -63,16 +63,20 @@ namespace Server
                 }
             });
 
-            // Uploaded files by ident, anything else a tiny placeholder (PNG picture, PDF, empty video).
+            // Uploaded files by ident, and the seed's files as tiny placeholders (PNG picture, PDF, empty video, HTML page); 404 for anything else.
             app.MapGet("/media/{**path}", (string path, Store s) =>
             {
                 path ??= "";
-                if (path.StartsWith("uploads/"))
-                    lock (s.Sync)
-                        if (s.Uploads.TryGetValue(Path.GetFileNameWithoutExtension(path), out var up)) return Results.Bytes(up.Data, up.Mime);
+                lock (s.Sync)
+                {
+                    if (path.StartsWith("uploads/") && s.Uploads.TryGetValue(Path.GetFileNameWithoutExtension(path), out var up))
+                        return Results.Bytes(up.Data, up.Mime);
+                    if (!s.MediaPaths.Contains("/media/" + path)) return Results.NotFound();
+                }
                 var ext = Path.GetExtension(path).ToLowerInvariant();
                 return ext == ".pdf" ? Results.Bytes(Pdf, "application/pdf")
                      : ext == ".mp4" || ext == ".m3u8" ? Results.Bytes(Array.Empty<byte>(), "video/mp4")
+                     : ext == ".html" ? Results.Content("<html><body><p>" + Path.GetFileName(path) + "</p></body></html>", "text/html")
                      : Results.Bytes(Png, "image/png");
             });
         }
