@@ -46,10 +46,19 @@ namespace MvvmCross.Platforms.Android.Core
             ioc.RegisterSingleton<MvvmCross.Navigation.IMvxNavigationService>(new MvvmCross.Navigation.MvxNavigationService());
             ioc.RegisterSingleton<IMvxViewModelLoader>(new MvxViewModelLoader());
             ioc.RegisterSingleton<MvvmCross.Views.IMvxViewPresenter>(CreateViewPresenter());
+            // MvvmCross's own plug-ins (File, Network) register themselves as the setup loads them.
+            ioc.RegisterSingleton<MvvmCross.Plugin.File.IMvxFileStore>(new MvvmCross.Plugin.File.MvxIoFileStore());
+            ioc.RegisterSingleton<MvvmCross.Plugin.Network.Reachability.IMvxReachability>(new MvvmCross.Plugin.Network.Reachability.MvxReachability());
+            var targets = new MvvmCross.Binding.Bindings.Target.Construction.MvxTargetBindingFactoryRegistry();
+            ioc.RegisterSingleton<MvvmCross.Binding.Bindings.Target.Construction.IMvxTargetBindingFactoryRegistry>(targets);
+            var converters = new MvvmCross.Converters.MvxValueConverterRegistry();
+            ioc.RegisterSingleton<MvvmCross.Converters.IMvxValueConverterRegistry>(converters);
             InitializeFirstChance();
             var app = CreateApp();
             ioc.RegisterSingleton(app);
             app.Initialize();
+            FillTargetFactories(targets);
+            FillValueConverters(converters);
             InitializeLastChance();
         }
 
@@ -59,6 +68,8 @@ namespace MvvmCross.Platforms.Android.Core
             => new MvvmCross.Platforms.Android.Presenters.MvxAndroidViewPresenter(new Assembly[0]);
 
         protected virtual void InitializeFirstChance() { }
+        protected virtual void FillTargetFactories(MvvmCross.Binding.Bindings.Target.Construction.IMvxTargetBindingFactoryRegistry registry) { }
+        protected virtual void FillValueConverters(MvvmCross.Converters.IMvxValueConverterRegistry registry) { }
         protected virtual void InitializeLastChance() { }
     }
 
@@ -142,7 +153,7 @@ namespace MvvmCross.Platforms.Android.Binding.Views
     public class MvxListView : ListView
     {
         public MvxListView(Context context, IAttributeSet attrs) : this(context, attrs, new MvxAdapter(context)) { }
-        public MvxListView(Context context, IAttributeSet attrs, IMvxAdapter adapter) : base(context, attrs) { }
+        public MvxListView(Context context, IAttributeSet attrs, IMvxAdapter adapter) : base(context, attrs) { Adapter = adapter; }
         protected MvxListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public new IMvxAdapter Adapter { get; set; }
     }

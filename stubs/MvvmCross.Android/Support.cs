@@ -96,10 +96,11 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
 
 namespace MvvmCross.Droid.Support.V7.RecyclerView.ItemTemplates
 {
-    public interface IMvxTemplateSelector { int GetItemLayoutId(int fromViewType); }
+    public interface IMvxTemplateSelector { int GetItemViewType(object forItemObject); int GetItemLayoutId(int fromViewType); }
 
     public abstract class MvxTemplateSelector<TItem> : IMvxTemplateSelector where TItem : class
     {
+        public int GetItemViewType(object forItemObject) => SelectItemViewType(forItemObject as TItem);
         public abstract int GetItemLayoutId(int fromViewType);
         protected abstract int SelectItemViewType(TItem forItemObject);
     }

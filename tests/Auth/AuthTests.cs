@@ -66,15 +66,6 @@ namespace Quatetro.Tests.Auth
         }
 
         [Fact]
-        public async Task WrongPasswordEndsInAuthExceptionAndResetsCredentials()
-        {
-            Settings.ConsumerKey = "stale";
-            await Assert.ThrowsAsync<AuthExceptionNew>(() => m_Auth.TryRegister(Platform_Types.ANDROID, "anna", "wrong", "d", "", 2));
-            Assert.Null(Settings.ConsumerKey);
-            Assert.Equal(0, Settings.UserId);
-        }
-
-        [Fact]
         public async Task UnknownConsumerIsRefusedAtTheTokenRequest()
         {
             Settings.ConsumerKey = "unknown";

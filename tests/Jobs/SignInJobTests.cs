@@ -18,6 +18,23 @@ namespace Quatetro.Tests.Jobs
         }
 
         [Fact]
+        public void WrongPasswordShowsTheInvalidCredentialsText()
+        {
+            TestApp.Start();
+            Enigma.Helpers.Settings.Reset_Credentials();
+            var login = TestApp.Show<LoginViewModel>();
+            TestApp.Errors.Clear();
+            login.Username = "anna";
+            login.Password = "wrong-pass";
+            login.LoginCommand.Execute(null);
+            TestApp.Until(() => TestApp.Errors.Count > 0);
+            var error = Assert.IsType<Quatetro.Utils.Exceptions.LoginException>(TestApp.Errors.Single());
+            Assert.Equal(login.TextSource.GetText("error_invalid_credentials"), error.Message);
+            Assert.Null(Enigma.Helpers.Settings.ConsumerKey);
+            Assert.Same(login, TestApp.Top<LoginViewModel>());
+        }
+
+        [Fact]
         public void LoginRefusesShortCredentialsWithoutCallingTheServer()
         {
             TestApp.Start();

@@ -166,7 +166,7 @@ namespace Quatetro.ViewModels
             AnimalVideo,
             AlbumImage,
             AnimalProfileImage,
-            MemberProfileImage
+            MemberProfileImage, CHAT, EVENTREPORT, POI
         }
 
         public enum MediaPickerType

@@ -111,7 +111,7 @@ namespace Quatetro.ViewModels
       {
         Header,
         ProfileInfo,
-        NormalItem
+        NormalItem, Outer
       }
       public enum MoreClickActionType
       {

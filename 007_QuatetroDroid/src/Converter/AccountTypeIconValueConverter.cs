@@ -1,6 +1,6 @@
 using System;
 using System.Globalization;
-using Quatetro.Domains.Member;
+using static Quatetro.Domains.Member;
 using MvvmCross.Converters;
 
 namespace Quatetro.Droid.Converter
@@ -16,7 +16,7 @@ namespace Quatetro.Droid.Converter
             int bgRess = 0;
             switch (value)
             {
-                case AccountTypes.Paid1DollarPerMonth:
+                case AccountTypes.Classic:
                     if (parameter is bool && (bool)parameter)
                     {
                         bgRess = Resource.Drawable.icon_bg_blue;
@@ -26,10 +26,10 @@ namespace Quatetro.Droid.Converter
                         bgRess = Resource.Drawable.btn_bg_outline_blue;
                     }
                     break;
-                case AccountTypes.Paid3DollarsPerMonth:
-                case AccountTypes.Paid5DollarsPerMonth:
-                case AccountTypes.Paid8DollarsPerMonth:
-                case AccountTypes.Paid9DollarsPerMonth:
+                case AccountTypes.Moderator:
+                case AccountTypes.Inhouse_Moderator:
+                case AccountTypes.Hidden_Inhouse_Moderator:
+                case AccountTypes.Admin:
                     if (parameter is bool && (bool)parameter)
                     {
                         bgRess = Resource.Drawable.icon_bg_yellow;
@@ -39,8 +39,8 @@ namespace Quatetro.Droid.Converter
                         bgRess = Resource.Drawable.btn_bg_outline_yellow;
                     }
                     break;
-                case AccountTypes.Paid4DollarsPerMonth:
-                case AccountTypes.Paid2DollarsPerMonth:
+                case AccountTypes.Paytool:
+                case AccountTypes.Premium:
                     if (parameter is bool && (bool)parameter)
                     {
                         bgRess = Resource.Drawable.icon_bg_orange;

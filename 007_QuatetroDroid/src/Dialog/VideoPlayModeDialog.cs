@@ -52,13 +52,13 @@ namespace Quatetro.Droid.Dialog
 			// Order shown: Always (cellular and WLAN), WLAN only, Never.
 			items.AddItem(new OptionItem<AutoPlay_VideoMode>(langService.GetText("item_videoModePlay_CelluarWifi", "SettingsViewModel", "Quatetro"),
 			                                                 langService.GetText("item_videoModePlay_On_Description", "SettingsViewModel", "Quatetro"),
-			                                                 0, false, AutoPlay_VideoMode.Always));
+			                                                 0, false, AutoPlay_VideoMode.On));
 			items.AddItem(new OptionItem<AutoPlay_VideoMode>(langService.GetText("item_videoModePlay_WifiOnly", "SettingsViewModel", "Quatetro"),
 			                                                 langService.GetText("item_videoModePlay_WifiOnly_Description", "SettingsViewModel", "Quatetro"),
-			                                                 0, false, AutoPlay_VideoMode.WLAN));
+			                                                 0, false, AutoPlay_VideoMode.WifiOnly));
 			items.AddItem(new OptionItem<AutoPlay_VideoMode>(langService.GetText("item_videoModePlay_Never", "SettingsViewModel", "Quatetro"),
 			                                                 langService.GetText("item_videoModePlay_Never_Description", "SettingsViewModel", "Quatetro"),
-			                                                 0, false, AutoPlay_VideoMode.Never));
+			                                                 0, false, AutoPlay_VideoMode.Off));
 			items.CurrentItem = AutoPlayVideoMode;
 			return items;
 		}

@@ -6,7 +6,6 @@ using MvvmCross.Platforms.Android.Presenters.Attributes;
 using Joker.Droid.Controls.ListViewWithHeader;
 using Quatetro.ViewModels.Search;
 using Quatetro.Services.Workflow;
-using Quatetro.Services.Messages;
 using Mvx = MvvmCross.Mvx;
 using Android.Widget;
 using Parcelable = Android.OS.IParcelable;

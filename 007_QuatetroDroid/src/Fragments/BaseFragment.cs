@@ -11,10 +11,7 @@ namespace Quatetro.Droid.Fragments
 	using Quatetro.Services;
 	using MvvmCross.Platforms.Android.Binding.BindingContext;
 	using MvvmCross.Base;
-	using Joker.Dialog;
 	using MvvmCross.Commands;
-	using Joker.Dialog.Inner;
-	using Joker.Extensions;
 	using MvvmCross.Binding.BindingContext;
 	using Joker;
 	using MvvmCross.Platforms.Android.Core;

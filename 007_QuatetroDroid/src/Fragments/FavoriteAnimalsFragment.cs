@@ -6,8 +6,6 @@ namespace Quatetro.Droid.Fragments {
 
 	using Joker.Droid.Controls.ListViewWithHeader;
 
-	using Quatetro.Droid.Controls.Adapters;
-	using Quatetro.Droid.Controls.View;
 	using Quatetro.ViewModels.Common;
 	using Quatetro.ViewModels.Favorites;
 

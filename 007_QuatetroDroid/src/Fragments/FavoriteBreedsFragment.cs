@@ -8,10 +8,6 @@ namespace Quatetro.Droid.Fragments
     using Joker.Droid.Controls.ListViewWithHeader;
     using Joker.Droid.Extensions;
 
-    using Quatetro.Droid.Controls.Adapters;
-    using Quatetro.Droid.Controls.View;
-    using Quatetro.Droid.Converters;
-    using Quatetro.Droid.Converters.Math;
     using Quatetro.ViewModels.Common;
     using Quatetro.ViewModels.Favorites;
     using Quatetro.ViewModels.Messages;

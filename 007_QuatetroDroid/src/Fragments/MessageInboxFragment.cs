@@ -8,11 +8,8 @@ namespace Quatetro.Droid.Fragments {
 
 	using Joker.Droid.Controls.ListViewWithHeader;
 
-	using Quatetro.Droid.Controls.Adapters;
-	using Quatetro.Droid.Controls.View;
 	using Quatetro.ViewModels;
 	using Quatetro.ViewModels.Common;
-	using Quatetro.ViewModels.Common.Item;
 	using Quatetro.ViewModels.Messages;
 
 	using MvvmCross.Binding.BindingContext;
@@ -72,7 +69,7 @@ namespace Quatetro.Droid.Fragments {
 
 			inflatedView.FindViewById<FloatingActionButton>(Resource.Id.write_message_action).Click += (sender, e) =>
 			{
-				this.ViewModel.NewMessageCommand.Execute();
+				this.ViewModel.NewMessageCommand.Execute(null);
 			};
 
 			return inflatedView;

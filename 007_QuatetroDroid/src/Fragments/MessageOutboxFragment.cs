@@ -6,7 +6,6 @@ using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Presenters.Attributes;
 using Joker.Droid.Controls.ListViewWithHeader;
 using Quatetro.Services.Workflow;
-using Quatetro.Services.Messages;
 using Java.Util.Concurrent;
 using Android.Runtime;
 using Android.Widget;

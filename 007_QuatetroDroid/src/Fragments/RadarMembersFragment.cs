@@ -37,7 +37,7 @@ using Quatetro.RadarWebService.ResponseModel;
 
 namespace Quatetro.Droid.Fragments
 {
-    [MvxFragmentPresentation(typeof(RadarViewModel), Resource.Layout.FragmentRadar, popBackStackImmediateFlag: MvxPopBackStack.Inclusive)]
+    [MvxFragmentPresentation(typeof(RadarViewModel), Resource.Id.content_frame, popBackStackImmediateFlag: MvxPopBackStack.Inclusive)]
     [Register("quatetro.droid.fragments.RadarMembersFragment")]
     public class RadarMembersFragment : BaseFragment<RadarMembersViewModel>, ISensorEventListener, SeekBar.IOnSeekBarChangeListener, RadarGame.Listener.IActionCallbackRadarGame, Java.Lang.IRunnable
     {
@@ -1243,51 +1243,51 @@ namespace Quatetro.Droid.Fragments
             {
                 if (ConstantsDroid.MAX_MEDIUM >= m_DeviceDensity)
                 {
-                    return DensityType.medium;
+                    return DensityType.Medium;
                 }
                 else if (ConstantsDroid.MIN_HIGH <= m_DeviceDensity && ConstantsDroid.MAX_HIGH >= m_DeviceDensity)
                 {
-                    return DensityType.high;
+                    return DensityType.High;
                 }
                 else if (ConstantsDroid.MIN_XHIGH <= m_DeviceDensity && ConstantsDroid.MAX_XHIGH >= m_DeviceDensity)
                 {
-                    return DensityType.xhigh;
+                    return DensityType.Xhigh;
                 }
 
-                return DensityType.xxhigh;
+                return DensityType.Xxhigh;
             }
             else if (deviceInchs >= ConstantsDroid.DEVICE_INCH_TEN)
             {
                 if (ConstantsDroid.MAX_MEDIUM >= m_DeviceDensity)
                 {
-                    return DensityType.high;
+                    return DensityType.High;
                 }
                 else if (ConstantsDroid.MIN_HIGH <= m_DeviceDensity && ConstantsDroid.MAX_HIGH >= m_DeviceDensity)
                 {
-                    return DensityType.xhigh;
+                    return DensityType.Xhigh;
                 }
 
-                return DensityType.xxhigh;
+                return DensityType.Xxhigh;
             }
 
             if (ConstantsDroid.MAX_MEDIUM >= m_DeviceDensity)
             {
-                return DensityType.low;
+                return DensityType.Low;
             }
             else if (ConstantsDroid.MIN_HIGH <= m_DeviceDensity && ConstantsDroid.MAX_HIGH >= m_DeviceDensity)
             {
-                return DensityType.medium;
+                return DensityType.Medium;
             }
             else if (ConstantsDroid.MIN_XHIGH <= m_DeviceDensity && ConstantsDroid.MAX_XHIGH >= m_DeviceDensity)
             {
-                return DensityType.high;
+                return DensityType.High;
             }
             else if (ConstantsDroid.MIN_XXHIGH <= m_DeviceDensity && ConstantsDroid.MAX_XXHIGH >= m_DeviceDensity)
             {
-                return DensityType.xhigh;
+                return DensityType.Xhigh;
             }
 
-            return DensityType.xxhigh;
+            return DensityType.Xxhigh;
         }
 
         public List<RadarMember> GetSelectedMembers()

@@ -12,7 +12,7 @@ namespace Quatetro.Droid.Services
 	/// </summary>
 	public class DeviceInformation : IDeviceInformation
 	{
-		public Platform_Types Platform => Platform_Types.Android;
+		public Platform_Types Platform => Platform_Types.ANDROID;
 
 		public string Device => Build.Model;
 

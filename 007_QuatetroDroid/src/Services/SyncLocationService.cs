@@ -54,7 +54,7 @@ namespace Quatetro.Droid.Services
 
         Android.Locations.Location _lastKnownLocation;
 
-        Timer _lastKnownLocationFetchTimer;
+        System.Timers.Timer _lastKnownLocationFetchTimer;
 
         #endregion Private fields
 
@@ -129,7 +129,7 @@ namespace Quatetro.Droid.Services
             // checks _googleApiClient for null falls back to a false broadcast.
             if (UtilityDroid.GetInstance().CheckLocationPermission(_context))
             {
-                _lastKnownLocationFetchTimer = new Timer();
+                _lastKnownLocationFetchTimer = new System.Timers.Timer();
                 _lastKnownLocationFetchTimer.Interval = LAST_KNOWN_LOC_FETCH_TIMER_INTERVAL_IN_MILLISECONDS;
                 // Fires once after two minutes as a fallback in case no fused update arrives;
                 // OnLocationChanged stops the service, so a single shot is enough.

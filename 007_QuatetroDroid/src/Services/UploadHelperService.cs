@@ -88,7 +88,8 @@ namespace Quatetro.Droid.Services
         {
             switch (mediaType)
             {
-                case ViewModels.MediaUploadViewModel.MediaTypes.PROFILE:
+                case ViewModels.MediaUploadViewModel.MediaTypes.AnimalProfileImage:
+                case ViewModels.MediaUploadViewModel.MediaTypes.MemberProfileImage:
                 case ViewModels.MediaUploadViewModel.MediaTypes.CHAT:
                 case ViewModels.MediaUploadViewModel.MediaTypes.EVENTREPORT:
                 case ViewModels.MediaUploadViewModel.MediaTypes.POI:
@@ -96,7 +97,7 @@ namespace Quatetro.Droid.Services
                     // keep the plain uri, and then an ident is appended with '&' and no '?'.
                     uri = string.Format("{0}?job=9", uri);
                     break;
-                case ViewModels.MediaUploadViewModel.MediaTypes.ALBUM:
+                case ViewModels.MediaUploadViewModel.MediaTypes.AlbumImage:
                     uri = string.Format("{0}?job=10", uri);
 
                     break;
@@ -270,7 +271,7 @@ namespace Quatetro.Droid.Services
                             continue;
                         }
 
-                        if (mediaType == MediaUploadViewModel.MediaTypes.PROFILE || mediaType == MediaUploadViewModel.MediaTypes.CHAT || mediaType == MediaUploadViewModel.MediaTypes.POI || mediaType == MediaUploadViewModel.MediaTypes.EVENTREPORT)
+                        if (mediaType == MediaUploadViewModel.MediaTypes.AnimalProfileImage || mediaType == MediaUploadViewModel.MediaTypes.MemberProfileImage || mediaType == MediaUploadViewModel.MediaTypes.CHAT || mediaType == MediaUploadViewModel.MediaTypes.POI || mediaType == MediaUploadViewModel.MediaTypes.EVENTREPORT)
                         {
                             if (identResult.Error != 0 || !identResult.Complete)
                             {
@@ -282,7 +283,7 @@ namespace Quatetro.Droid.Services
 
                         // For albums, error codes 202 and 101 still count as success, but Complete
                         // must always be true for every type.
-                        if ((mediaType == MediaUploadViewModel.MediaTypes.ALBUM && identResult.Error != 0 && identResult.Error != 202 && identResult.Error != 101) || !identResult.Complete) //(XLUP_MEDIA_PROCESSING_STARTED_CODE - dummy file - album)
+                        if ((mediaType == MediaUploadViewModel.MediaTypes.AlbumImage && identResult.Error != 0 && identResult.Error != 202 && identResult.Error != 101) || !identResult.Complete) //(XLUP_MEDIA_PROCESSING_STARTED_CODE - dummy file - album)
                         {
                             OnFileError?.Invoke(file, new TypeEventArgs<IdentJsonResult>(identResult));
                             continue;

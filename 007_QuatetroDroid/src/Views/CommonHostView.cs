@@ -13,7 +13,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Java.Interop;
 using Quatetro;
-using Quatetro.Droid.Utils.Device;
 using Quatetro.Droid.Utils.Threading;
 using Quatetro.Services;
 using Quatetro.ViewModels.Common;
@@ -133,8 +132,8 @@ namespace Quatetro.Droid.Views
 
             // This is refreshed on each resume so the globals follow rotation and whichever
             // activity is in front.
-            App.Display_Orientation = (Resources.Configuration.Orientation == Android.Content.Res.Orientation.Landscape) ? App.DisplayOrientation.Landscape : App.DisplayOrientation.Portrait;
-            App.Display_Size = (IsTablet(this)) ? App.DisplaySize.Tablet : App.DisplaySize.Phone;
+            Quatetro.App.Display_Orientation = (Resources.Configuration.Orientation == Android.Content.Res.Orientation.Landscape) ? Quatetro.App.DisplayOrientation.Landscape : Quatetro.App.DisplayOrientation.Portrait;
+            Quatetro.App.Display_Size = (IsTablet(this)) ? Quatetro.App.DisplaySize.Tablet : Quatetro.App.DisplaySize.Phone;
         }
 
         protected override void OnPause()

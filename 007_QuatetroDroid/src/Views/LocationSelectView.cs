@@ -1,5 +1,6 @@
 using System;
 using Android.App;
+using Result = Android.App.Result;
 using Android.Content;
 using Android.Gms.Common;
 using Android.Gms.Maps;

@@ -12,7 +12,6 @@ using System.Linq;
 using Android.Runtime;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Quatetro.Services.Hockey;
 using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
 using Android.Content;

@@ -4,7 +4,6 @@ using Android.OS;
 using Android.Support.V4.Widget;
 using Android.Support.V7.App;
 using Android.Views;
-using Quatetro.Droid.Tools;
 using MvvmCross.Binding.BindingContext;
 using Quatetro.Droid.Controls;
 using Quatetro.Droid.Controls.ViewPageIndicator;

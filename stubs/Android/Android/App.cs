@@ -20,7 +20,7 @@ namespace Android.App
     {
         public Activity() { }
         protected Activity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-        public Application Application => null;
+        public Application Application => (Application)Application.Context;
         public Window Window => null;
         public virtual IWindowManager WindowManager => null;
         public virtual LayoutInflater LayoutInflater => null;
@@ -34,6 +34,9 @@ namespace Android.App
         public virtual void SetContentView(int layoutResID) { }
         public virtual void SetContentView(View view) { }
         public virtual void Finish() { }
+        public virtual Intent Intent { get; set; }
+        public void SetResult([GeneratedEnum] Result resultCode) { }
+        public void SetResult([GeneratedEnum] Result resultCode, Intent data) { }
         public virtual void InvalidateOptionsMenu() { }
         public virtual void OnBackPressed() { }
         public virtual bool OnCreateOptionsMenu(IMenu menu) => false;
@@ -41,7 +44,13 @@ namespace Android.App
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults) { }
         public virtual void OnLowMemory() { }
         public virtual void OnTrimMemory([GeneratedEnum] TrimMemory level) { }
-        protected virtual void OnCreate(Bundle savedInstanceState) { }
+        internal void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
+
+        protected virtual void OnCreate(Bundle savedInstanceState)
+        {
+            if (((Plugin.CurrentActivity.CrossCurrentActivity)Plugin.CurrentActivity.CrossCurrentActivity.Current).Initialized)
+                Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = this;
+        }
         protected virtual void OnResume() { }
         protected virtual void OnPause() { }
         protected virtual void OnSaveInstanceState(Bundle outState) { }
@@ -50,9 +59,9 @@ namespace Android.App
 
     public class Application : ContextWrapper
     {
-        public Application() { }
-        protected Application(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-        public static Context Context => null;
+        public Application() { Context = this; }
+        protected Application(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { Context = this; }
+        public static Context Context { get; private set; }
         public virtual void OnCreate() { }
     }
 
@@ -60,7 +69,7 @@ namespace Android.App
     {
         public Service() { }
         protected Service(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-        public Application Application => null;
+        public Application Application => (Application)Application.Context;
         public virtual IBinder OnBind(Intent intent) => null;
         public virtual void OnCreate() { }
         public virtual void OnDestroy() { }
@@ -93,7 +102,7 @@ namespace Android.App
         public class Builder : Java.Lang.Object
         {
             public Builder(Context context) { }
-            public AlertDialog Create() => null;
+            public AlertDialog Create() => new AlertDialog();
             public Builder SetIcon(int iconId) => this;
             public Builder SetTitle(string title) => this;
             public Builder SetMessage(string message) => this;
@@ -104,6 +113,7 @@ namespace Android.App
             public Builder SetNeutralButton(string text, IDialogInterfaceOnClickListener listener) => this;
             public Builder SetOnCancelListener(IDialogInterfaceOnCancelListener listener) => this;
             public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler) => this;
+            public Builder SetSingleChoiceItems(Widget.IListAdapter adapter, int checkedItem, EventHandler<DialogClickEventArgs> handler) => this;
         }
     }
 
@@ -161,6 +171,12 @@ namespace Android.App
             public Request SetDestinationInExternalPublicDir(string dirType, string subPath) => this;
             public Request SetNotificationVisibility([GeneratedEnum] DownloadVisibility visibility) => this;
         }
+    }
+
+    // What the system uses to create an activity; the host calls it for the launcher.
+    public class Instrumentation : Java.Lang.Object
+    {
+        public virtual void CallActivityOnCreate(Activity activity, Bundle icicle) => activity.PerformCreate(icicle);
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -11,6 +11,7 @@ namespace Android.Content
     public abstract class Context : Java.Lang.Object
     {
         public const string DownloadService = "download";
+        public const string LocationService = "location";
         public const string InputMethodService = "input_method";
         public const string LayoutInflaterService = "layout_inflater";
         public const string NotificationService = "notification";
@@ -18,10 +19,11 @@ namespace Android.Content
         public const string TelephonyService = "phone";
         protected Context() { }
         protected Context(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-        public virtual Context ApplicationContext => null;
+        // One application per process; the installed package is the application's assembly.
+        public virtual Context ApplicationContext => Android.App.Application.Context;
         public virtual ContentResolver ContentResolver => null;
-        public virtual PM.PackageManager PackageManager => null;
-        public virtual string PackageName => null;
+        public virtual PM.PackageManager PackageManager => new PM.AssemblyPackageManager();
+        public virtual string PackageName => ApplicationContext?.GetType().Assembly.GetName().Name;
         public virtual Res.Resources Resources => null;
         public virtual Res.Resources.Theme Theme => null;
         public virtual Java.Lang.Object GetSystemService(string name) => null;
@@ -29,6 +31,8 @@ namespace Android.Content
         public virtual void StartActivity(Intent intent) { }
         public virtual ComponentName StartService(Intent service) => null;
         public virtual void SendBroadcast(Intent intent) { }
+        public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) => null;
+        public virtual void UnregisterReceiver(BroadcastReceiver receiver) { }
         public Res.TypedArray ObtainStyledAttributes(int[] attrs) => null;
         public Res.TypedArray ObtainStyledAttributes(int resid, int[] attrs) => null;
         public Res.TypedArray ObtainStyledAttributes(Util.IAttributeSet set, int[] attrs) => null;
@@ -43,6 +47,15 @@ namespace Android.Content
 
     public sealed class ComponentName : Java.Lang.Object { }
 
+    public abstract class BroadcastReceiver : Java.Lang.Object
+    {
+        public BroadcastReceiver() { }
+        protected BroadcastReceiver(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public abstract void OnReceive(Context context, Intent intent);
+    }
+
+    public class IntentFilter : Java.Lang.Object { public IntentFilter(string action) { } }
+
     public class ContentResolver : Java.Lang.Object
     {
         public Database.ICursor Query(Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) => null;
@@ -53,7 +66,7 @@ namespace Android.Content
     public class CursorLoader : Java.Lang.Object
     {
         public CursorLoader(Context context, Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) { }
-        public Database.ICursor LoadInBackground() => null;
+        public Database.ICursor LoadInBackground() => new Database.EmptyCursor();
     }
 
     public interface IDialogInterface { }
@@ -62,7 +75,7 @@ namespace Android.Content
 
     public class DialogClickEventArgs : EventArgs { public int Which { get; } }
 
-    public class Intent : Java.Lang.Object
+    public class Intent : Java.Lang.Object, OS.IParcelable
     {
         public const string ActionCall = "android.intent.action.CALL";
         public const string ActionDial = "android.intent.action.DIAL";
@@ -70,13 +83,17 @@ namespace Android.Content
         public const string ActionSendto = "android.intent.action.SENDTO";
         public const string ActionView = "android.intent.action.VIEW";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
+        public const string CategoryOpenable = "android.intent.category.OPENABLE";
         public const string ExtraEmail = "android.intent.extra.EMAIL";
+        public const string ExtraInitialIntents = "android.intent.extra.INITIAL_INTENTS";
         public Intent() { }
         public Intent(string action) { }
         public Intent(string action, Net.Uri uri) { }
         public Intent(Context packageContext, Type type) { }
         public Net.Uri Data => null;
         public string DataString => null;
+        public virtual string Action => null;
+        public bool GetBooleanExtra(string name, bool defaultValue) => defaultValue;
         public static Intent CreateChooser(Intent target, string title) => null;
         public Intent AddCategory(string category) => this;
         public Intent AddFlags(ActivityFlags flags) => this;
@@ -87,6 +104,9 @@ namespace Android.Content
         public Intent PutExtra(string name, int value) => this;
         public Intent PutExtra(string name, string[] value) => this;
         public Intent PutExtra(string name, OS.IParcelable value) => this;
+        public Intent PutExtra(string name, OS.IParcelable[] value) => this;
+        public Intent PutParcelableArrayListExtra(string name, System.Collections.Generic.IList<OS.IParcelable> value) => this;
+        public int GetIntExtra(string name, int defaultValue) => defaultValue;
         public Intent PutExtras(OS.Bundle extras) => this;
         public System.Collections.IList GetParcelableArrayListExtra(string name) => null;
         public ComponentName ResolveActivity(PM.PackageManager pm) => null;
@@ -112,6 +132,18 @@ namespace Android.Content.PM
         public abstract Intent GetLaunchIntentForPackage(string packageName);
         public class NameNotFoundException : Java.Lang.Exception { }
     }
+
+    // The application's assembly version stands for the package's versionName (major.minor) and versionCode (major).
+    internal class AssemblyPackageManager : PackageManager
+    {
+        public override PackageInfo GetPackageInfo(string packageName, [GeneratedEnum] PackageInfoFlags flags)
+        {
+            var version = Android.App.Application.Context.GetType().Assembly.GetName().Version;
+            return new PackageInfo { VersionName = version.ToString(2), VersionCode = version.Major };
+        }
+        public override ApplicationInfo GetApplicationInfo(string packageName, [GeneratedEnum] PackageInfoFlags flags) => new ApplicationInfo();
+        public override Intent GetLaunchIntentForPackage(string packageName) => null;
+    }
 }
 
 namespace Android.Content.Res
@@ -128,7 +160,7 @@ namespace Android.Content.Res
         public ScreenLayout ScreenLayout { get; set; }
     }
 
-    public class TypedArray : Java.Lang.Object { public bool GetBoolean(int index, bool defValue) => defValue; public void Recycle() { } }
+    public class TypedArray : Java.Lang.Object { public int IndexCount => 0; public int GetIndex(int at) => 0; public bool GetBoolean(int index, bool defValue) => defValue; public int GetResourceId(int index, int defValue) => defValue; public void Recycle() { } }
 
     public class Resources : Java.Lang.Object
     {

@@ -23,7 +23,18 @@ namespace Android.Graphics
 
     public class Matrix : Java.Lang.Object { public bool PostRotate(float degrees) => false; }
 
-    public class Paint : Java.Lang.Object { }
+    public class Paint : Java.Lang.Object
+    {
+        public Color Color { get; set; }
+        public bool AntiAlias { get; set; }
+        public float StrokeWidth { get; set; }
+    }
+
+    public class Canvas : Java.Lang.Object
+    {
+        public virtual void DrawCircle(float cx, float cy, float radius, Paint paint) { }
+        public virtual void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint) { }
+    }
 
     public class Point : Java.Lang.Object { public int X { get; set; } public int Y { get; set; } }
 

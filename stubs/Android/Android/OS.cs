@@ -18,6 +18,7 @@ namespace Android
     {
         public static class Attribute { public const int ActionBarSize = 16843499; }
         public static class Id { public const int Content = 16908290; public const int Home = 16908332; }
+        public static class String { public const int Ok = 17039370; }
     }
 }
 
@@ -62,6 +63,8 @@ namespace Android.OS
         public static Java.IO.File GetExternalStoragePublicDirectory(string type) => null;
     }
 
+    public sealed class Looper : Java.Lang.Object { public static Looper MainLooper => null; }
+
     public class Handler : Java.Lang.Object
     {
         public Handler() { }
@@ -98,8 +101,23 @@ namespace Android.Database
         int GetColumnIndex(string columnName);
         int GetColumnIndexOrThrow(string columnName);
         string GetString(int columnIndex);
+        long GetLong(int columnIndex);
         bool MoveToFirst();
         bool MoveToNext();
+    }
+
+    // What a content provider of the stand-in device answers: no rows.
+    internal sealed class EmptyCursor : Java.Lang.Object, ICursor
+    {
+        public int Count => 0;
+        public bool IsAfterLast => true;
+        public void Close() { }
+        public int GetColumnIndex(string columnName) => -1;
+        public int GetColumnIndexOrThrow(string columnName) => throw new ArgumentException(columnName);
+        public string GetString(int columnIndex) => throw new IndexOutOfRangeException();
+        public long GetLong(int columnIndex) => throw new IndexOutOfRangeException();
+        public bool MoveToFirst() => false;
+        public bool MoveToNext() => false;
     }
 }
 
@@ -144,6 +162,13 @@ namespace Android.Telephony
 
 namespace Android.Locations
 {
+    public class LocationManager : Java.Lang.Object
+    {
+        public const string GpsProvider = "gps";
+        public const string NetworkProvider = "network";
+        public virtual bool IsProviderEnabled(string provider) => false;
+    }
+
     public class Location : Java.Lang.Object
     {
         public virtual float Accuracy { get; set; }

@@ -6,7 +6,7 @@ using Android.Runtime;
 namespace Android.Views
 {
     public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
-    public enum MotionEventActions { Down = 0, Up = 1 }
+    public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3 }
     [Flags] public enum ShowAsAction { Always = 2 }
     [Flags] public enum SoftInput { StateHidden = 2 }
     public enum SurfaceType { PushBuffers = 3 }
@@ -32,7 +32,7 @@ namespace Android.Views
 
     public class MenuInflater : Java.Lang.Object { }
 
-    public sealed class MotionEvent : Java.Lang.Object { public MotionEventActions Action => default; }
+    public sealed class MotionEvent : Java.Lang.Object { public MotionEventActions Action => default; public float GetX() => 0; public float GetY() => 0; }
 
     public class Display : Java.Lang.Object
     {
@@ -116,6 +116,12 @@ namespace Android.Views
         public int Bottom { get; set; }
         public int ScrollX { get; set; }
         public int ScrollY { get; set; }
+        public int Width => 0;
+        public int Height => 0;
+        public int PaddingLeft => 0;
+        public int PaddingTop => 0;
+        public int PaddingRight => 0;
+        public int PaddingBottom => 0;
         public event EventHandler Click;
         public event EventHandler<TouchEventArgs> Touch;
         public T FindViewById<T>(int id) where T : View => null;
@@ -125,6 +131,8 @@ namespace Android.Views
         public bool Post(Action action) => false;
         public bool PostDelayed(Action action, long delayMillis) => false;
         public bool RequestFocus() => false;
+        public void Invalidate() { }
+        protected virtual void OnDraw(Graphics.Canvas canvas) { }
         public virtual void ScrollTo(int x, int y) { }
         public virtual void SetBackgroundColor(Graphics.Color color) { }
         public virtual void SetBackgroundResource(int resid) { }
@@ -153,6 +161,8 @@ namespace Android.Views
         public virtual int ChildCount => 0;
         public virtual View GetChildAt(int index) => null;
         public virtual void AddView(View child) { }
+        public virtual void RemoveView(View view) { }
+        public virtual void RemoveAllViews() { }
 
         public class LayoutParams : Java.Lang.Object
         {
@@ -189,6 +199,13 @@ namespace Android.Views.InputMethods
     [Flags] public enum ImeFlags { NoPersonalizedLearning = 16777216 }
 
     public interface IInputConnection : IJavaObject { }
+
+    public class InputConnectionWrapper : Java.Lang.Object, IInputConnection
+    {
+        public InputConnectionWrapper(IInputConnection target, bool mutable) { }
+        protected InputConnectionWrapper(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public virtual bool DeleteSurroundingText(int beforeLength, int afterLength) => false;
+    }
 
     public class EditorInfo : Java.Lang.Object { public ImeFlags ImeOptions; }
 

@@ -19,6 +19,7 @@ namespace Android.Widget
         protected TextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public virtual string Text { get; set; }
         public virtual string Hint { get; set; }
+        public virtual float TextSize { get; set; }
         public event EventHandler<Text.TextChangedEventArgs> TextChanged;
         public void SetText(string text, BufferType type) { }
         public void SetTextColor(Content.Res.ColorStateList colors) { }
@@ -37,7 +38,9 @@ namespace Android.Widget
     {
         public AutoCompleteTextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected AutoCompleteTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public IListAdapter Adapter { get; set; }
         public void ShowDropDown() { }
+        public virtual void PerformCompletion() { }
         protected virtual void ReplaceText(Java.Lang.ICharSequence text) { }
     }
 
@@ -150,6 +153,7 @@ namespace Android.Widget
         public abstract View GetView(int position, View convertView, ViewGroup parent);
         public virtual int GetItemViewType(int position) => 0;
         public virtual int ViewTypeCount => 1;
+        public virtual bool IsEnabled(int position) => true;
         public virtual void NotifyDataSetChanged() { }
     }
 
@@ -169,6 +173,15 @@ namespace Android.Widget
         public AdapterView(Context context) : base(context) { }
         public AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected AdapterView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public event EventHandler<ItemClickEventArgs> ItemClick;
+        public class ItemClickEventArgs : EventArgs
+        {
+            public ItemClickEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
+            public AdapterView Parent { get; }
+            public View View { get; }
+            public int Position { get; }
+            public long Id { get; }
+        }
     }
 
     public abstract class AbsListView : AdapterView
@@ -195,6 +208,10 @@ namespace Android.Widget
         public ListView(Context context) : base(context) { }
         public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected ListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public virtual int HeaderViewsCount => 0;
+        public virtual int FooterViewsCount => 0;
+        public virtual void AddHeaderView(View v) { }
+        public virtual void AddFooterView(View v) { }
         public class FixedViewInfo : Java.Lang.Object
         {
             public FixedViewInfo(ListView owner) { }
@@ -209,6 +226,8 @@ namespace Android.Widget
         public GridView(Context context) : base(context) { }
         public GridView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected GridView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public virtual IListAdapter Adapter { get; set; }
+        public virtual int NumColumns { get; set; }
     }
 
     public class ExpandableListView : ListView
@@ -216,6 +235,9 @@ namespace Android.Widget
         public ExpandableListView(Context context) : base(context) { }
         public ExpandableListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected ExpandableListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public bool ExpandGroup(int groupPos) => false;
+        public bool CollapseGroup(int groupPos) => false;
+        public bool IsGroupExpanded(int groupPosition) => false;
     }
 
     public class Toast : Java.Lang.Object
@@ -256,16 +278,22 @@ namespace Android.Webkit
         public sealed class ZoomDensity : Java.Lang.Object { public static ZoomDensity Far => null; }
     }
 
+    public interface IWebResourceRequest : IJavaObject { Net.Uri Url { get; } }
+
     public class WebViewClient : Java.Lang.Object
     {
         public WebViewClient() { }
         protected WebViewClient(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
+        public virtual bool ShouldOverrideUrlLoading(WebView view, IWebResourceRequest request) => false;
     }
 
     public class WebChromeClient : Java.Lang.Object
     {
         public WebChromeClient() { }
         protected WebChromeClient(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public virtual bool OnShowFileChooser(WebView webView, IValueCallback filePathCallback, FileChooserParams fileChooserParams) => false;
+        public abstract class FileChooserParams : Java.Lang.Object { public abstract string[] GetAcceptTypes(); }
     }
 
     public class WebView : ViewGroup

@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Android (Mono.Android) Java.* bindings: plain signatures so the app compiles; the host is not rebuilt.
 using System;
+using System.Linq;
 using Android.Runtime;
 
 namespace Java.Lang
@@ -22,7 +23,7 @@ namespace Java.Lang
     public interface ICharSequence : IJavaObject { }
     public interface IRunnable { void Run(); }
 
-    public sealed class String : Object, ICharSequence { public String(string value) { } }
+    public sealed class String : Object, ICharSequence { private readonly string _value; public String(string value) { _value = value; } public override string ToString() => _value ?? ""; }
 
     public sealed class Class : Object { public static Class FromType(Type type) => null; }
 
@@ -49,12 +50,13 @@ namespace Java.IO
 
 namespace Java.Util
 {
+    // The device locale is this machine's culture.
     public sealed class Locale : Java.Lang.Object
     {
-        public static Locale Default => null;
-        public string Country => null;
-        public string Language => null;
-        public string ISO3Country => null;
+        public static Locale Default => new Locale();
+        public string Country => System.Globalization.CultureInfo.CurrentCulture.Name.Split('-').Skip(1).FirstOrDefault() ?? "";
+        public string Language => System.Globalization.CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
+        public string ISO3Country => "";
     }
 }
 
@@ -63,4 +65,7 @@ namespace Java.Util.Concurrent { internal static class NamespaceMarker { } }
 namespace Java.Interop
 {
     public class JniPeerMembers { public JniPeerMembers(string jniPeerTypeName, Type managedPeerType) { } }
+
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Constructor)]
+    public sealed class ExportAttribute : Attribute { public ExportAttribute() { } public ExportAttribute(string name) { } }
 }

@@ -84,5 +84,11 @@ namespace Com.Nostra13.Universalimageloader.Core
         }
     }
 
-    public class ImageLoader : Java.Lang.Object { public static ImageLoader Instance => null; public void Init(ImageLoaderConfiguration configuration) { } }
+    public class ImageLoader : Java.Lang.Object
+    {
+        public static ImageLoader Instance { get; } = new ImageLoader();
+        public void Init(ImageLoaderConfiguration configuration) { }
+        public void DisplayImage(string uri, global::Android.Widget.ImageView imageView) { }
+        public void CancelDisplayTask(global::Android.Widget.ImageView imageView) { }
+    }
 }

@@ -32,9 +32,16 @@ namespace Xamarin.Media
 
 namespace Plugin.CurrentActivity
 {
-    public interface ICurrentActivity { void Init(Application application); }
+    public interface ICurrentActivity { void Init(Application application); Activity Activity { get; set; } }
 
-    public class CrossCurrentActivity { public static ICurrentActivity Current => null; }
+    // After Init, the activity being created is the current one (the plug-in follows the activity lifecycle).
+    public class CrossCurrentActivity : ICurrentActivity
+    {
+        public static ICurrentActivity Current { get; } = new CrossCurrentActivity();
+        internal bool Initialized;
+        public void Init(Application application) => Initialized = true;
+        public Activity Activity { get; set; }
+    }
 }
 
 namespace Plugin.Permissions.Abstractions { internal static class NamespaceMarker { } }

@@ -84,14 +84,30 @@ namespace Android.Support.V4.View
         public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected ViewPager(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public virtual PagerAdapter Adapter { get; set; }
+        public virtual int CurrentItem { get; set; }
         public void SetCurrentItem(int item, bool smoothScroll) { }
+        public virtual void AddOnPageChangeListener(IOnPageChangeListener listener) { }
+        public virtual void RemoveOnPageChangeListener(IOnPageChangeListener listener) { }
+        public interface IOnPageChangeListener : IJavaObject
+        {
+            void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels);
+            void OnPageScrollStateChanged(int state);
+            void OnPageSelected(int position);
+        }
     }
 
     public abstract class PagerAdapter : Java.Lang.Object
     {
         public PagerAdapter() { }
         protected PagerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public const int PositionNone = -2;
+        public const int PositionUnchanged = -1;
         public abstract int Count { get; }
+        public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) => null;
+        public virtual void DestroyItem(ViewGroup container, int position, Java.Lang.Object objectValue) { }
+        public virtual bool IsViewFromObject(global::Android.Views.View view, Java.Lang.Object objectValue) => false;
+        public virtual int GetItemPosition(Java.Lang.Object objectValue) => PositionUnchanged;
+        public virtual void NotifyDataSetChanged() { }
     }
 }
 
@@ -107,5 +123,7 @@ namespace Android.Support.V4.Widget
     {
         public SwipeRefreshLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected SwipeRefreshLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public virtual bool Refreshing { get; set; }
+        public event EventHandler Refresh;
     }
 }

@@ -46,6 +46,7 @@ namespace Android.Support.V7.Widget
         public virtual ViewHolder GetChildViewHolder(View child) => null;
         public virtual void OnScrollStateChanged(int state) { }
         public virtual void OnScrolled(int dx, int dy) { }
+        public virtual void SmoothScrollToPosition(int position) { }
 
         public abstract class Adapter : Java.Lang.Object
         {

@@ -17,3 +17,21 @@ namespace MvvmCross.Converters
         protected virtual TTo Convert(TFrom value, Type targetType, object parameter, CultureInfo culture) => default(TTo);
     }
 }
+
+namespace MvvmCross.Converters
+{
+    /// <summary>
+    /// The converters bindings name (e.g. "AccountTypeIcon"), kept by name.
+    /// </summary>
+    public interface IMvxValueConverterRegistry
+    {
+        void AddOrOverwrite(string name, IMvxValueConverter converter);
+    }
+
+    public class MvxValueConverterRegistry : IMvxValueConverterRegistry
+    {
+        public readonly System.Collections.Generic.Dictionary<string, IMvxValueConverter> Converters = new System.Collections.Generic.Dictionary<string, IMvxValueConverter>();
+
+        public void AddOrOverwrite(string name, IMvxValueConverter converter) => Converters[name] = converter;
+    }
+}

@@ -103,5 +103,9 @@ namespace MvvmCross.IoC
             ioc.RegisterSingleton(instance);
             return instance;
         }
+
+        public static void LazyConstructAndRegisterSingleton<TInterface, TType>(this IMvxIoCProvider ioc)
+            where TInterface : class where TType : class, TInterface
+            => ioc.RegisterSingleton(typeof(TInterface), () => ioc.IoCConstruct(typeof(TType)));
     }
 }

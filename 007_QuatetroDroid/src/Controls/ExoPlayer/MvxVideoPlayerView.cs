@@ -94,7 +94,7 @@ namespace Quatetro.Droid.Controls.ExoPlayer
         {
             // With no medias the item counts as Image, so no teaser timer starts and the play
             // button can show.
-            get { return m_Medias?.FirstOrDefault()?.Media_Type ?? NewsMedia.MediaTypes.Image; }
+            get { return m_Medias?.FirstOrDefault()?.Media_Type ?? NewsMedia.MediaTypes.TYPE_PICTURE; }
         }
 
         public string Source 
@@ -272,7 +272,7 @@ namespace Quatetro.Droid.Controls.ExoPlayer
             }
             if (args.Event.Action == MotionEventActions.Up)
             {
-                if (MediaType == NewsMedia.MediaTypes.Video)
+                if (MediaType == NewsMedia.MediaTypes.TYPE_LIVESTREAM)
                 {
                     // Video passes the saved position without reading a player.
                     ClickWithPosition.Execute(_playerPosition);
@@ -333,7 +333,7 @@ namespace Quatetro.Droid.Controls.ExoPlayer
                 {
                     _player.Backgrounded = false;
                 }
-                if (MediaType == NewsMedia.MediaTypes.Video)
+                if (MediaType == NewsMedia.MediaTypes.TYPE_LIVESTREAM)
                 {
                     _coverImage.SetScaleType(ImageView.ScaleType.FitCenter);
                     StartTeaserTimerIfNecessary();
@@ -345,7 +345,7 @@ namespace Quatetro.Droid.Controls.ExoPlayer
                 _coverImage.Visibility = ViewStates.Visible;
                 // Non-video items show the play button over the cover; Video shows the cover
                 // alone.
-                _playButton.Visibility = MediaType != NewsMedia.MediaTypes.Video ? ViewStates.Visible : ViewStates.Gone;
+                _playButton.Visibility = MediaType != NewsMedia.MediaTypes.TYPE_LIVESTREAM ? ViewStates.Visible : ViewStates.Gone;
             }
         }
 
@@ -360,7 +360,7 @@ namespace Quatetro.Droid.Controls.ExoPlayer
 
             // Video media is streamed through the HLS builder; every other type uses the extractor
             // builder on the parsed URI.
-            if (MediaType == NewsMedia.MediaTypes.Video)
+            if (MediaType == NewsMedia.MediaTypes.TYPE_LIVESTREAM)
             {
                 return new MvxHlsRendererBuilder(Context, userAgent, Source);
             }
@@ -457,7 +457,7 @@ namespace Quatetro.Droid.Controls.ExoPlayer
                     break;
                 case Com.Google.Android.Exoplayer.ExoPlayer.StateEnded:
                     _coverImage.Visibility = ViewStates.Visible;
-                    _playButton.Visibility = MediaType != NewsMedia.MediaTypes.Video ? ViewStates.Visible : ViewStates.Gone;
+                    _playButton.Visibility = MediaType != NewsMedia.MediaTypes.TYPE_LIVESTREAM ? ViewStates.Visible : ViewStates.Gone;
                     break;
                 default:
                     break;

@@ -1,6 +1,6 @@
 using Android.Content;
 using Android.Views;
-using Quatetro.ViewModels.MoreViewModel;
+using static Quatetro.ViewModels.MoreViewModel;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Binding.Views;
 using System;
@@ -27,7 +27,7 @@ namespace Quatetro.Droid.Controls.More
                     case MoreItem.MoreDisplayType.Header:
                         templateId = Resource.Layout.MoreHeaderTemplate;
                         break;
-                    case MoreItem.MoreDisplayType.Inner:
+                    case MoreItem.MoreDisplayType.NormalItem:
                         templateId = Resource.Layout.MoreInnerTemplate;
                         break;
                     case MoreItem.MoreDisplayType.Outer:

@@ -54,10 +54,10 @@ namespace Quatetro.Droid.Controls.News
                     case NewsContainer.DisplayType.Seperator:
                         templateId = Resource.Layout.NewsSeperatorListItem;
                         break;
-                    case NewsContainer.DisplayType.SingleImage:
+                    case NewsContainer.DisplayType.BigImage:
                         templateId = Resource.Layout.NewsSingleImageListItem;
                         break;
-                    case NewsContainer.DisplayType.Gallery:
+                    case NewsContainer.DisplayType.BigImage_List:
                         templateId = Resource.Layout.NewsImageGalleryListItem;
                         break;
                     case NewsContainer.DisplayType.Link:
@@ -69,7 +69,7 @@ namespace Quatetro.Droid.Controls.News
                     case NewsContainer.DisplayType.PlainText:
                         templateId = Resource.Layout.NewsPlainTextListItem;
                         break;
-                    case NewsContainer.DisplayType.SingleVideo:
+                    case NewsContainer.DisplayType.Video:
                     case NewsContainer.DisplayType.GifVideo:
                         templateId = Resource.Layout.NewsVideoGifListItem;
                         break;
@@ -80,7 +80,7 @@ namespace Quatetro.Droid.Controls.News
                         templateId = Resource.Layout.NewsInfoCollectedPrivatlyListItem;
                         break;
                     case NewsContainer.DisplayType.Sticker:
-                    case NewsContainer.DisplayType.Notification:
+                    case NewsContainer.DisplayType.SpecialNotice:
                     case NewsContainer.DisplayType.EventNotification:
                         templateId = Resource.Layout.NewsNotificationListItem;
                         break;
@@ -104,7 +104,7 @@ namespace Quatetro.Droid.Controls.News
             // this line throw.
             switch ((dataContext as NewsContainer).Display)
             {
-                case NewsContainer.DisplayType.SingleImage:
+                case NewsContainer.DisplayType.BigImage:
                     UniversalImageView selectedimg = v.FindViewById<UniversalImageView>(Resource.Id.NewsImageView);
                     DisplayMetrics metrics = this.Context.Resources.DisplayMetrics;
                     // The shorter screen side keeps the height the same in both orientations.
@@ -116,7 +116,7 @@ namespace Quatetro.Droid.Controls.News
                     double height = 3.5 * (screenWidth - cardPadding) / 4;
                     selectedimg.LayoutParameters.Height = (int)height;
                     break;
-                case NewsContainer.DisplayType.Gallery:
+                case NewsContainer.DisplayType.BigImage_List:
                     MvxBindableViewPager gallerypager = v.FindViewById<MvxBindableViewPager>(Resource.Id.pager);
                     CirclePageIndicator indicator = v.FindViewById<CirclePageIndicator>(Resource.Id.indicator);
                     DisplayMetrics galmetrics = this.Context.Resources.DisplayMetrics;
@@ -138,7 +138,7 @@ namespace Quatetro.Droid.Controls.News
                     break;
                 case NewsContainer.DisplayType.PlainText:
                     break;
-                case NewsContainer.DisplayType.SingleVideo:
+                case NewsContainer.DisplayType.Video:
                     break;
                 case NewsContainer.DisplayType.Map:
                     break;
@@ -148,7 +148,7 @@ namespace Quatetro.Droid.Controls.News
                     break;
                 case NewsContainer.DisplayType.GifVideo:
                     break;
-                case NewsContainer.DisplayType.Notification:
+                case NewsContainer.DisplayType.SpecialNotice:
                     break;
                 case NewsContainer.DisplayType.EventNotification:
                     break;

@@ -31,7 +31,7 @@ namespace Quatetro.Droid.Controls.News
                     break;
                 case NewsDetailsContainer.DisplayType.SingleImage:
                 // Images, videos and GIFs share one layout.
-                case NewsDetailsContainer.DisplayType.SingleVideo:
+                case NewsDetailsContainer.DisplayType.Video:
                 case NewsDetailsContainer.DisplayType.GifVideo:
                     pattern = Resource.Layout.NewsDetailsImageListItem;
                     break;

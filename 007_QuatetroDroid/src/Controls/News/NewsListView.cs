@@ -49,7 +49,7 @@ namespace Quatetro.Droid.Controls.News
                     // Runs for every child on each call, so the same item is tracked repeatedly
                     // while it stays in view.
                     container?.TrackVisitCommand.Execute(null);
-                    if (container != null && container.Display == NewsContainer.DisplayType.SingleVideo)
+                    if (container != null && container.Display == NewsContainer.DisplayType.Video)
                     {
                         DisplayMetrics metrics = this.Context.Resources.DisplayMetrics;
                         int height = metrics.HeightPixels;

@@ -6,6 +6,7 @@ using Enigma.Services.Auth;
 using Quatetro.Services;
 using MvvmCross;
 using System.Threading.Tasks;
+using Task = System.Threading.Tasks.Task;
 
 namespace Quatetro.Droid.Services.Background
 {

@@ -1,6 +1,6 @@
 using MultiSelectOptionDialog;
 using Quatetro.Utils.Options;
-using Quatetro.Utils.Settings;
+using static Quatetro.Utils.Settings;
 
 namespace Quatetro.Droid.Utils.Options
 {

@@ -5,7 +5,6 @@ using Android.Support.V4.Widget;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using Quatetro.Droid.Adapters.Members;
 using Quatetro.Droid.Controls;
 using Quatetro.Services;
 using Quatetro.ViewModels.Members;
@@ -68,14 +67,14 @@ namespace Quatetro.Droid.Views.Members
             {
                 // After accepting or denying, the card is hidden at once rather than waiting for
                 // Is_Request to change.
-                ViewModel.AcceptContactRequestCommand.Execute();
+                ViewModel.AcceptContactRequestCommand.Execute(null);
                 HideRequestDialog();
             };
 
             var btnMember = FindViewById<Button>(Resource.Id.members_button_cancel);
             btnMember.Click += (object sender, System.EventArgs args) =>
             {
-                ViewModel.DenyContactRequestCommand.Execute();
+                ViewModel.DenyContactRequestCommand.Execute(null);
                 HideRequestDialog();
             };
         }
@@ -162,21 +161,21 @@ namespace Quatetro.Droid.Views.Members
             switch (item.ItemId)
             {
                 case (int)ContextMenu.SendMessage:
-                    ViewModel.SendMessageCommand.Execute();
+                    ViewModel.SendMessageCommand.Execute(null);
                     return true;
                 case (int)ContextMenu.SendRequest:
-                    ViewModel.SendContactRequestCommand.Execute();
+                    ViewModel.SendContactRequestCommand.Execute(null);
                     return true;
                 case (int)ContextMenu.AcceptRequest:
-                    ViewModel.AcceptContactRequestCommand.Execute();
+                    ViewModel.AcceptContactRequestCommand.Execute(null);
                     HideRequestDialog();
                     return true;
                 case (int)ContextMenu.DenyRequest:
-                    ViewModel.DenyContactRequestCommand.Execute();
+                    ViewModel.DenyContactRequestCommand.Execute(null);
                     HideRequestDialog();
                     return true;
                 case (int)ContextMenu.TrashContact:
-                    ViewModel.DeleteContactCommand.Execute();
+                    ViewModel.DeleteContactCommand.Execute(null);
                     return true;
                 default:
                     return base.OnOptionsItemSelected(item);

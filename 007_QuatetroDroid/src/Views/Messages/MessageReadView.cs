@@ -3,7 +3,7 @@ using Android.OS;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Joker.Droid;
-using Quatetro.Domains.Message;
+using static Quatetro.Domains.Message;
 using Quatetro.ViewModels.Messages;
 using MvvmCross;
 using MvvmCross.Binding.BindingContext;
@@ -97,14 +97,14 @@ namespace Quatetro.Droid.Views.Messages
             if (ViewModel == null)
                 return false;
 
-            var langService = Mvx.IoCProvider.Resolve<Services.ILangService>();
+            var langService = Mvx.IoCProvider.Resolve<Quatetro.Services.ILangService>();
             var key = nameof(MessageReadViewModel);
 
             // A null message or any other type adds no items, but true is still returned, so the
             // menu is empty.
             switch (ViewModel.CurrentMessage?.MessageType)
             {
-                case Message_Type.Event:
+                case Message_Type.EventCenterRequest:
                     menu.Add(0, (int)ContextMenu.EventParticipate, 0, new Java.Lang.String(langService.GetText("btn_event_participate", key)));
                     menu.Add(0, (int)ContextMenu.EventVisit, 0, new Java.Lang.String(langService.GetText("btn_event_visit", key)));
                     menu.Add(0, (int)ContextMenu.EventTentative, 0, new Java.Lang.String(langService.GetText("btn_event_tentative", key)));
@@ -114,13 +114,13 @@ namespace Quatetro.Droid.Views.Messages
                     menu.Add(0, (int)ContextMenu.RequestAccept, 0, new Java.Lang.String(langService.GetText("btn_request_accept", key)));
                     menu.Add(0, (int)ContextMenu.RequestDeny, 0, new Java.Lang.String(langService.GetText("btn_request_deny", key)));
                     break;
-                case Message_Type.Simple:
+                case Message_Type.Normal:
                     menu.Add(0, (int)ContextMenu.MessageUnread, 0, new Java.Lang.String(langService.GetText("btn_message_unread", key)));
                     menu.Add(0, (int)ContextMenu.MessageReplyTo, 0, new Java.Lang.String(langService.GetText("btn_message_reply", key)));
                     menu.Add(0, (int)ContextMenu.MessageDelete, 0, new Java.Lang.String(langService.GetText("btn_message_delete", key)));
                     break;
                 // System messages can only be deleted.
-                case Message_Type.System:
+                case Message_Type.ReadOnly:
                     menu.Add(0, (int)ContextMenu.MessageDelete, 0, new Java.Lang.String(langService.GetText("btn_message_delete", key)));
                     break;
             }
@@ -170,7 +170,7 @@ namespace Quatetro.Droid.Views.Messages
 
         private void Init_ProgressDialog()
         {
-            var langService = Mvx.IoCProvider.Resolve<Services.ILangService>();
+            var langService = Mvx.IoCProvider.Resolve<Quatetro.Services.ILangService>();
             m_ProgressDialog = new ProgressDialog(this);
             // The dialog cannot be cancelled, so it closes only when IsBusy becomes false or the
             // activity pauses.

@@ -196,7 +196,7 @@ namespace Quatetro.Droid.Views.Messages
         {
             if (item.ItemId == (int)ContextMenu.MessageSend)
             {
-                ViewModel.SendMessageCommand.Execute();
+                ViewModel.SendMessageCommand.Execute(null);
                 return true;
             }
 

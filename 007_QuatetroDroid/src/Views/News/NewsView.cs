@@ -5,8 +5,7 @@ using Android.OS;
 using Android.Views;
 using Android.Webkit;
 using Android.Widget;
-using Quatetro.Domains.Message;
-using Quatetro.Droid.Bindings;
+using static Quatetro.Domains.Message;
 using Quatetro.Droid.Controls;
 using Quatetro.Droid.Controls.News;
 using Quatetro.Droid.Controls.NewsDetails;
@@ -90,16 +89,16 @@ namespace Quatetro.Droid.Views.News
             {
                 if (value)
                 {
-                    (ScrollView as NewsListView)?.SmoothScrollToPosition(0, 0);
+                    (ScrollView as NewsRecyclerView)?.SmoothScrollToPosition(0);
                 }
             }
         }
 
         public NewsView() : base(Resource.Layout.NewsView)
         {
-            // BaseUrl is chosen once per instance from the API setting; beta uses the alpha portal
+            // BaseUrl is chosen once per instance from the API setting; alpha uses the alpha portal
             // host.
-            if (Settings.ApiUrl == Settings.Api_Url_Types.Beta)
+            if (Settings.ApiUrl == Settings.Api_Url_Types.Alpha)
                 BaseUrl = "https://alpha.portal.example";
             else
                 BaseUrl = "https://de.portal.example";
@@ -228,7 +227,7 @@ namespace Quatetro.Droid.Views.News
             m_currentTab.Tab.Select();
             m_Processing_OnTabChange = true;
 
-            ((ScrollView as NewsRecyclerView).HandleVisibleVideos());
+            (ScrollView as NewsRecyclerView).HandleVisibleVideos();
         }
 
         protected override void OnPause()

@@ -1,0 +1,155 @@
+// Part of the host program (the start on a machine without Android): the screens the app shows,
+// printed, and the typed lines applied to the one on top.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using MvvmCross.ViewModels;
+using MvvmCross.Views;
+
+namespace Quatetro.Host
+{
+    public class ScreenStack : IMvxViewPresenter
+    {
+        private readonly List<IMvxViewModel> m_Screens = new List<IMvxViewModel>();
+        private readonly TextWriter m_Out;
+
+        public ScreenStack(TextWriter output)
+        {
+            m_Out = output;
+        }
+
+        public IMvxViewModel Top
+        {
+            get { lock (m_Screens) return m_Screens.LastOrDefault(); }
+        }
+
+        public Task<bool> Show(IMvxViewModel viewModel)
+        {
+            lock (m_Screens) m_Screens.Add(viewModel);
+            // As the Android views do, a screen whose view model raises NavBack = true is closed.
+            ((INotifyPropertyChanged)viewModel).PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == "NavBack" && Equals(sender.GetType().GetProperty("NavBack")?.GetValue(sender), true))
+                    Close((IMvxViewModel)sender);
+            };
+            Print(viewModel);
+            return Task.FromResult(true);
+        }
+
+        public Task<bool> Close(IMvxViewModel viewModel)
+        {
+            bool removed;
+            lock (m_Screens) removed = m_Screens.Remove(viewModel);
+            return Task.FromResult(removed);
+        }
+
+        /// <summary>
+        /// The paw menu's tabs, as PawMenuBaseView adds them below each signed-in screen.
+        /// </summary>
+        private static readonly Type[] s_Tabs =
+        {
+            typeof(ViewModels.News.NewsViewModel), typeof(ViewModels.Contacts.ContactViewModel), typeof(ViewModels.Radar.RadarViewModel),
+            typeof(ViewModels.WebPdf.PdfOverviewViewModel), typeof(ViewModels.MoreViewModel)
+        };
+
+        /// <summary>
+        /// Name=value sets a property, back closes the screen, tab Name taps a tab of the paw menu
+        /// (News, Contact, Radar, PdfOverview, More), anything else runs a command.
+        /// </summary>
+        public void Apply(string line)
+        {
+            var screen = Top ?? throw new InvalidOperationException("no screen");
+            if (line == "back")
+            {
+                Close(screen);
+                return;
+            }
+            if (line.StartsWith("tab "))
+            {
+                var tab = s_Tabs.FirstOrDefault(t => t.Name == line.Substring(4).Trim() + "ViewModel")
+                          ?? throw new InvalidOperationException("no tab " + line.Substring(4));
+                MvvmCross.Mvx.IoCProvider.Resolve<MvvmCross.Navigation.IMvxNavigationService>().Navigate(tab).Wait();
+                return;
+            }
+            var eq = line.IndexOf('=');
+            if (eq > 0)
+            {
+                var property = Property(screen, line.Substring(0, eq).Trim());
+                property.SetValue(screen, Convert(line.Substring(eq + 1).Trim(), property.PropertyType));
+                return;
+            }
+            var parts = line.Split(new[] { ' ' }, 2);
+            var command = Property(screen, parts[0]).GetValue(screen) as ICommand
+                          ?? throw new InvalidOperationException(parts[0] + " is not a command");
+            command.Execute(parts.Length > 1 ? parts[1] : null);
+        }
+
+        public void Print(IMvxViewModel screen)
+        {
+            if (screen == null)
+                return;
+            var lines = new List<string> { "== " + screen.GetType().Name };
+            var commands = new List<string>();
+            foreach (var property in screen.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0))
+            {
+                if (typeof(ICommand).IsAssignableFrom(property.PropertyType))
+                {
+                    commands.Add(property.Name);
+                    continue;
+                }
+                object value;
+                try { value = property.GetValue(screen); }
+                catch (Exception) { continue; }
+                lines.Add("  " + property.Name + " = " + Describe(value));
+            }
+            lines.Add("  commands: " + string.Join(", ", commands));
+            lock (m_Out) m_Out.WriteLine(string.Join(Environment.NewLine, lines));
+        }
+
+        private static string Describe(object value)
+        {
+            if (value == null)
+                return "null";
+            if (value is string text)
+                return text.Length > 120 ? text.Substring(0, 120) + "…" : text;
+            if (value is IEnumerable items)
+            {
+                var list = items.Cast<object>().ToList();
+                return list.Count + " item(s)" + (list.Count > 0 ? ": " + string.Join("; ", list.Take(3).Select(Item)) : "");
+            }
+            return value.ToString();
+        }
+
+        /// <summary>
+        /// A list item as its first plain-text properties.
+        /// </summary>
+        private static string Item(object item)
+        {
+            var texts = item.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.GetIndexParameters().Length == 0 && (p.PropertyType == typeof(string) || p.PropertyType == typeof(int)))
+                .Select(p => { try { return p.Name + ":" + p.GetValue(item); } catch (Exception) { return null; } })
+                .Where(t => t != null && !t.EndsWith(":"))
+                .Take(3);
+            return "{" + string.Join(", ", texts) + "}";
+        }
+
+        private static PropertyInfo Property(object screen, string name)
+            => screen.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance)
+               ?? throw new InvalidOperationException(screen.GetType().Name + " has no " + name);
+
+        private static object Convert(string text, Type type)
+        {
+            if (type == typeof(string))
+                return text;
+            if (type.IsEnum)
+                return Enum.Parse(type, text, true);
+            return System.Convert.ChangeType(text, Nullable.GetUnderlyingType(type) ?? type, System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+}
