@@ -16,6 +16,7 @@ namespace Quatetro.Host
         {
             var screens = new ScreenStack(Console.Out);
             MvxAndroidViewPresenter.Host = screens;
+            Android.App.Instrumentation.ActivityStarted += intent => Console.WriteLine("[device] opens " + intent.Action + " " + intent.DataString);
             AndroidStart.Launch();
             Mvx.IoCProvider.Resolve<Joker.Utils.IErrorApplicationObject>().ExceptionReported += (sender, e) => Console.WriteLine("[error] " + e.ExObject.Message);
 

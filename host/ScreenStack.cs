@@ -29,6 +29,14 @@ namespace Quatetro.Host
             get { lock (m_Screens) return m_Screens.LastOrDefault(); }
         }
 
+        /// <summary>
+        /// The screens open now, the one on top last.
+        /// </summary>
+        public IMvxViewModel[] Shown
+        {
+            get { lock (m_Screens) return m_Screens.ToArray(); }
+        }
+
         public Task<bool> Show(IMvxViewModel viewModel)
         {
             lock (m_Screens) m_Screens.Add(viewModel);
@@ -94,7 +102,7 @@ namespace Quatetro.Host
         {
             if (screen == null)
                 return;
-            var lines = new List<string> { "== " + screen.GetType().Name };
+            var lines = new List<string> { "== " + MvvmCross.Mvx.IoCProvider.Resolve<IMvxViewsContainer>().GetViewType(screen.GetType()).Name + ": " + screen.GetType().Name };
             var commands = new List<string>();
             foreach (var property in screen.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0))
             {

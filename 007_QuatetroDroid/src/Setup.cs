@@ -8,6 +8,7 @@ using MvvmCross.Logging;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
 using Plugin.Toasts;
+using Quatetro.Droid.Controls;
 using Quatetro.Droid.Controls.Search;
 using Quatetro.Droid.Converter;
 using Quatetro.Droid.Services;
@@ -50,6 +51,7 @@ namespace Quatetro.Droid
         {
             base.FillTargetFactories(registry);
             registry.RegisterCustomBindingFactory<CustomSearchView>("Text", view => new CustomSearchViewTargetBinding(view));
+            registry.RegisterCustomBindingFactory<Android.Webkit.WebView>("Url", view => new WebViewUrlTargetBinding(view));
         }
 
         protected override void FillValueConverters(IMvxValueConverterRegistry registry)

@@ -19,7 +19,10 @@ namespace MvvmCross.Platforms.Android
 {
     public interface IMvxAndroidCurrentTopActivity { global::Android.App.Activity Activity { get; } }
 
-    public class MvxAndroidTask { protected void StartActivity(Intent intent) { } }
+    public class MvxAndroidTask { protected void StartActivity(Intent intent) => global::Android.App.Application.Context.StartActivity(intent); }
+
+    // The activity on top is the last one created.
+    public class MvxAndroidCurrentTopActivity : IMvxAndroidCurrentTopActivity { public global::Android.App.Activity Activity => global::Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity; }
 }
 
 namespace MvvmCross.Platforms.Android.Core
@@ -45,6 +48,8 @@ namespace MvvmCross.Platforms.Android.Core
             ioc.RegisterSingleton<MvvmCross.Views.IMvxViewDispatcher>(new MvvmCross.Views.MvxViewDispatcher());
             ioc.RegisterSingleton<MvvmCross.Navigation.IMvxNavigationService>(new MvvmCross.Navigation.MvxNavigationService());
             ioc.RegisterSingleton<IMvxViewModelLoader>(new MvxViewModelLoader());
+            ioc.RegisterSingleton<MvvmCross.Platforms.Android.IMvxAndroidCurrentTopActivity>(new MvvmCross.Platforms.Android.MvxAndroidCurrentTopActivity());
+            ioc.RegisterSingleton<MvvmCross.Views.IMvxViewsContainer>(new MvvmCross.Views.MvxViewsContainer(GetViewAssemblies()));
             ioc.RegisterSingleton<MvvmCross.Views.IMvxViewPresenter>(CreateViewPresenter());
             // MvvmCross's own plug-ins (File, Network) register themselves as the setup loads them.
             ioc.RegisterSingleton<MvvmCross.Plugin.File.IMvxFileStore>(new MvvmCross.Plugin.File.MvxIoFileStore());
@@ -65,7 +70,9 @@ namespace MvvmCross.Platforms.Android.Core
         protected virtual IMvxApplication CreateApp() => throw new InvalidOperationException("No application to create");
 
         protected virtual MvvmCross.Views.IMvxViewPresenter CreateViewPresenter()
-            => new MvvmCross.Platforms.Android.Presenters.MvxAndroidViewPresenter(new Assembly[0]);
+            => new MvvmCross.Platforms.Android.Presenters.MvxAndroidViewPresenter(GetViewAssemblies());
+
+        protected virtual IEnumerable<Assembly> GetViewAssemblies() => new[] { GetType().Assembly };
 
         protected virtual void InitializeFirstChance() { }
         protected virtual void FillTargetFactories(MvvmCross.Binding.Bindings.Target.Construction.IMvxTargetBindingFactoryRegistry registry) { }
@@ -169,7 +176,15 @@ namespace MvvmCross.Platforms.Android.Presenters
         public static MvvmCross.Views.IMvxViewPresenter Host { get; set; }
 
         public MvxAndroidViewPresenter(IEnumerable<Assembly> androidViewAssemblies) { }
-        public virtual Task<bool> Show(IMvxViewModel viewModel) => Host?.Show(viewModel) ?? Task.FromResult(false);
+
+        /// <summary>
+        /// Fails, as MvvmCross does, for a view model that no view shows.
+        /// </summary>
+        public virtual Task<bool> Show(IMvxViewModel viewModel)
+        {
+            Mvx.IoCProvider.Resolve<MvvmCross.Views.IMvxViewsContainer>().GetViewType(viewModel.GetType());
+            return Host?.Show(viewModel) ?? Task.FromResult(false);
+        }
         public virtual Task<bool> Close(IMvxViewModel viewModel) => Host?.Close(viewModel) ?? Task.FromResult(false);
     }
 }

@@ -32,6 +32,7 @@ namespace Quatetro.Tests.Support
             Host.AndroidStart.Launch();
             FirstScreen = Top<object>();
             Mvx.IoCProvider.Resolve<Joker.Utils.IErrorApplicationObject>().ExceptionReported += (sender, e) => { lock (Errors) Errors.Add(e.ExObject); };
+            Android.App.Instrumentation.ActivityStarted += intent => { lock (Opened) Opened.Add(intent.DataString); };
         }
 
         public static IMvxNavigationService Navigation => Mvx.IoCProvider.Resolve<IMvxNavigationService>();
@@ -42,6 +43,11 @@ namespace Quatetro.Tests.Support
         /// What the screens reported to the user, newest last.
         /// </summary>
         public static readonly List<Exception> Errors = new List<Exception>();
+
+        /// <summary>
+        /// What the app asked the device to open (browser, mail, dialer, map, store), newest last.
+        /// </summary>
+        public static readonly List<string> Opened = new List<string>();
 
         /// <summary>
         /// Signs in through the screens, from the wizard the app shows a signed-out user, and

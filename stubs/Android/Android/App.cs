@@ -173,9 +173,12 @@ namespace Android.App
         }
     }
 
-    // What the system uses to create an activity; the host calls it for the launcher.
+    // What the system uses to create an activity; the host calls it for the launcher. An activity
+    // the app starts (another app's, such as the browser, or its own) is handed to whoever listens.
     public class Instrumentation : Java.Lang.Object
     {
+        public static event Action<Content.Intent> ActivityStarted;
+        internal static void OnActivityStarted(Content.Intent intent) => ActivityStarted?.Invoke(intent);
         public virtual void CallActivityOnCreate(Activity activity, Bundle icicle) => activity.PerformCreate(icicle);
     }
 

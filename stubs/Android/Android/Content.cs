@@ -28,7 +28,7 @@ namespace Android.Content
         public virtual Res.Resources.Theme Theme => null;
         public virtual Java.Lang.Object GetSystemService(string name) => null;
         public T GetSystemService<T>(string name) where T : Java.Lang.Object => null;
-        public virtual void StartActivity(Intent intent) { }
+        public virtual void StartActivity(Intent intent) => Android.App.Instrumentation.OnActivityStarted(intent);
         public virtual ComponentName StartService(Intent service) => null;
         public virtual void SendBroadcast(Intent intent) { }
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) => null;
@@ -46,6 +46,8 @@ namespace Android.Content
     }
 
     public sealed class ComponentName : Java.Lang.Object { }
+
+    // The stand-in device has an app for every intent.
 
     public abstract class BroadcastReceiver : Java.Lang.Object
     {
@@ -87,18 +89,18 @@ namespace Android.Content
         public const string ExtraEmail = "android.intent.extra.EMAIL";
         public const string ExtraInitialIntents = "android.intent.extra.INITIAL_INTENTS";
         public Intent() { }
-        public Intent(string action) { }
-        public Intent(string action, Net.Uri uri) { }
+        public Intent(string action) { Action = action; }
+        public Intent(string action, Net.Uri uri) { Action = action; Data = uri; }
         public Intent(Context packageContext, Type type) { }
-        public Net.Uri Data => null;
-        public string DataString => null;
-        public virtual string Action => null;
+        public Net.Uri Data { get; private set; }
+        public string DataString => Data?.ToString();
+        public virtual string Action { get; private set; }
         public bool GetBooleanExtra(string name, bool defaultValue) => defaultValue;
         public static Intent CreateChooser(Intent target, string title) => null;
         public Intent AddCategory(string category) => this;
         public Intent AddFlags(ActivityFlags flags) => this;
-        public Intent SetAction(string action) => this;
-        public Intent SetData(Net.Uri data) => this;
+        public Intent SetAction(string action) { Action = action; return this; }
+        public Intent SetData(Net.Uri data) { Data = data; return this; }
         public Intent SetType(string type) => this;
         public Intent PutExtra(string name, bool value) => this;
         public Intent PutExtra(string name, int value) => this;
@@ -109,7 +111,7 @@ namespace Android.Content
         public int GetIntExtra(string name, int defaultValue) => defaultValue;
         public Intent PutExtras(OS.Bundle extras) => this;
         public System.Collections.IList GetParcelableArrayListExtra(string name) => null;
-        public ComponentName ResolveActivity(PM.PackageManager pm) => null;
+        public ComponentName ResolveActivity(PM.PackageManager pm) => new ComponentName();
     }
 }
 

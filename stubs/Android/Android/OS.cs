@@ -59,8 +59,9 @@ namespace Android.OS
         public static string DirectoryDcim => "DCIM";
         public static string DirectoryDocuments => "Documents";
         public static string DirectoryPictures => "Pictures";
-        public static Java.IO.File ExternalStorageDirectory => null;
-        public static Java.IO.File GetExternalStoragePublicDirectory(string type) => null;
+        // The device's shared storage is the folder "sdcard" in the user's home.
+        public static Java.IO.File ExternalStorageDirectory => new Java.IO.File(System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile), "sdcard");
+        public static Java.IO.File GetExternalStoragePublicDirectory(string type) => new Java.IO.File(ExternalStorageDirectory, type);
     }
 
     public sealed class Looper : Java.Lang.Object { public static Looper MainLooper => null; }
@@ -75,9 +76,10 @@ namespace Android.OS
 
 namespace Android.Net
 {
+    // A URI keeps its text; the parts are read as System.Uri reads them.
     public abstract class Uri : Java.Lang.Object, OS.IParcelable
     {
-        public static Uri Parse(string uriString) => null;
+        public static Uri Parse(string uriString) => new StringUri(uriString);
         public static Uri FromFile(Java.IO.File file) => null;
         public abstract string Authority { get; }
         public abstract string Path { get; }
@@ -85,9 +87,27 @@ namespace Android.Net
         public abstract Builder BuildUpon();
         public sealed class Builder : Java.Lang.Object
         {
-            public Builder AppendQueryParameter(string key, string value) => this;
-            public Uri Build() => null;
+            private string _text;
+            internal Builder(string text) { _text = text; }
+            public Builder AppendQueryParameter(string key, string value)
+            {
+                _text += (_text.Contains("?") ? "&" : "?") + System.Uri.EscapeDataString(key) + "=" + System.Uri.EscapeDataString(value ?? "");
+                return this;
+            }
+            public Uri Build() => Parse(_text);
         }
+    }
+
+    internal sealed class StringUri : Uri
+    {
+        private readonly string _text;
+        public StringUri(string text) { _text = text; }
+        private System.Uri Parsed => System.Uri.TryCreate(_text, UriKind.Absolute, out var u) ? u : null;
+        public override string Authority => Parsed?.Authority;
+        public override string Path => Parsed?.AbsolutePath;
+        public override string Scheme => Parsed?.Scheme ?? _text.Split(':')[0];
+        public override Builder BuildUpon() => new Builder(_text);
+        public override string ToString() => _text;
     }
 }
 

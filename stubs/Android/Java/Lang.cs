@@ -34,17 +34,19 @@ namespace Java.Lang
     public class SecurityException : RuntimeException { }
     public class NoSuchMethodError : Throwable { }
 
-    public static class JavaSystem { public static long CurrentTimeMillis() => 0; }
+    public static class JavaSystem { public static long CurrentTimeMillis() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); }
 }
 
 namespace Java.IO
 {
+    // A file of the stand-in device is a path on this machine.
     public class File : Java.Lang.Object
     {
-        public File(File dir, string name) { }
-        public File(string dir, string name) { }
-        public string Path => null;
-        public bool Mkdirs() => false;
+        public File(File dir, string name) : this(dir?.Path, name) { }
+        public File(string dir, string name) { Path = dir == null ? name : System.IO.Path.Combine(dir, name); }
+        public string Path { get; }
+        // A relative path would be under the device's read-only root.
+        public bool Mkdirs() => System.IO.Path.IsPathRooted(Path) && !System.IO.Directory.Exists(Path) && System.IO.Directory.CreateDirectory(Path).Exists;
     }
 }
 

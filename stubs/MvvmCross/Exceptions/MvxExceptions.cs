@@ -10,6 +10,13 @@ namespace MvvmCross.Exceptions
         }
     }
 
+    public class MvxException : Exception
+    {
+        public MvxException(string messageFormat, params object[] args) : base(string.Format(messageFormat, args))
+        {
+        }
+    }
+
     public static class MvxExceptionExtensions
     {
         public static string ToLongString(this Exception exception) => exception?.ToString() ?? "null exception";

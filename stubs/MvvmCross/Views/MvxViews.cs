@@ -16,6 +16,39 @@ namespace MvvmCross.Views
         Task<bool> Close(IMvxViewModel viewModel);
     }
 
+    /// <summary>
+    /// The view that shows each view model: a view names its view model as the generic argument of
+    /// its base class (MvxActivity&lt;T&gt;, MvxFragment&lt;T&gt;, ...).
+    /// </summary>
+    public interface IMvxViewsContainer
+    {
+        Type GetViewType(Type viewModelType);
+    }
+
+    public class MvxViewsContainer : IMvxViewsContainer
+    {
+        private readonly System.Collections.Generic.Dictionary<Type, Type> _views = new System.Collections.Generic.Dictionary<Type, Type>();
+
+        public MvxViewsContainer(System.Collections.Generic.IEnumerable<System.Reflection.Assembly> viewAssemblies)
+        {
+            foreach (var view in System.Linq.Enumerable.SelectMany(viewAssemblies, a => a.GetTypes()))
+            {
+                if (view.IsAbstract || view.ContainsGenericParameters) continue;
+                for (var type = view.BaseType; type != null; type = type.BaseType)
+                {
+                    if (type.IsGenericType && typeof(IMvxViewModel).IsAssignableFrom(type.GetGenericArguments()[0]))
+                    {
+                        _views[type.GetGenericArguments()[0]] = view;
+                        break;
+                    }
+                }
+            }
+        }
+
+        public Type GetViewType(Type viewModelType)
+            => _views.TryGetValue(viewModelType, out var view) ? view : throw new Exceptions.MvxException("View Type not found for {0}", viewModelType);
+    }
+
     public interface IMvxViewDispatcher
     {
         bool RequestMainThreadAction(Action action, bool maskExceptions = true);

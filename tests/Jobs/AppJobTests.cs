@@ -1,0 +1,211 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using MvvmCross;
+using MvvmCross.ViewModels;
+using Plugin.InAppBilling.Abstractions;
+using Quatetro.Services;
+using Quatetro.Tests.Support;
+using Quatetro.Utils;
+using Quatetro.ViewModels;
+using Quatetro.ViewModels.Animals;
+using Quatetro.ViewModels.ContactWizard;
+using Quatetro.ViewModels.Members;
+using Quatetro.ViewModels.News;
+using Quatetro.ViewModels.Radar;
+using Quatetro.ViewModels.Results;
+using Quatetro.ViewModels.WebPdf;
+using Xunit;
+
+namespace Quatetro.Tests.Jobs
+{
+    public class AppJobTests
+    {
+        private static readonly HttpClient s_Http = new HttpClient();
+
+        private static string Page(string url) => s_Http.GetStringAsync(url).Result;
+
+        private static object Restart()
+        {
+            ((IMvxAppStart)Mvx.IoCProvider.IoCConstruct(Mvx.IoCProvider.Resolve<IMvxAppStart>().GetType())).Start();
+            return TestApp.Top<object>();
+        }
+
+        [Fact]
+        public void StartPicksMainOrTheIntroVideoForASignedInUser()
+        {
+            TestApp.SignIn("anna");
+            Settings.AutoPlayIntroVideoEnable = false;
+            var main = Assert.IsType<MainViewModel>(Restart());
+            TestApp.Until(() => main.BadgeValues.Count == 5);
+            Settings.AutoPlayIntroVideoEnable = true;
+            Assert.IsType<SplashViewModel>(Restart());
+        }
+
+        [Fact]
+        public void SignedOutUserSeesThePermissionWizardOnceThenTheWizard()
+        {
+            TestApp.Start();
+            Mvx.IoCProvider.Resolve<Enigma.Services.Auth.IAuthService>().TryLogout().Wait();
+            Settings.ContactPermissionRequested = false;
+            var splash = TestApp.Show<SplashViewModel>();
+            splash.DisplayStartCommand.Execute(null);
+            TestApp.WaitFor<PermissionWizardViewModel>().FinishedCommand.Execute(null);
+            TestApp.WaitFor<WizardViewModel>();
+            TestApp.Show<SplashViewModel>().DisplayStartCommand.Execute(null);
+            TestApp.WaitFor<WizardViewModel>();
+        }
+
+        [Fact]
+        public void RegistrationOpensTheServersSignUpPage()
+        {
+            TestApp.Start();
+            TestApp.Show<WizardViewModel>().RegisterCommand.Execute(null);
+            var register = TestApp.WaitFor<RegisterViewModel>();
+            Assert.StartsWith(Constants.BASE_URL + "/apiv2/user_register/index", register.RegistrationUrl);
+            Assert.Contains("Registration", Page(register.RegistrationUrl));
+        }
+
+        [Fact]
+        public void ForgottenPasswordOpensItsPageInTheBrowser()
+        {
+            TestApp.Start();
+            TestApp.Opened.Clear();
+            TestApp.Show<LoginViewModel>().PasswordForgottenCommand.Execute(null);
+            TestApp.Until(() => TestApp.Opened.Contains(Constants.FORGOT_PASSWORD_URL));
+            Assert.Contains("Forgot password", Page(Constants.FORGOT_PASSWORD_URL));
+        }
+
+        [Fact]
+        public void NewsItemOpensItsCreatorAndTheAnimalItNames()
+        {
+            TestApp.SignIn("anna");
+            var news = TestApp.Show<NewsViewModel>();
+            TestApp.Until(() => news.NewsList.Any(n => n.BaseEntity.News_Type == Domains.News.NewsTypes.ADD_NEW_ANIMAL));
+            var item = news.NewsList.First(n => n.BaseEntity.News_Type == Domains.News.NewsTypes.ADD_NEW_ANIMAL);
+            item.SelectCreatorCommand.Execute(null);
+            var member = TestApp.WaitFor<MemberViewModel>();
+            TestApp.Until(() => member.CurrentMember?.ID == item.BaseEntity.News_Creator.Remote_ID);
+            item.SelectFirstReferrerCommand.Execute(null);
+            var animal = TestApp.WaitFor<AnimalViewModel>();
+            TestApp.Until(() => animal.CurrentAnimal?.ID == item.FirstReferrer.Remote_ID);
+        }
+
+        [Fact]
+        public void PedigreeShowsTheAnimalsParentsAndGrandparents()
+        {
+            TestApp.SignIn("anna");
+            TestApp.Navigation.Navigate<AnimalViewModel, AnimalViewModel.InitParameter>(new AnimalViewModel.InitParameter { Animal_ID = 2008 }).Wait();
+            TestApp.WaitFor<AnimalViewModel>().ShowPedigreeViewCommand.Execute(null);
+            var pedigree = TestApp.WaitFor<PedigreeViewModel>();
+            var page = Page(pedigree.Url);
+            Assert.Contains("Arko vom Elbufer", page);
+            Assert.Contains("Falko vom Hirschgrund", page);
+            Assert.Contains("wd://animals/2004", page);
+        }
+
+        [Fact]
+        public void ResultsNeedPremiumOrTheOwnAnimal()
+        {
+            TestApp.SignIn("ben");
+            var parameter = new ResultViewModel.InitParameter { Source = ResultViewModel.ResultSource.Animal, Source_ID = 2001 };
+            TestApp.Navigation.Navigate<ResultViewModel, ResultViewModel.InitParameter>(parameter).Wait();
+            Assert.False(TestApp.WaitFor<ResultViewModel>().ResultVisible);
+
+            TestApp.SignIn("anna");
+            TestApp.Navigation.Navigate<ResultViewModel, ResultViewModel.InitParameter>(parameter).Wait();
+            var results = TestApp.WaitFor<ResultViewModel>();
+            Assert.True(results.ResultVisible);
+            Assert.Contains("Arko vom Elbufer", Page(results.Url));
+        }
+
+        [Fact]
+        public void DeactivatedRadarHidesTheMemberFromOthers()
+        {
+            TestApp.SignIn("clara");
+            Assert.True(TestApp.Show<RadarViewModel>().DeactivateRadar().Result);
+
+            TestApp.SignIn("anna");
+            var radar = TestApp.Show<RadarViewModel>();
+            Assert.Equal("1", radar.GetRadarMembers(53.55, 10.0).Result);
+            radar.RadarMembersViewModel.GetRadarMembers();
+            Assert.NotEmpty(radar.RadarMembersViewModel.Members);
+            Assert.DoesNotContain(radar.RadarMembersViewModel.Members, m => m.UserId == "1003");
+        }
+
+        [Fact]
+        public void RulesAreForSaleUntilTheirOwnPurchaseIsRecorded()
+        {
+            TestApp.SignIn("ben");
+            var rules = TestApp.Show<PdfOverviewViewModel>();
+            TestApp.Until(() => rules.Container?.Count == 4);
+            var buy = rules.Container[0].LangService.GetText("btn_buy", nameof(PdfOverviewViewModel), "Quatetro");
+            Assert.All(rules.Container, c => Assert.Equal(buy, c.ActionButtonTitle));
+
+            var mondioring = rules.Container.Single(c => c.Key == "mondioring");
+            rules.SaveInSettings(mondioring, new InAppBillingPurchase { ProductId = "mondioring", PurchaseToken = "test-purchase" });
+            Assert.NotEqual(buy, mondioring.ActionButtonTitle);
+            rules = TestApp.Show<PdfOverviewViewModel>();
+            TestApp.Until(() => rules.Container?.Count == 4);
+            Assert.All(rules.Container.Where(c => c.Key != "mondioring"), c => Assert.Equal(buy, c.ActionButtonTitle));
+            rules.RemoveInSettings(rules.Container.Single(c => c.Key == "mondioring"));
+        }
+
+        [Fact]
+        public void SettingsSaveANotificationSwitchAndLogOut()
+        {
+            TestApp.SignIn("eva");
+            var settings = TestApp.Show<SettingsViewModel>();
+            TestApp.Until(() => !settings.ProcessJob.IsBusy);
+            var birthdays = !settings.ShowBirthdayNotifications;
+            settings.ShowBirthdayNotifications = birthdays;
+            var reopened = TestApp.Show<SettingsViewModel>();
+            TestApp.Until(() => reopened.ShowBirthdayNotifications == birthdays);
+
+            reopened.LogoutCommand.Execute(null);
+            TestApp.WaitFor<WizardViewModel>();
+            Assert.False(Mvx.IoCProvider.Resolve<Enigma.Services.Auth.IAuthService>().IsAuthorized());
+        }
+
+        [Fact]
+        public void MoreMenuOffersPremiumOnlyBelowPremiumAndOpensTheImprint()
+        {
+            TestApp.SignIn("anna");
+            var more = TestApp.Show<MoreViewModel>();
+            TestApp.Until(() => more.MoreItems.Count > 0);
+            Assert.DoesNotContain(more.MoreItems, i => i.More_ClickAction_Type == MoreViewModel.MoreItem.MoreClickActionType.BecomePremium);
+            more.MoreItems.Single(i => i.More_ClickAction_Type == MoreViewModel.MoreItem.MoreClickActionType.Imprint).SelectItemCommand.Execute(null);
+            TestApp.WaitFor<ImprintViewModel>();
+
+            TestApp.SignIn("ben");
+            more = TestApp.Show<MoreViewModel>();
+            TestApp.Until(() => more.MoreItems.Count > 0);
+            TestApp.Opened.Clear();
+            more.MoreItems.Single(i => i.More_ClickAction_Type == MoreViewModel.MoreItem.MoreClickActionType.BecomePremium).SelectItemCommand.Execute(null);
+            TestApp.Until(() => TestApp.Opened.Contains(more.GlobalTextSource.GetText("url_wd_benefits")));
+        }
+
+        [Fact]
+        public void FindingFriendsInAnEmptyAddressBookEndsInAnEmptyList()
+        {
+            TestApp.SignIn("david");
+            TestApp.Show<ContactWizardSearchViewModel>().StartSearchCommand.Execute(null);
+            var list = TestApp.WaitFor<ContactWizardListViewModel>(60);
+            Assert.Empty(list.ImportedContacts);
+        }
+
+        [Fact]
+        public void DeepLinksOpenTheirScreenAndAskSignedOutUsersToLogIn()
+        {
+            TestApp.SignIn("anna");
+            var links = Mvx.IoCProvider.Resolve<IHandleUrlService>();
+            links.NavigateToRequestedUrl(new Uri("wd://members/1003")).Wait();
+            var member = TestApp.WaitFor<MemberViewModel>();
+            TestApp.Until(() => member.CurrentMember?.ID == 1003);
+
+            Mvx.IoCProvider.Resolve<Enigma.Services.Auth.IAuthService>().TryLogout().Wait();
+            links.NavigateToRequestedUrl(new Uri("wd://animals/2001")).Wait();
+            Assert.Contains(TestApp.Screens.Shown, s => s is LoginViewModel);
+        }
+    }
+}
