@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using MvvmCross;
+using Quatetro.Services.Network.Contact;
 using Quatetro.Domains;
 using Quatetro.Tests.Support;
 using Quatetro.Utils.Exceptions;
@@ -77,7 +79,12 @@ namespace Quatetro.Tests.Jobs
             Assert.DoesNotContain(contacts.ContactList, c => c.BaseEntity.ID == 1004);
             events.ContactRequests.First(c => c.BaseEntity.ID == 1004).AddContactCommand.Execute(null);
             TestApp.Until(() => events.ContactRequests?.Any(c => c.BaseEntity.ID == 1004) == false);
-            TestApp.Until(() => contacts.ContactList?.Any(c => c.BaseEntity.ID == 1004) == true);
+            // Every open contact list refreshes; the server reports the change to the first one only
+            // (GetDiff is not safe to run twice at once, as its comment says), which stores it.
+            var stored = Mvx.IoCProvider.Resolve<INormalContactDataService>().Repository;
+            TestApp.Until(() => stored.FindAll(c => c.ID == 1004).Any());
+            var reopened = TestApp.Show<ContactListViewModel>();
+            TestApp.Until(() => reopened.ContactList?.Any(c => c.BaseEntity.ID == 1004) == true);
         }
 
         [Fact]

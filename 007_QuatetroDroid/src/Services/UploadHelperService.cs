@@ -60,7 +60,8 @@ namespace Quatetro.Droid.Services
                     sb.AppendLine(_headers[key]);
                 }
                 sb.AppendLine();
-                Header = System.Text.Encoding.UTF8.GetBytes(sb.ToString());
+                // Multipart lines end in CRLF; AppendLine gives only LF on Android.
+                Header = System.Text.Encoding.UTF8.GetBytes(sb.ToString().Replace(Environment.NewLine, "\r\n"));
                 // Data must be set before this is called.
                 return Header.Length + Data.Length + 2L;
             }

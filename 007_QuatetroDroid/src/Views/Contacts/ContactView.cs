@@ -1,7 +1,6 @@
 using System.Linq;
 using Android.App;
 using Android.OS;
-using Android.Support.Design.Widget;
 using Quatetro.ViewModels.Contacts;
 
 namespace Quatetro.Droid.Views.Contacts
@@ -13,78 +12,20 @@ namespace Quatetro.Droid.Views.Contacts
     /// </summary>
     [Activity(NoHistory = false
         , LaunchMode = Android.Content.PM.LaunchMode.SingleTop)]
-    internal class ContactView : PawMenuBaseView<ContactViewModel>
+    internal class ContactView : TwoTabHostView<ContactViewModel>
     {
-        #region Members
-        private const string SavedTabKey = "__savedContactTab";
-
-        bool m_IgnoreOnSelect;
-        TabLayout m_TabLayout;
-        TabLayout.Tab m_ListTab;
-        TabLayout.Tab m_EventTab;
-        #endregion
-
-        #region Construction
         public ContactView() :
-            base(Resource.Layout.contact_view)
+            base(Resource.Layout.contact_view, Resource.Id.contact_tabLayout, "tab_contacts", "tab_events")
         { }
-        #endregion
 
-        #region Controller Events
-        protected override void OnCreate(Bundle savedInstanceState)
+        protected override void ShowFirst()
         {
-            base.OnCreate(savedInstanceState);
-
-            m_TabLayout = FindViewById<TabLayout>(Resource.Id.contact_tabLayout);
-            m_ListTab = m_TabLayout.NewTab().SetText(ViewModel.TextSource.GetText("tab_contacts"));
-            m_EventTab = m_TabLayout.NewTab().SetText(ViewModel.TextSource.GetText("tab_events"));
-            m_TabLayout.AddTab(m_ListTab);
-            m_TabLayout.AddTab(m_EventTab);
-            m_TabLayout.SetOnTabSelectedListener(this);
-
-            if (savedInstanceState == null)
-                ViewModel.NavigationService.Navigate<ContactListViewModel>();
-            else
-            {
-                // The fragment on screen was restored with the activity; selecting its tab must
-                // not navigate again.
-                m_IgnoreOnSelect = true;
-                m_TabLayout.GetTabAt(savedInstanceState.GetInt(SavedTabKey)).Select();
-                m_IgnoreOnSelect = false;
-            }
+            ViewModel.NavigationService.Navigate<ContactListViewModel>();
         }
 
-        public override void OnTabReselected(TabLayout.Tab tab)
+        protected override void ShowSecond()
         {
-            if (tab == m_ListTab || tab == m_EventTab)
-                return;
-
-            base.OnTabReselected(tab);
-        }
-
-        public override void OnTabSelected(TabLayout.Tab tab)
-        {
-            if (tab == m_ListTab || tab == m_EventTab)
-            {
-                if (m_IgnoreOnSelect)
-                    return;
-
-                if (tab == m_ListTab)
-                    ViewModel.NavigationService.Navigate<ContactListViewModel>();
-                else
-                    ViewModel.NavigationService.Navigate<ContactEventViewModel>();
-                return;
-            }
-
-            base.OnTabSelected(tab);
-        }
-
-        protected override void OnSaveInstanceState(Bundle outState)
-        {
-            if (m_TabLayout != null && outState != null)
-                outState.PutInt(SavedTabKey, m_TabLayout.SelectedTabPosition);
-
-            base.OnSaveInstanceState(outState);
+            ViewModel.NavigationService.Navigate<ContactEventViewModel>();
         }
 
         /// <summary>
@@ -111,6 +52,5 @@ namespace Quatetro.Droid.Views.Contacts
 
             Init(null);
         }
-        #endregion
     }
 }
