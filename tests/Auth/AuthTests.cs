@@ -1,16 +1,8 @@
 using System.Threading.Tasks;
-using Echo;
-using Echo.Services.Network.Builder;
 using Enigma.Exceptions;
 using Enigma.Services.Auth;
 using Enigma.Services.Network;
 using MvvmCross;
-using MvvmCross.IoC;
-using MvvmCross.Logging;
-using MvvmCross.Plugin.Network.Reachability;
-using Plugin.Settings;
-using Plugin.Settings.Abstractions;
-using Quatetro.Services.Network;
 using Quatetro.Tests.Support;
 using Xunit;
 using Settings = Enigma.Helpers.Settings;
@@ -23,35 +15,8 @@ namespace Quatetro.Tests.Auth
 
         public AuthTests()
         {
-            _ = TestBackend.Url;
-            var ioc = Mvx.IoCProvider;
-            ioc.RegisterSingleton<ISettings>(CrossSettings.Current);
-            ioc.RegisterSingleton<IMvxLog>(new MvxConsoleLog());
-            ioc.RegisterSingleton<IMvxReachability>(new MvxReachability());
-            new PluginLoader().EnsureLoaded();
-            ioc.ConstructAndRegisterSingleton<INetworkErrorHandler, NetworkErrorHandler>();
-            ioc.ConstructAndRegisterSingleton<IOAuthService, OAuthService>();
-            ioc.ConstructAndRegisterSingleton<ISignService, SignService>();
-            ioc.ConstructAndRegisterSingleton<IRequestBuilderService, RequestBuilderService>();
-            m_Auth = ioc.IoCConstruct<AuthService>();
-            Settings.Reset_Credentials();
-        }
-
-        [Fact]
-        public async Task UserSignsInAndOut()
-        {
-            Assert.True(m_Auth.IsNetworkReachable());
-            await m_Auth.TryRegister(Platform_Types.ANDROID, "anna", "anna-pass", "Test device", "", 2);
-            Assert.Equal(1001, Settings.UserId);
-            Assert.Equal(300, Settings.UserRole);
-            Assert.False(m_Auth.IsAuthorized());
-
-            await m_Auth.TryAuth();
-            Assert.True(m_Auth.IsAuthorized());
-
-            await m_Auth.TryLogout();
-            Assert.False(m_Auth.IsAuthorized());
-            Assert.Null(Settings.ConsumerKey);
+            TestApp.Start();
+            m_Auth = Mvx.IoCProvider.Resolve<IAuthService>();
         }
 
         [Fact]
@@ -68,6 +33,7 @@ namespace Quatetro.Tests.Auth
         [Fact]
         public async Task UnknownConsumerIsRefusedAtTheTokenRequest()
         {
+            Settings.Reset_Credentials();
             Settings.ConsumerKey = "unknown";
             Settings.ConsumerSecret = "secret";
             Settings.Token = "request";

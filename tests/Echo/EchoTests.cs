@@ -3,9 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
-using Echo;
 using Echo.Contracts;
 using Echo.Entities;
 using Echo.Exceptions;
@@ -16,8 +14,6 @@ using Echo.Services.Network.ChangeData;
 using Echo.Services.Network.QueryData;
 using Echo.Services.Repository;
 using MvvmCross;
-using MvvmCross.Base;
-using MvvmCross.Logging;
 using Newtonsoft.Json;
 using Xunit;
 
@@ -52,13 +48,6 @@ namespace Quatetro.Tests.Echo
             public Task<ChangeResult> Create(Item item) => Change(new CreateItem<Item>(this, item, item));
         }
 
-        class Json : IMvxJsonConverter
-        {
-            public string SerializeObject(object o) => JsonConvert.SerializeObject(o);
-            public T DeserializeObject<T>(string s) => JsonConvert.DeserializeObject<T>(s);
-            public object DeserializeObject(Type t, string s) => JsonConvert.DeserializeObject(s, t);
-        }
-
         readonly HttpListener m_Listener = new HttpListener();
         readonly string m_Base;
         readonly ItemService m_Service;
@@ -77,11 +66,7 @@ namespace Quatetro.Tests.Echo
             m_Listener.Start();
             Task.Run(Serve);
 
-            Mvx.IoCProvider.RegisterSingleton<IMvxJsonConverter>(new Json());
-            Mvx.IoCProvider.RegisterSingleton<IMvxLog>(new MvxConsoleLog());
-            new PluginLoader().EnsureLoaded();
-            _ = Support.TestBackend.Url;
-            DBHelper.Init(new Quatetro.Services.StorageService());
+            Support.TestApp.Start();
             m_Service = new ItemService(Mvx.IoCProvider.Resolve<IMvxJsonRestClient>(), new ItemRepository(null), new Builder { Base = m_Base });
             m_Service.Repository.Clear();
         }

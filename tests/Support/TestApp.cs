@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Diagnostics;
-using System.Linq;
 using System.Threading;
-using System.Threading.Tasks;
 using Enigma.Services.Auth;
 using MvvmCross;
 using MvvmCross.Navigation;
 using MvvmCross.Platforms.Android.Presenters;
 using MvvmCross.ViewModels;
-using MvvmCross.Views;
 
 namespace Quatetro.Tests.Support
 {

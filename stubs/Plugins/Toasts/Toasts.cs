@@ -1,4 +1,4 @@
-// Stand-in for Plugin.Toasts (Xamarin, not served here): plain; a notification is written to the log.
+// Stand-in for Plugin.Toasts (Xamarin, not served here): plain; a notification is written as a line on standard output (the host's screen).
 using System;
 using System.Threading.Tasks;
 
@@ -37,7 +37,7 @@ namespace Plugin.Toasts
 
         public Task<INotificationResult> Notify(INotificationOptions options)
         {
-            Console.Error.WriteLine("[Toast] " + options.Title + ": " + options.Description);
+            Console.WriteLine("[Toast] " + options.Title + ": " + options.Description);
             return Task.FromResult<INotificationResult>(new NotificationResult());
         }
     }
