@@ -19,6 +19,9 @@ namespace Quatetro.Host
         private readonly List<IMvxViewModel> m_Screens = new List<IMvxViewModel>();
         private readonly TextWriter m_Out;
 
+        /// <summary>
+        /// Screens are printed to output; with none they are only kept.
+        /// </summary>
         public ScreenStack(TextWriter output)
         {
             m_Out = output;
@@ -100,7 +103,7 @@ namespace Quatetro.Host
 
         public void Print(IMvxViewModel screen)
         {
-            if (screen == null)
+            if (screen == null || m_Out == null)
                 return;
             var lines = new List<string> { "== " + MvvmCross.Mvx.IoCProvider.Resolve<IMvxViewsContainer>().GetViewType(screen.GetType()).Name + ": " + screen.GetType().Name };
             var commands = new List<string>();

@@ -16,7 +16,7 @@ namespace Quatetro.Tests.Support
     /// </summary>
     public static class TestApp
     {
-        public static readonly Host.ScreenStack Screens = new Host.ScreenStack(System.IO.TextWriter.Null);
+        public static readonly Host.ScreenStack Screens = new Host.ScreenStack(null);
         static bool s_Started;
 
         public static void Start()

@@ -166,7 +166,10 @@ namespace Quatetro.ViewModels
             AnimalVideo,
             AlbumImage,
             AnimalProfileImage,
-            MemberProfileImage, CHAT, EVENTREPORT, POI
+            MemberProfileImage,
+            CHAT,
+            EVENTREPORT,
+            POI
         }
 
         public enum MediaPickerType

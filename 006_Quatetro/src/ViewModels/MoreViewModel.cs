@@ -111,7 +111,8 @@ namespace Quatetro.ViewModels
       {
         Header,
         ProfileInfo,
-        NormalItem, Outer
+        NormalItem,
+        Outer
       }
       public enum MoreClickActionType
       {

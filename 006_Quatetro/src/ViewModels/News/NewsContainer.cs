@@ -51,7 +51,15 @@ namespace Quatetro.ViewModels.News
             Breed,
             Breed_Planning,
             Litters_Added,
-            Breed_Promotion, Seperator, Link, Quote, Map, InfoCollectedPrivatly, Sticker, GifVideo, EventNotification
+            Breed_Promotion,
+            Seperator,
+            Link,
+            Quote,
+            Map,
+            InfoCollectedPrivatly,
+            Sticker,
+            GifVideo,
+            EventNotification
         }
 
         private bool m_IsBreedPromotion;
