@@ -20,7 +20,7 @@ namespace Joker.Droid.Controls
 	[Register("joker.droid.controls.MvxListViewScrollHelper")]
 	public class MvxListViewScrollHelper : MvxListView, AbsListView.IOnScrollListener
 	{
-		private readonly ScrollNearEndTracker m_Tracker = new ScrollNearEndTracker();
+		protected readonly ScrollNearEndTracker m_Tracker = new ScrollNearEndTracker();
 
 		public MvxListViewScrollHelper(Context context, IAttributeSet attrs)
 			: this(context, attrs, new MvxAdapter(context))

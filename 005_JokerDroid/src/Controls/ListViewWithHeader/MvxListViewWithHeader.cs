@@ -20,11 +20,10 @@ namespace Joker.Droid.Controls.ListViewWithHeader
 	/// of the ListView styleable) that asks for the next page when the visible rows near the end.
 	/// </summary>
 	[Register("joker.droid.controls.listviewwithheader.MvxListViewWithHeader")]
-	public class MvxListViewWithHeader : MvxListView, AbsListView.IOnScrollListener
+	public class MvxListViewWithHeader : MvxListViewScrollHelper
 	{
 		public const int NoTemplate = -1;
 
-		private readonly ScrollNearEndTracker m_Tracker = new ScrollNearEndTracker();
 		private ICommand m_ItemClick;
 
 		public MvxListViewWithHeader(Context context, IAttributeSet attrs)
@@ -38,11 +37,6 @@ namespace Joker.Droid.Controls.ListViewWithHeader
 			HeaderTemplateId = NoTemplate;
 			FooterTemplateId = NoTemplate;
 			ApplyAttributes(context, attrs);
-
-			if (adapter is MvxAdapter mvxAdapter && attrs != null)
-			{
-				mvxAdapter.ItemTemplateId = MvxAttributeHelpers.ReadListItemTemplateId(context, attrs);
-			}
 
 			HeaderView = AddFixedView(HeaderTemplateId, true);
 			FooterView = AddFixedView(FooterTemplateId, false);
@@ -65,48 +59,7 @@ namespace Joker.Droid.Controls.ListViewWithHeader
 			get { return HeaderView != null ? 1 : 0; }
 		}
 
-		public int ScrollNearEndLimit
-		{
-			get { return m_Tracker.ScrollNearEndLimit; }
-			set { m_Tracker.ScrollNearEndLimit = value; }
-		}
-
-		public ICommand ScrolledNearEnd
-		{
-			get { return m_Tracker.ScrolledNearEnd; }
-			set { m_Tracker.ScrolledNearEnd = value; }
-		}
-
-		public ICommand OverScrolled
-		{
-			get { return m_Tracker.OverScrolled; }
-			set { m_Tracker.OverScrolled = value; }
-		}
-
 		public event EventHandler ScrolledNearEndReached;
-
-		[MvxSetToNullAfterBinding]
-		public IEnumerable ItemsSource
-		{
-			get { return (Adapter as MvxAdapter)?.ItemsSource; }
-			set
-			{
-				MvxAdapter adapter = Adapter as MvxAdapter;
-				if (adapter == null) return;
-				adapter.ItemsSource = value;
-				// A new source starts over, so its first scroll near the end loads again.
-				m_Tracker.Reset();
-			}
-		}
-
-		public int ItemTemplateId
-		{
-			get { return (Adapter as MvxAdapter)?.ItemTemplateId ?? 0; }
-			set
-			{
-				if (Adapter is MvxAdapter adapter) adapter.ItemTemplateId = value;
-			}
-		}
 
 		public ICommand ItemClick
 		{
@@ -151,15 +104,10 @@ namespace Joker.Droid.Controls.ListViewWithHeader
 			return true;
 		}
 
-		public virtual void OnScroll(AbsListView view, int firstVisibleItem, int visibleItemCount, int totalItemCount)
+		public override void OnScroll(AbsListView view, int firstVisibleItem, int visibleItemCount, int totalItemCount)
 		{
 			bool ran = m_Tracker.OnScroll(firstVisibleItem, visibleItemCount, totalItemCount);
 			if (ran) ScrolledNearEndReached?.Invoke(this, EventArgs.Empty);
-		}
-
-		public virtual void OnScrollStateChanged(AbsListView view, [GeneratedEnum] ScrollState scrollState)
-		{
-			m_Tracker.OnScrollStateChanged(scrollState);
 		}
 
 		private void ApplyAttributes(Context context, IAttributeSet attrs)
