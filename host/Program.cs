@@ -17,6 +17,7 @@ namespace Quatetro.Host
             var screens = new ScreenStack(Console.Out);
             MvxAndroidViewPresenter.Host = screens;
             Android.App.Instrumentation.ActivityStarted += intent => Console.WriteLine("[device] opens " + intent.Action + " " + intent.DataString);
+            MvxAndroidViewPresenter.ViewFailed += (viewModel, e) => Console.WriteLine("[error] the view of " + viewModel.GetType().Name + ": " + e.GetBaseException().Message);
             AndroidStart.Launch();
             Mvx.IoCProvider.Resolve<Joker.Utils.IErrorApplicationObject>().ExceptionReported += (sender, e) => Console.WriteLine("[error] " + e.ExObject.Message);
 
@@ -56,7 +57,7 @@ namespace Quatetro.Host
             app.OnCreate();
             var launcher = typeof(Quatetro.Droid.App).Assembly.GetTypes()
                 .First(t => t.GetCustomAttribute<Android.App.ActivityAttribute>()?.MainLauncher == true);
-            new Android.App.Instrumentation().CallActivityOnCreate((Android.App.Activity)Activator.CreateInstance(launcher), null);
+            new Android.App.Instrumentation().Launch((Android.App.Activity)Activator.CreateInstance(launcher));
         }
     }
 }

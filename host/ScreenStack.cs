@@ -78,7 +78,12 @@ namespace Quatetro.Host
             var screen = Top ?? throw new InvalidOperationException("no screen");
             if (line == "back")
             {
-                Close(screen);
+                // The device's back key goes to the activity on top.
+                var activity = Android.App.Instrumentation.Activities.LastOrDefault();
+                if (activity != null)
+                    activity.OnBackPressed();
+                else
+                    Close(screen);
                 return;
             }
             if (line.StartsWith("tab "))

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using global::Android.Content;
@@ -111,7 +112,12 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
 
     public static class MvxAndroidBindingContextOwnerExtensions
     {
-        public static View BindingInflate(this IMvxBindingContextOwner owner, int resourceId, ViewGroup viewGroup) => null;
+        // Inflates the layout in the owner's activity; MvxBind attributes stay unapplied.
+        public static View BindingInflate(this IMvxBindingContextOwner owner, int resourceId, ViewGroup viewGroup)
+        {
+            var context = owner as Context ?? (owner as global::Android.Support.V4.App.Fragment)?.Activity ?? global::Android.App.Application.Context;
+            return LayoutInflater.From(context).Inflate(resourceId, viewGroup);
+        }
     }
 }
 
@@ -168,24 +174,87 @@ namespace MvvmCross.Platforms.Android.Binding.Views
 
 namespace MvvmCross.Platforms.Android.Presenters
 {
+    using global::Android.App;
+    using global::Android.Support.V4.App;
+    using MvvmCross.Platforms.Android.Presenters.Attributes;
+    using FragmentActivity = global::Android.Support.V4.App.FragmentActivity;
+    using MvvmCross.Platforms.Android.Views;
+
     /// <summary>
-    /// Hands each view model navigated to, or closed, to whoever shows the screens (the host).
+    /// Shows each view model in the view that MvvmCross finds for it, and hands it to whoever
+    /// prints the screens (the host). An activity is launched with the view model; a fragment is
+    /// added to the container of its host activity, which is shown first where it isn't on top.
+    /// A view that fails while it opens is reported, as an uncaught exception would be on a phone.
     /// </summary>
     public class MvxAndroidViewPresenter : MvvmCross.Views.IMvxViewPresenter
     {
         public static MvvmCross.Views.IMvxViewPresenter Host { get; set; }
+
+        public static event Action<IMvxViewModel, Exception> ViewFailed;
 
         public MvxAndroidViewPresenter(IEnumerable<Assembly> androidViewAssemblies) { }
 
         /// <summary>
         /// Fails, as MvvmCross does, for a view model that no view shows.
         /// </summary>
-        public virtual Task<bool> Show(IMvxViewModel viewModel)
+        public virtual async Task<bool> Show(IMvxViewModel viewModel)
         {
-            Mvx.IoCProvider.Resolve<MvvmCross.Views.IMvxViewsContainer>().GetViewType(viewModel.GetType());
-            return Host?.Show(viewModel) ?? Task.FromResult(false);
+            var viewType = Mvx.IoCProvider.Resolve<MvvmCross.Views.IMvxViewsContainer>().GetViewType(viewModel.GetType());
+            var presentation = viewType.GetCustomAttribute<MvxFragmentPresentationAttribute>();
+            if (presentation != null && !(TopActivity()?.ViewModel?.GetType() == presentation.ActivityHostViewModelType))
+            {
+                var hostViewModel = Mvx.IoCProvider.Resolve<IMvxViewModelLoader>().LoadViewModel(new MvxViewModelRequest(presentation.ActivityHostViewModelType, null, null), null, null);
+                await Show(hostViewModel);
+            }
+            var shown = Host == null || await Host.Show(viewModel);
+            try
+            {
+                var view = (IMvxAndroidView)Activator.CreateInstance(viewType, true);
+                view.ViewModel = viewModel;
+                if (view is Activity activity)
+                    new Instrumentation().Launch(activity);
+                else
+                    ((FragmentActivity)TopActivity()).SupportFragmentManager.BeginTransaction()
+                        .Replace(presentation.FragmentContentId, (global::Android.Support.V4.App.Fragment)view, viewType.Name).Commit();
+            }
+            catch (Exception e)
+            {
+                Mvx.IoCProvider.Resolve<MvvmCross.Logging.IMvxLog>().Log(MvvmCross.Logging.MvxLogLevel.Error, () => viewType.Name + " failed", e);
+                ViewFailed?.Invoke(viewModel, e);
+                return false;
+            }
+            return shown;
         }
-        public virtual Task<bool> Close(IMvxViewModel viewModel) => Host?.Close(viewModel) ?? Task.FromResult(false);
+
+        public virtual Task<bool> Close(IMvxViewModel viewModel)
+        {
+            foreach (var activity in Instrumentation.Activities.Reverse())
+            {
+                if ((activity as IMvxAndroidView)?.ViewModel == viewModel)
+                {
+                    activity.Finish();
+                    return Task.FromResult(true);
+                }
+                var fragment = (activity as FragmentActivity)?.SupportFragmentManager.Fragments.FirstOrDefault(f => (f as IMvxAndroidView)?.ViewModel == viewModel);
+                if (fragment != null)
+                {
+                    fragment.FragmentManager.BeginTransaction().Remove(fragment).Commit();
+                    return Task.FromResult(true);
+                }
+            }
+            return Host?.Close(viewModel) ?? Task.FromResult(false);
+        }
+
+        /// <summary>
+        /// A view that is destroyed closes its view model.
+        /// </summary>
+        internal static void ViewDestroyed(IMvxViewModel viewModel)
+        {
+            if (viewModel != null)
+                Host?.Close(viewModel);
+        }
+
+        private static IMvxAndroidView TopActivity() => Instrumentation.Activities.LastOrDefault() as IMvxAndroidView;
     }
 }
 
@@ -198,7 +267,13 @@ namespace MvvmCross.Platforms.Android.Presenters.Attributes
     {
         public MvxFragmentPresentationAttribute(Type activityHostViewModelType = null, int fragmentContentId = global::Android.Resource.Id.Content,
             bool addToBackStack = false, string popBackStackImmediateName = "", MvxPopBackStack popBackStackImmediateFlag = MvxPopBackStack.Inclusive)
-        { }
+        {
+            ActivityHostViewModelType = activityHostViewModelType;
+            FragmentContentId = fragmentContentId;
+            AddToBackStack = addToBackStack;
+        }
+        public Type ActivityHostViewModelType { get; }
+        public int FragmentContentId { get; }
         public bool AddToBackStack { get; set; }
         public bool PopBackStack { get; set; }
     }
@@ -206,12 +281,25 @@ namespace MvvmCross.Platforms.Android.Presenters.Attributes
 
 namespace MvvmCross.Platforms.Android.Views
 {
-    public abstract class MvxActivity : global::Android.App.Activity, IMvxBindingContextOwner
+    /// <summary>
+    /// A view of MvvmCross: its view model is its binding context's data context.
+    /// </summary>
+    public interface IMvxAndroidView : IMvxBindingContextOwner
+    {
+        IMvxViewModel ViewModel { get; set; }
+    }
+
+    public abstract class MvxActivity : global::Android.App.Activity, IMvxAndroidView
     {
         protected MvxActivity() { }
         protected MvxActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-        public IMvxBindingContext BindingContext { get; set; }
-        public IMvxViewModel ViewModel { get; set; }
+        public IMvxBindingContext BindingContext { get; set; } = new MvxBindingContext();
+        public IMvxViewModel ViewModel { get => BindingContext.DataContext as IMvxViewModel; set => BindingContext.DataContext = value; }
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            Presenters.MvxAndroidViewPresenter.ViewDestroyed(ViewModel);
+        }
     }
 
     public abstract class MvxActivity<TViewModel> : MvxActivity where TViewModel : class, IMvxViewModel

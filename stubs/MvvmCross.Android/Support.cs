@@ -15,12 +15,17 @@ using MvvmCross.ViewModels;
 
 namespace MvvmCross.Droid.Support.V4
 {
-    public class MvxFragment : global::Android.Support.V4.App.Fragment, IMvxBindingContextOwner
+    public class MvxFragment : global::Android.Support.V4.App.Fragment, MvvmCross.Platforms.Android.Views.IMvxAndroidView
     {
         public MvxFragment() { }
         protected MvxFragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-        public IMvxBindingContext BindingContext { get; set; }
-        public IMvxViewModel ViewModel { get; set; }
+        public IMvxBindingContext BindingContext { get; set; } = new MvxBindingContext();
+        public IMvxViewModel ViewModel { get => BindingContext.DataContext as IMvxViewModel; set => BindingContext.DataContext = value; }
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            MvvmCross.Platforms.Android.Presenters.MvxAndroidViewPresenter.ViewDestroyed(ViewModel);
+        }
         public virtual string UniqueImmutableCacheTag => Tag;
     }
 
@@ -34,12 +39,17 @@ namespace MvvmCross.Droid.Support.V4
 
 namespace MvvmCross.Droid.Support.V7.AppCompat
 {
-    public class MvxAppCompatActivity : global::Android.Support.V7.App.AppCompatActivity, IMvxBindingContextOwner
+    public class MvxAppCompatActivity : global::Android.Support.V7.App.AppCompatActivity, MvvmCross.Platforms.Android.Views.IMvxAndroidView
     {
         public MvxAppCompatActivity() { }
         protected MvxAppCompatActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-        public IMvxBindingContext BindingContext { get; set; }
-        public IMvxViewModel ViewModel { get; set; }
+        public IMvxBindingContext BindingContext { get; set; } = new MvxBindingContext();
+        public IMvxViewModel ViewModel { get => BindingContext.DataContext as IMvxViewModel; set => BindingContext.DataContext = value; }
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            MvvmCross.Platforms.Android.Presenters.MvxAndroidViewPresenter.ViewDestroyed(ViewModel);
+        }
     }
 
     public class MvxAppCompatActivity<TViewModel> : MvxAppCompatActivity where TViewModel : class, IMvxViewModel

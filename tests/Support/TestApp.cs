@@ -47,7 +47,7 @@ namespace Quatetro.Tests.Support
 
         /// <summary>
         /// Signs in through the screens, from the wizard the app shows a signed-out user, and
-        /// skips the contact suggestions to reach the main screen.
+        /// skips the contact suggestions to reach the main screen, which opens its News tab.
         /// </summary>
         public static void SignIn(string user)
         {
@@ -63,7 +63,7 @@ namespace Quatetro.Tests.Support
             login.LoginCommand.Execute(null);
             WaitFor<ViewModels.ContactWizard.ContactWizardListViewModel>(60).SkipCommand.Execute(null);
             WaitFor<ViewModels.PreloadViewModel>().ContactWiziardFinished.Execute(null);
-            WaitFor<ViewModels.MainViewModel>();
+            WaitFor<ViewModels.News.NewsViewModel>();
             Enigma.Helpers.Settings.UserName = user;
         }
 

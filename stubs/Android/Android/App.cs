@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Android (Mono.Android) Android.App: plain signatures so the app compiles; the host is not rebuilt.
 using System;
+using System.Linq;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
@@ -18,41 +19,70 @@ namespace Android.App
 
     public class Activity : ContextThemeWrapper
     {
+        private Window m_Window;
         public Activity() { }
         protected Activity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public Application Application => (Application)Application.Context;
-        public Window Window => null;
+        public Window Window => m_Window ?? (m_Window = new Window(this));
         public virtual IWindowManager WindowManager => null;
-        public virtual LayoutInflater LayoutInflater => null;
+        public virtual LayoutInflater LayoutInflater => LayoutInflater.From(this);
         public FragmentManager FragmentManager => null;
         public string Title { get; set; }
-        public T FindViewById<T>(int id) where T : View => null;
-        public virtual View FindViewById(int id) => null;
-        public void RunOnUiThread(Action action) { }
+        public T FindViewById<T>(int id) where T : View => Window.FindViewById<T>(id);
+        public virtual View FindViewById(int id) => Window.FindViewById(id);
+        // The stand-in has no UI thread: the action runs at once on the caller's thread.
+        public void RunOnUiThread(Action action) => action();
         public virtual void StartActivityForResult(Intent intent, int requestCode) { }
         public Database.ICursor ManagedQuery(Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) => null;
-        public virtual void SetContentView(int layoutResID) { }
-        public virtual void SetContentView(View view) { }
-        public virtual void Finish() { }
-        public virtual Intent Intent { get; set; }
+        public virtual void SetContentView(int layoutResID)
+        {
+            var content = (ViewGroup)Window.DecorView;
+            content.RemoveAllViews();
+            LayoutInflater.Inflate(layoutResID, content, true);
+        }
+        public virtual void SetContentView(View view)
+        {
+            var content = (ViewGroup)Window.DecorView;
+            content.RemoveAllViews();
+            content.AddView(view);
+        }
+        public virtual void Finish() => Instrumentation.Finish(this);
+        public virtual Intent Intent { get; set; } = new Intent();
         public void SetResult([GeneratedEnum] Result resultCode) { }
         public void SetResult([GeneratedEnum] Result resultCode, Intent data) { }
         public virtual void InvalidateOptionsMenu() { }
-        public virtual void OnBackPressed() { }
+        public virtual void OnBackPressed() => Finish();
         public virtual bool OnCreateOptionsMenu(IMenu menu) => false;
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults) { }
         public virtual void OnLowMemory() { }
         public virtual void OnTrimMemory([GeneratedEnum] TrimMemory level) { }
-        internal void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
+
+        internal bool IsStarted { get; private set; }
+        internal bool IsResumed { get; private set; }
+        internal virtual void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
+        internal virtual void PerformStart() { IsStarted = true; OnStart(); }
+        internal virtual void PerformResume()
+        {
+            IsResumed = true;
+            if (((Plugin.CurrentActivity.CrossCurrentActivity)Plugin.CurrentActivity.CrossCurrentActivity.Current).Initialized)
+                Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = this;
+            OnResume();
+        }
+        internal virtual void PerformPause() { IsResumed = false; OnPause(); }
+        internal virtual void PerformStop() { IsStarted = false; OnStop(); }
+        internal virtual void PerformDestroy() => OnDestroy();
 
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
             if (((Plugin.CurrentActivity.CrossCurrentActivity)Plugin.CurrentActivity.CrossCurrentActivity.Current).Initialized)
                 Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = this;
         }
+        protected virtual void OnStart() { }
         protected virtual void OnResume() { }
         protected virtual void OnPause() { }
+        protected virtual void OnStop() { }
+        protected virtual void OnDestroy() { }
         protected virtual void OnSaveInstanceState(Bundle outState) { }
         protected virtual void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data) { }
     }
@@ -65,8 +95,12 @@ namespace Android.App
         public virtual void OnCreate() { }
     }
 
+    // A started service runs until it stops itself: one instance of each class, which gets each
+    // start command, as on Android.
     public class Service : ContextWrapper
     {
+        private static readonly System.Collections.Generic.Dictionary<Type, Service> s_Running = new System.Collections.Generic.Dictionary<Type, Service>();
+        private static int s_StartId;
         public Service() { }
         protected Service(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public Application Application => (Application)Application.Context;
@@ -74,15 +108,50 @@ namespace Android.App
         public virtual void OnCreate() { }
         public virtual void OnDestroy() { }
         public virtual StartCommandResult OnStartCommand(Intent intent, [GeneratedEnum] StartCommandFlags flags, int startId) => StartCommandResult.NotSticky;
-        public void StopSelf() { }
+        public void StopSelf()
+        {
+            lock (s_Running)
+                if (!s_Running.TryGetValue(GetType(), out var running) || running != this || !s_Running.Remove(GetType()))
+                    return;
+            OnDestroy();
+        }
+
+        internal static void Start(Intent intent)
+        {
+            Service service;
+            var created = false;
+            lock (s_Running)
+            {
+                if (!s_Running.TryGetValue(intent.Component, out service))
+                {
+                    service = (Service)Activator.CreateInstance(intent.Component, true);
+                    s_Running[intent.Component] = service;
+                    created = true;
+                }
+            }
+            if (created)
+                service.OnCreate();
+            service.OnStartCommand(intent, 0, System.Threading.Interlocked.Increment(ref s_StartId));
+        }
     }
 
+    // Handles each intent on a worker thread, then stops.
     public abstract class IntentService : Service
     {
         public IntentService() { }
         public IntentService(string name) { }
         protected IntentService(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         protected abstract void OnHandleIntent(Intent intent);
+        public override StartCommandResult OnStartCommand(Intent intent, [GeneratedEnum] StartCommandFlags flags, int startId)
+        {
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                try { OnHandleIntent(intent); }
+                catch (System.Exception e) { Console.Error.WriteLine("[service] " + GetType().Name + " failed: " + e); }
+                StopSelf();
+            });
+            return StartCommandResult.NotSticky;
+        }
     }
 
     public class Dialog : Java.Lang.Object, IDialogInterface
@@ -173,13 +242,90 @@ namespace Android.App
         }
     }
 
-    // What the system uses to create an activity; the host calls it for the launcher. An activity
-    // the app starts (another app's, such as the browser, or its own) is handed to whoever listens.
+    // What the system uses to run the app's activities: one task whose back stack holds them, the
+    // one on top last. The host launches the launcher through it, the MvvmCross presenter each
+    // activity it shows. An activity the app starts by intent (another app's, such as the
+    // browser) is handed to whoever listens.
     public class Instrumentation : Java.Lang.Object
     {
+        private static readonly System.Collections.Generic.List<Activity> s_Task = new System.Collections.Generic.List<Activity>();
         public static event Action<Content.Intent> ActivityStarted;
         internal static void OnActivityStarted(Content.Intent intent) => ActivityStarted?.Invoke(intent);
+
+        public static Activity[] Activities
+        {
+            get { lock (s_Task) return s_Task.ToArray(); }
+        }
+
         public virtual void CallActivityOnCreate(Activity activity, Bundle icicle) => activity.PerformCreate(icicle);
+
+        /// <summary>
+        /// Starts an activity as the system does: a SingleTask activity already in the task is
+        /// finished with those above it; the one on top pauses; the new one is created, started
+        /// and resumed; the one below stops, and is finished if it keeps no history.
+        /// </summary>
+        public virtual void Launch(Activity activity)
+        {
+            Activity below;
+            var mode = activity.GetType().GetCustomAttributes(typeof(ActivityAttribute), true);
+            if (mode.Length > 0 && ((ActivityAttribute)mode[0]).LaunchMode == LaunchMode.SingleTask)
+            {
+                Activity[] above;
+                lock (s_Task)
+                {
+                    var index = s_Task.FindIndex(a => a.GetType() == activity.GetType());
+                    above = index < 0 ? new Activity[0] : s_Task.Skip(index).Reverse().ToArray();
+                }
+                foreach (var old in above)
+                    old.Finish();
+            }
+            lock (s_Task)
+            {
+                below = s_Task.LastOrDefault();
+                s_Task.Add(activity);
+            }
+            if (below != null && below.IsResumed)
+                below.PerformPause();
+            activity.PerformCreate(null);
+            lock (s_Task)
+                if (!s_Task.Contains(activity))
+                    return;
+            activity.PerformStart();
+            activity.PerformResume();
+            if (below == null)
+                return;
+            lock (s_Task)
+                if (!s_Task.Contains(below))
+                    return;
+            below.PerformStop();
+            var history = below.GetType().GetCustomAttributes(typeof(ActivityAttribute), true);
+            if (history.Length > 0 && ((ActivityAttribute)history[0]).NoHistory)
+                below.Finish();
+        }
+
+        // Pauses, stops and destroys the activity; the one below it comes back to the front.
+        internal static void Finish(Activity activity)
+        {
+            bool wasTop;
+            Activity top;
+            lock (s_Task)
+            {
+                wasTop = s_Task.LastOrDefault() == activity;
+                if (!s_Task.Remove(activity))
+                    return;
+                top = s_Task.LastOrDefault();
+            }
+            if (activity.IsResumed)
+                activity.PerformPause();
+            if (activity.IsStarted)
+                activity.PerformStop();
+            activity.PerformDestroy();
+            if (!wasTop || top == null || top.IsResumed)
+                return;
+            if (!top.IsStarted)
+                top.PerformStart();
+            top.PerformResume();
+        }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -24,19 +24,38 @@ namespace Android.Content
         public virtual ContentResolver ContentResolver => null;
         public virtual PM.PackageManager PackageManager => new PM.AssemblyPackageManager();
         public virtual string PackageName => ApplicationContext?.GetType().Assembly.GetName().Name;
-        public virtual Res.Resources Resources => null;
-        public virtual Res.Resources.Theme Theme => null;
-        public virtual Java.Lang.Object GetSystemService(string name) => null;
-        public T GetSystemService<T>(string name) where T : Java.Lang.Object => null;
+        public virtual Res.Resources Resources => Res.Resources.System;
+        public virtual Res.Resources.Theme Theme => new Res.Resources.Theme();
+        // The system services the app asks for, as plain objects.
+        public virtual Java.Lang.Object GetSystemService(string name)
+        {
+            switch (name)
+            {
+                case LayoutInflaterService: return Views.LayoutInflater.From(this);
+                case NotificationService: return new App.NotificationManager();
+                case LocationService: return new Locations.LocationManager();
+                case InputMethodService: return new Views.InputMethods.InputMethodManager();
+                case SensorService: return new Hardware.DeviceSensorManager();
+                case TelephonyService: return new Telephony.TelephonyManager();
+                case DownloadService: return new App.DownloadManager();
+                default: return null;
+            }
+        }
+        public T GetSystemService<T>(string name) where T : Java.Lang.Object => (T)GetSystemService(name);
         public virtual void StartActivity(Intent intent) => Android.App.Instrumentation.OnActivityStarted(intent);
-        public virtual ComponentName StartService(Intent service) => null;
+        public virtual ComponentName StartService(Intent service)
+        {
+            Android.App.Service.Start(service);
+            return new ComponentName();
+        }
         public virtual void SendBroadcast(Intent intent) { }
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) => null;
         public virtual void UnregisterReceiver(BroadcastReceiver receiver) { }
-        public Res.TypedArray ObtainStyledAttributes(int[] attrs) => null;
-        public Res.TypedArray ObtainStyledAttributes(int resid, int[] attrs) => null;
-        public Res.TypedArray ObtainStyledAttributes(Util.IAttributeSet set, int[] attrs) => null;
-        public Res.TypedArray ObtainStyledAttributes(Util.IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes) => null;
+        // No styled attribute has a value: each read gives its default.
+        public Res.TypedArray ObtainStyledAttributes(int[] attrs) => new Res.TypedArray();
+        public Res.TypedArray ObtainStyledAttributes(int resid, int[] attrs) => new Res.TypedArray();
+        public Res.TypedArray ObtainStyledAttributes(Util.IAttributeSet set, int[] attrs) => new Res.TypedArray();
+        public Res.TypedArray ObtainStyledAttributes(Util.IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes) => new Res.TypedArray();
     }
 
     public class ContextWrapper : Context
@@ -91,7 +110,9 @@ namespace Android.Content
         public Intent() { }
         public Intent(string action) { Action = action; }
         public Intent(string action, Net.Uri uri) { Action = action; Data = uri; }
-        public Intent(Context packageContext, Type type) { }
+        public Intent(Context packageContext, Type type) { Component = type; }
+        // The class of the app that the intent starts.
+        internal Type Component { get; }
         public Net.Uri Data { get; private set; }
         public string DataString => Data?.ToString();
         public virtual string Action { get; private set; }
@@ -164,19 +185,21 @@ namespace Android.Content.Res
 
     public class TypedArray : Java.Lang.Object { public int IndexCount => 0; public int GetIndex(int at) => 0; public bool GetBoolean(int index, bool defValue) => defValue; public int GetResourceId(int index, int defValue) => defValue; public void Recycle() { } }
 
+    // The device's resources: a portrait phone screen in the machine's locale; colours and
+    // drawables are plain objects that draw nothing.
     public class Resources : Java.Lang.Object
     {
-        public static Resources System => null;
-        public virtual Configuration Configuration => null;
-        public virtual Util.DisplayMetrics DisplayMetrics => null;
-        public ColorStateList GetColorStateList(int id) => null;
+        public static Resources System { get; } = new Resources();
+        public virtual Configuration Configuration { get; } = new Configuration { Locale = Java.Util.Locale.Default, Orientation = Orientation.Portrait };
+        public virtual Util.DisplayMetrics DisplayMetrics { get; } = new Util.DisplayMetrics { WidthPixels = 1080, HeightPixels = 1920 };
+        public ColorStateList GetColorStateList(int id) => new ColorStateList();
         public float GetDimension(int id) => 0;
-        public Graphics.Drawables.Drawable GetDrawable(int id) => null;
+        public Graphics.Drawables.Drawable GetDrawable(int id) => new Graphics.Drawables.ColorDrawable(Graphics.Color.Transparent);
         public string GetString(int id) => null;
 
         public sealed class Theme : Java.Lang.Object
         {
-            public TypedArray ObtainStyledAttributes(Util.IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes) => null;
+            public TypedArray ObtainStyledAttributes(Util.IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes) => new TypedArray();
             public bool ResolveAttribute(int resid, Util.TypedValue outValue, bool resolveRefs) => false;
         }
     }

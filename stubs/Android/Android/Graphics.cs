@@ -74,6 +74,9 @@ namespace Android.Hardware
         public static bool GetRotationMatrix(float[] r, float[] i, float[] gravity, float[] geomagnetic) => false;
         public static float[] GetOrientation(float[] r, float[] values) => values;
     }
+
+    // The stand-in device has no sensors.
+    internal sealed class DeviceSensorManager : SensorManager { }
 }
 
 namespace Android.Media

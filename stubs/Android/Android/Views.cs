@@ -43,11 +43,14 @@ namespace Android.Views
 
     public interface IWindowManager : IJavaObject { Display DefaultDisplay { get; } }
 
+    // Builds the view tree of a layout that ships with the app (see LayoutXml).
     public class LayoutInflater : Java.Lang.Object
     {
-        public static LayoutInflater From(Context context) => null;
-        public virtual View Inflate(int resource, ViewGroup root) => null;
-        public virtual View Inflate(int resource, ViewGroup root, bool attachToRoot) => null;
+        private readonly Context m_Context;
+        private LayoutInflater(Context context) { m_Context = context; }
+        public static LayoutInflater From(Context context) => new LayoutInflater(context);
+        public virtual View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
+        public virtual View Inflate(int resource, ViewGroup root, bool attachToRoot) => LayoutXml.Inflate(m_Context ?? root?.Context, resource, root, attachToRoot);
     }
 
     public class Surface : Java.Lang.Object { public Surface(Graphics.SurfaceTexture surfaceTexture) { } }
@@ -75,12 +78,15 @@ namespace Android.Views
 
     public sealed class ViewTreeObserver : Java.Lang.Object { public event EventHandler GlobalLayout; }
 
+    // The window's decor view is the frame that holds the content (android:id/content).
     public class Window : Java.Lang.Object
     {
-        public virtual WindowManagerLayoutParams Attributes { get; set; }
-        public virtual View DecorView => null;
-        public T FindViewById<T>(int id) where T : View => null;
-        public virtual View FindViewById(int id) => null;
+        private readonly Widget.FrameLayout m_Decor;
+        public Window(Context context) { m_Decor = new Widget.FrameLayout(context) { Id = Android.Resource.Id.Content }; }
+        public virtual WindowManagerLayoutParams Attributes { get; set; } = new WindowManagerLayoutParams();
+        public virtual View DecorView => m_Decor;
+        public T FindViewById<T>(int id) where T : View => m_Decor.FindViewById<T>(id);
+        public virtual View FindViewById(int id) => m_Decor.FindViewById(id);
         public bool RequestFeature([GeneratedEnum] WindowFeatures featureId) => false;
         public virtual void SetBackgroundDrawable(Graphics.Drawables.Drawable drawable) { }
         public virtual void SetFlags([GeneratedEnum] WindowManagerFlags flags, [GeneratedEnum] WindowManagerFlags mask) { }
@@ -96,10 +102,13 @@ namespace Android.Views
 
     public class View : Java.Lang.Object
     {
-        public View(Context context) { }
-        public View(Context context, Util.IAttributeSet attrs) { }
-        protected View(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-        public Context Context => null;
+        private readonly Context m_Context;
+        private ViewTreeObserver m_ViewTreeObserver;
+        public View(Context context) { m_Context = context; }
+        public View(Context context, Util.IAttributeSet attrs) { m_Context = context; }
+        protected View(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { m_Context = Android.App.Application.Context; }
+        public Context Context => m_Context;
+        public virtual int Id { get; set; }
         public virtual ViewStates Visibility { get; set; }
         public virtual bool Enabled { get; set; }
         public virtual bool Clickable { get; set; }
@@ -108,9 +117,9 @@ namespace Android.Views
         public virtual string ContentDescription { get; set; }
         public virtual Graphics.Drawables.Drawable Background { get; set; }
         public virtual ViewGroup.LayoutParams LayoutParameters { get; set; }
-        public IViewParent Parent => null;
-        public Content.Res.Resources Resources => null;
-        public ViewTreeObserver ViewTreeObserver => null;
+        public IViewParent Parent { get; internal set; }
+        public Content.Res.Resources Resources => m_Context?.Resources;
+        public ViewTreeObserver ViewTreeObserver => m_ViewTreeObserver ?? (m_ViewTreeObserver = new ViewTreeObserver());
         public IOnFocusChangeListener OnFocusChangeListener { get; set; }
         public int Top { get; set; }
         public int Bottom { get; set; }
@@ -124,18 +133,22 @@ namespace Android.Views
         public int PaddingBottom => 0;
         public event EventHandler Click;
         public event EventHandler<TouchEventArgs> Touch;
-        public T FindViewById<T>(int id) where T : View => null;
-        public View FindViewById(int id) => null;
-        public ViewPropertyAnimator Animate() => null;
+        // Finds the view with this id in the tree below this one, as Android does.
+        public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
+        public View FindViewById(int id) => FindViewTraversal(id);
+        internal virtual View FindViewTraversal(int id) => Id == id ? this : null;
+        public ViewPropertyAnimator Animate() => new ViewPropertyAnimator();
         public void GetWindowVisibleDisplayFrame(Graphics.Rect outRect) { }
-        public bool Post(Action action) => false;
+        // The stand-in has no message loop: a posted action runs at once.
+        public bool Post(Action action) { action(); return true; }
         public bool PostDelayed(Action action, long delayMillis) => false;
         public bool RequestFocus() => false;
         public void Invalidate() { }
         protected virtual void OnDraw(Graphics.Canvas canvas) { }
         public virtual void ScrollTo(int x, int y) { }
         public virtual void SetBackgroundColor(Graphics.Color color) { }
-        public virtual void SetBackgroundResource(int resid) { }
+        // A drawable resource stands as a frame animation that draws nothing.
+        public virtual void SetBackgroundResource(int resid) { Background = new Graphics.Drawables.AnimationDrawable(); }
         public void SetBackgroundDrawable(Graphics.Drawables.Drawable background) { }
         public virtual void SetOnClickListener(IOnClickListener l) { }
         public virtual bool OnTouchEvent(MotionEvent e) => false;
@@ -152,17 +165,43 @@ namespace Android.Views
         }
     }
 
-    public abstract class ViewGroup : View
+    public abstract class ViewGroup : View, IViewParent
     {
+        private readonly System.Collections.Generic.List<View> m_Children = new System.Collections.Generic.List<View>();
         public ViewGroup(Context context) : base(context) { }
         public ViewGroup(Context context, Util.IAttributeSet attrs) : base(context, attrs) { }
         public ViewGroup(Context context, Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
         protected ViewGroup(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-        public virtual int ChildCount => 0;
-        public virtual View GetChildAt(int index) => null;
-        public virtual void AddView(View child) { }
-        public virtual void RemoveView(View view) { }
-        public virtual void RemoveAllViews() { }
+        public virtual int ChildCount => m_Children.Count;
+        public virtual View GetChildAt(int index) => index >= 0 && index < m_Children.Count ? m_Children[index] : null;
+        public virtual void AddView(View child)
+        {
+            m_Children.Add(child);
+            child.Parent = this;
+        }
+        public virtual void RemoveView(View view)
+        {
+            if (m_Children.Remove(view))
+                view.Parent = null;
+        }
+        public virtual void RemoveAllViews()
+        {
+            foreach (var child in m_Children)
+                child.Parent = null;
+            m_Children.Clear();
+        }
+        internal override View FindViewTraversal(int id)
+        {
+            if (Id == id)
+                return this;
+            foreach (var child in m_Children.ToArray())
+            {
+                var found = child.FindViewTraversal(id);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
 
         public class LayoutParams : Java.Lang.Object
         {
@@ -173,7 +212,19 @@ namespace Android.Views
         }
     }
 
-    public class SurfaceView : View { public SurfaceView(Context context) : base(context) { } public virtual ISurfaceHolder Holder => null; }
+    public class SurfaceView : View
+    {
+        private readonly SurfaceHolder m_Holder = new SurfaceHolder();
+        public SurfaceView(Context context) : base(context) { }
+        public virtual ISurfaceHolder Holder => m_Holder;
+        // A surface that is never created: nothing is drawn on it.
+        private sealed class SurfaceHolder : Java.Lang.Object, ISurfaceHolder
+        {
+            public Surface Surface => null;
+            public void AddCallback(ISurfaceHolderCallback callback) { }
+            public void SetType([GeneratedEnum] SurfaceType type) { }
+        }
+    }
 
     public class TextureView : View
     {

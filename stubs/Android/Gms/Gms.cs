@@ -146,34 +146,66 @@ namespace Android.Gms.Gcm
 {
     public class GoogleCloudMessaging : Java.Lang.Object { public const string InstanceIdScope = "GCM"; }
 
+    // A task keeps the service that runs it and its tag.
     public class Task : Java.Lang.Object
     {
         public const int NetworkStateConnected = 0;
+        public Type Service { get; private set; }
+        public string Tag { get; private set; }
         public abstract class Builder : Java.Lang.Object
         {
+            private Type m_Service;
+            private string m_Tag;
             public virtual Task Build() => null;
-            public virtual Builder SetService(Java.Lang.Class gcmTaskService) => this;
+            protected Task Build(Task task)
+            {
+                task.Service = m_Service;
+                task.Tag = m_Tag;
+                return task;
+            }
+            public virtual Builder SetService(Java.Lang.Class gcmTaskService) { m_Service = gcmTaskService.Type; return this; }
             public virtual Builder SetRequiredNetwork(int requiredNetworkState) => this;
-            public virtual Builder SetTag(string tag) => this;
+            public virtual Builder SetTag(string tag) { m_Tag = tag; return this; }
         }
     }
 
     public class OneoffTask : Task
     {
-        public new class Builder : Task.Builder { public Builder SetExecutionWindow(long windowStartDelaySeconds, long windowEndDelaySeconds) => this; }
+        public new class Builder : Task.Builder
+        {
+            public Builder SetExecutionWindow(long windowStartDelaySeconds, long windowEndDelaySeconds) => this;
+            public override Task Build() => Build(new OneoffTask());
+        }
     }
 
-    public class PeriodicTask : Task { public new class Builder : Task.Builder { public Builder SetPeriod(long periodInSeconds) => this; } }
+    public class PeriodicTask : Task
+    {
+        public long Period { get; private set; }
+        public new class Builder : Task.Builder
+        {
+            private long m_Period;
+            public Builder SetPeriod(long periodInSeconds) { m_Period = periodInSeconds; return this; }
+            public override Task Build() => Build(new PeriodicTask { Period = m_Period });
+        }
+    }
 
-    public class TaskParams : Java.Lang.Object { }
+    public class TaskParams : Java.Lang.Object
+    {
+        public TaskParams(string tag) { Tag = tag; }
+        public string Tag { get; }
+    }
 
+    // Keeps the scheduled tasks, one per tag (scheduling a tag again replaces its task).
     public class GcmNetworkManager : Java.Lang.Object
     {
         public const int ResultSuccess = 0;
         public const int ResultReschedule = 1;
         public const int ResultFailure = 2;
-        public static GcmNetworkManager GetInstance(Context context) => null;
-        public void Schedule(Task task) { }
+        private static readonly GcmNetworkManager s_Instance = new GcmNetworkManager();
+        private readonly System.Collections.Generic.Dictionary<string, Task> m_Tasks = new System.Collections.Generic.Dictionary<string, Task>();
+        public static GcmNetworkManager GetInstance(Context context) => s_Instance;
+        public void Schedule(Task task) { lock (m_Tasks) m_Tasks[task.Tag ?? ""] = task; }
+        public static Task[] Scheduled { get { lock (s_Instance.m_Tasks) return System.Linq.Enumerable.ToArray(s_Instance.m_Tasks.Values); } }
     }
 
     public abstract class GcmTaskService : global::Android.App.Service
@@ -193,11 +225,14 @@ namespace Android.Gms.Gcm
 
 namespace Android.Gms.Iid
 {
+    // Plain stand-in for Google's instance ID: a token made on this device, new after each delete.
     public class InstanceID : Java.Lang.Object
     {
-        public static InstanceID GetInstance(Context context) => null;
-        public void DeleteInstanceID() { }
-        public string GetToken(string authorizedEntity, string scope, Bundle extras) => null;
+        private static readonly InstanceID s_Instance = new InstanceID();
+        private string m_Token;
+        public static InstanceID GetInstance(Context context) => s_Instance;
+        public void DeleteInstanceID() { m_Token = null; }
+        public string GetToken(string authorizedEntity, string scope, Bundle extras) => m_Token ?? (m_Token = Guid.NewGuid().ToString("N"));
     }
 
     public class InstanceIDListenerService : global::Android.App.Service

@@ -25,12 +25,23 @@ namespace Java.Lang
 
     public sealed class String : Object, ICharSequence { private readonly string _value; public String(string value) { _value = value; } public override string ToString() => _value ?? ""; }
 
-    public sealed class Class : Object { public static Class FromType(Type type) => null; }
+    public sealed class Class : Object
+    {
+        private Class(Type type) { Type = type; }
+        internal Type Type { get; }
+        public static Class FromType(Type type) => new Class(type);
+    }
 
-    public class Throwable : System.Exception, IJavaObject { public IntPtr Handle => IntPtr.Zero; public void Dispose() { } }
+    public class Throwable : System.Exception, IJavaObject
+    {
+        public Throwable() { }
+        public Throwable(string message, System.Exception inner = null) : base(message, inner) { }
+        public IntPtr Handle => IntPtr.Zero;
+        public void Dispose() { }
+    }
 
-    public class Exception : Throwable { }
-    public class RuntimeException : Exception { }
+    public class Exception : Throwable { public Exception() { } public Exception(string message, System.Exception inner = null) : base(message, inner) { } }
+    public class RuntimeException : Exception { public RuntimeException() { } public RuntimeException(string message, System.Exception inner = null) : base(message, inner) { } }
     public class SecurityException : RuntimeException { }
     public class NoSuchMethodError : Throwable { }
 

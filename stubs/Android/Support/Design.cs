@@ -18,22 +18,57 @@ namespace Android.Support.Design.Widget
         public TextInputEditText(Context context, global::Android.Util.IAttributeSet attrs) : base(context, attrs) { }
     }
 
+    // Tabs whose views are the children of its first child (the tab strip); the first tab added is
+    // selected, and selecting a tab tells the listener, as on Android.
     public class TabLayout : global::Android.Widget.HorizontalScrollView
     {
-        public TabLayout(Context context) : base(context) { }
-        public int SelectedTabPosition => 0;
-        public int TabCount => 0;
-        public void AddTab(Tab tab) { }
-        public Tab GetTabAt(int index) => null;
-        public Tab NewTab() => null;
-        public void SetOnTabSelectedListener(IOnTabSelectedListener listener) { }
+        private readonly System.Collections.Generic.List<Tab> m_Tabs = new System.Collections.Generic.List<Tab>();
+        private readonly global::Android.Widget.LinearLayout m_Strip;
+        private IOnTabSelectedListener m_Listener;
+        public TabLayout(Context context) : base(context)
+        {
+            m_Strip = new global::Android.Widget.LinearLayout(context);
+            AddView(m_Strip);
+        }
+        public int SelectedTabPosition { get; private set; } = -1;
+        public int TabCount => m_Tabs.Count;
+        public void AddTab(Tab tab)
+        {
+            m_Tabs.Add(tab);
+            var tabView = new global::Android.Widget.LinearLayout(Context);
+            if (tab.CustomView != null)
+                tabView.AddView(tab.CustomView);
+            m_Strip.AddView(tabView);
+            if (SelectedTabPosition < 0)
+                SelectedTabPosition = 0;
+        }
+        public Tab GetTabAt(int index) => index >= 0 && index < m_Tabs.Count ? m_Tabs[index] : null;
+        public Tab NewTab() => new Tab(this);
+        public void SetOnTabSelectedListener(IOnTabSelectedListener listener) => m_Listener = listener;
+
+        internal void Select(Tab tab)
+        {
+            var previous = GetTabAt(SelectedTabPosition);
+            if (previous == tab)
+            {
+                m_Listener?.OnTabReselected(tab);
+                return;
+            }
+            SelectedTabPosition = m_Tabs.IndexOf(tab);
+            if (previous != null)
+                m_Listener?.OnTabUnselected(previous);
+            m_Listener?.OnTabSelected(tab);
+        }
 
         public sealed class Tab : Java.Lang.Object
         {
-            public string Text => null;
-            public void Select() { }
-            public Tab SetCustomView(View view) => this;
-            public Tab SetText(string text) => this;
+            private readonly TabLayout m_Parent;
+            internal Tab(TabLayout parent) { m_Parent = parent; }
+            public string Text { get; private set; }
+            internal View CustomView { get; private set; }
+            public void Select() => m_Parent.Select(this);
+            public Tab SetCustomView(View view) { CustomView = view; return this; }
+            public Tab SetText(string text) { Text = text; return this; }
         }
 
         public interface IOnTabSelectedListener

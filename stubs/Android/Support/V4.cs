@@ -9,25 +9,118 @@ using Android.Views;
 
 namespace Android.Support.V4.App
 {
+    // An activity that hosts fragments: they follow its lifecycle.
     public class FragmentActivity : global::Android.App.Activity
     {
+        private FragmentManager m_Fragments;
         public FragmentActivity() { }
         protected FragmentActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-        public virtual FragmentManager SupportFragmentManager => null;
+        public virtual FragmentManager SupportFragmentManager => m_Fragments ?? (m_Fragments = new FragmentManager(this));
+        internal override void PerformStart() { base.PerformStart(); SupportFragmentManager.Dispatch(f => f.OnStart()); }
+        internal override void PerformResume() { base.PerformResume(); SupportFragmentManager.Dispatch(f => f.OnResume()); }
+        internal override void PerformPause() { SupportFragmentManager.Dispatch(f => f.OnPause()); base.PerformPause(); }
+        internal override void PerformStop() { SupportFragmentManager.Dispatch(f => f.OnStop()); base.PerformStop(); }
+        internal override void PerformDestroy() { SupportFragmentManager.RemoveAll(); base.PerformDestroy(); }
     }
 
-    public abstract class FragmentManager : Java.Lang.Object { }
+    /// <summary>
+    /// Keeps the fragments added to its activity. A fragment that is added is created, its view is
+    /// created into its container (which must exist, as on Android), and it starts and resumes with
+    /// the activity; a fragment that is removed, or whose activity is destroyed, pauses, stops and
+    /// is destroyed.
+    /// </summary>
+    public class FragmentManager : Java.Lang.Object
+    {
+        private readonly FragmentActivity m_Activity;
+        private readonly System.Collections.Generic.List<Fragment> m_Fragments = new System.Collections.Generic.List<Fragment>();
+        internal FragmentManager(FragmentActivity activity) { m_Activity = activity; }
+        public System.Collections.Generic.IList<Fragment> Fragments { get { lock (m_Fragments) return m_Fragments.ToArray(); } }
+        public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
+
+        internal void Replace(int containerViewId, Fragment fragment, string tag)
+        {
+            foreach (var old in Fragments)
+                if (old.ContainerId == containerViewId)
+                    Remove(old);
+            var container = m_Activity.FindViewById<ViewGroup>(containerViewId)
+                            ?? throw new Java.Lang.RuntimeException("No view found for id 0x" + containerViewId.ToString("x") + " for fragment " + fragment.GetType().Name);
+            lock (m_Fragments) m_Fragments.Add(fragment);
+            fragment.Attach(m_Activity, containerViewId, tag);
+            fragment.OnCreate(null);
+            fragment.View = fragment.OnCreateView(m_Activity.LayoutInflater, container, null);
+            if (fragment.View != null)
+            {
+                container.AddView(fragment.View);
+                fragment.OnViewCreated(fragment.View, null);
+            }
+            if (m_Activity.IsStarted)
+                fragment.OnStart();
+            if (m_Activity.IsResumed)
+                fragment.OnResume();
+        }
+
+        internal void Remove(Fragment fragment)
+        {
+            lock (m_Fragments)
+                if (!m_Fragments.Remove(fragment))
+                    return;
+            if (m_Activity.IsResumed)
+                fragment.OnPause();
+            if (m_Activity.IsStarted)
+                fragment.OnStop();
+            fragment.OnDestroy();
+            (fragment.View?.Parent as ViewGroup)?.RemoveView(fragment.View);
+        }
+
+        internal void RemoveAll()
+        {
+            foreach (var fragment in Fragments)
+            {
+                lock (m_Fragments) m_Fragments.Remove(fragment);
+                fragment.OnDestroy();
+            }
+        }
+
+        internal void Dispatch(Action<Fragment> step)
+        {
+            foreach (var fragment in Fragments)
+                step(fragment);
+        }
+    }
+
+    public class FragmentTransaction : Java.Lang.Object
+    {
+        private readonly FragmentManager m_Manager;
+        private readonly System.Collections.Generic.List<Action> m_Steps = new System.Collections.Generic.List<Action>();
+        internal FragmentTransaction(FragmentManager manager) { m_Manager = manager; }
+        public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag) { m_Steps.Add(() => m_Manager.Replace(containerViewId, fragment, tag)); return this; }
+        public FragmentTransaction Remove(Fragment fragment) { m_Steps.Add(() => m_Manager.Remove(fragment)); return this; }
+        public int Commit()
+        {
+            foreach (var step in m_Steps)
+                step();
+            return 0;
+        }
+    }
 
     public class Fragment : Java.Lang.Object
     {
         public Fragment() { }
         protected Fragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-        public FragmentActivity Activity => null;
+        public FragmentActivity Activity { get; private set; }
         public Bundle Arguments { get; set; }
         public bool HasOptionsMenu { get; set; }
-        public Resources Resources => null;
-        public string Tag => null;
-        public FragmentManager FragmentManager => null;
+        public Resources Resources => Activity?.Resources;
+        public string Tag { get; private set; }
+        public FragmentManager FragmentManager => Activity?.SupportFragmentManager;
+        public global::Android.Views.View View { get; internal set; }
+        internal int ContainerId { get; private set; }
+        internal void Attach(FragmentActivity activity, int containerId, string tag)
+        {
+            Activity = activity;
+            ContainerId = containerId;
+            Tag = tag;
+        }
         public virtual void OnCreate(Bundle savedInstanceState) { }
         public virtual global::Android.Views.View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
         public virtual void OnViewCreated(global::Android.Views.View view, Bundle savedInstanceState) { }
@@ -36,6 +129,7 @@ namespace Android.Support.V4.App
         public virtual void OnStart() { }
         public virtual void OnResume() { }
         public virtual void OnPause() { }
+        public virtual void OnStop() { }
         public virtual void OnDestroy() { }
         public virtual void OnSaveInstanceState(Bundle outState) { }
     }

@@ -13,8 +13,9 @@ namespace Android.Support.V7.App
     {
         public AppCompatActivity() { }
         protected AppCompatActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-        public virtual ActionBar SupportActionBar => null;
-        public virtual void SetSupportActionBar(Widget.Toolbar toolbar) { }
+        public virtual ActionBar SupportActionBar { get; private set; }
+        public virtual void SetSupportActionBar(Widget.Toolbar toolbar) { SupportActionBar = new ToolbarActionBar(); }
+        private sealed class ToolbarActionBar : ActionBar { public override void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) { } }
     }
 }
 
