@@ -149,8 +149,14 @@ namespace CocosSharp
         public CCSizeI DesignResolution { get; set; }
         public CCViewResolutionPolicy ResolutionPolicy { get; set; }
         public bool TouchEnabled { get; set; }
-        public CCContentManager ContentManager => null;
-        public CCDirector Director => null;
+        public CCContentManager ContentManager { get; } = new CCContentManager();
+        public CCDirector Director { get; } = new CCDirector();
         public event EventHandler ViewCreated;
+        // The game's surface is made once the view stands in the window.
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+            ViewCreated?.Invoke(this, EventArgs.Empty);
+        }
     }
 }

@@ -206,16 +206,20 @@ namespace MvvmCross.Platforms.Android.Presenters
                 var hostViewModel = Mvx.IoCProvider.Resolve<IMvxViewModelLoader>().LoadViewModel(new MvxViewModelRequest(presentation.ActivityHostViewModelType, null, null), null, null);
                 await Show(hostViewModel);
             }
-            var shown = Host == null || await Host.Show(viewModel);
+            var shown = true;
             try
             {
-                var view = (IMvxAndroidView)Activator.CreateInstance(viewType, true);
-                view.ViewModel = viewModel;
-                if (view is Activity activity)
-                    new Instrumentation().Launch(activity);
-                else
-                    ((FragmentActivity)TopActivity()).SupportFragmentManager.BeginTransaction()
-                        .Replace(presentation.FragmentContentId, (global::Android.Support.V4.App.Fragment)view, viewType.Name).Commit();
+                new Instrumentation().RunOnMainSync(() =>
+                {
+                    shown = Host == null || Host.Show(viewModel).Result;
+                    var view = (IMvxAndroidView)Activator.CreateInstance(viewType, true);
+                    view.ViewModel = viewModel;
+                    if (view is Activity activity)
+                        new Instrumentation().Launch(activity);
+                    else
+                        ((FragmentActivity)TopActivity()).SupportFragmentManager.BeginTransaction()
+                            .Replace(presentation.FragmentContentId, (global::Android.Support.V4.App.Fragment)view, viewType.Name).Commit();
+                });
             }
             catch (Exception e)
             {

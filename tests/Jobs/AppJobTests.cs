@@ -25,10 +25,15 @@ namespace Quatetro.Tests.Jobs
 
         private static string Page(string url) => s_Http.GetStringAsync(url).Result;
 
+        /// <summary>
+        /// Runs the app start again; the first screen it shows.
+        /// </summary>
         private static object Restart()
         {
+            var shown = TestApp.History.Count;
             ((IMvxAppStart)Mvx.IoCProvider.IoCConstruct(Mvx.IoCProvider.Resolve<IMvxAppStart>().GetType())).Start();
-            return TestApp.Top<object>();
+            TestApp.Until(() => TestApp.History.Count > shown);
+            return TestApp.History[shown];
         }
 
         [Fact]
@@ -204,8 +209,9 @@ namespace Quatetro.Tests.Jobs
             TestApp.Until(() => member.CurrentMember?.ID == 1003);
 
             Mvx.IoCProvider.Resolve<Enigma.Services.Auth.IAuthService>().TryLogout().Wait();
+            var shown = TestApp.History.Count;
             links.NavigateToRequestedUrl(new Uri("wd://animals/2001")).Wait();
-            Assert.Contains(TestApp.Screens.Shown, s => s is LoginViewModel);
+            Assert.Contains(TestApp.History.Skip(shown), s => s is LoginViewModel);
         }
     }
 }

@@ -1,12 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Enigma.Services.Auth;
 using MvvmCross;
 using MvvmCross.Navigation;
 using MvvmCross.Platforms.Android.Presenters;
+using MvvmCross.Platforms.Android.Views;
 using MvvmCross.ViewModels;
+using MvvmCross.Views;
 
 namespace Quatetro.Tests.Support
 {
@@ -24,11 +28,27 @@ namespace Quatetro.Tests.Support
             _ = TestBackend.Url;
             if (s_Started) return;
             s_Started = true;
-            MvxAndroidViewPresenter.Host = Screens;
+            MvxAndroidViewPresenter.Host = new RecordingHost();
             Host.AndroidStart.Launch();
             FirstScreen = Top<object>();
             Mvx.IoCProvider.Resolve<Joker.Utils.IErrorApplicationObject>().ExceptionReported += (sender, e) => { lock (Errors) Errors.Add(e.ExObject); };
             Android.App.Instrumentation.ActivityStarted += intent => { lock (Opened) Opened.Add(intent.DataString); };
+        }
+
+        /// <summary>
+        /// Every screen the app has shown, in order.
+        /// </summary>
+        public static readonly List<IMvxViewModel> History = new List<IMvxViewModel>();
+
+        private sealed class RecordingHost : IMvxViewPresenter
+        {
+            public Task<bool> Show(IMvxViewModel viewModel)
+            {
+                lock (History) History.Add(viewModel);
+                return Screens.Show(viewModel);
+            }
+
+            public Task<bool> Close(IMvxViewModel viewModel) => Screens.Close(viewModel);
         }
 
         public static IMvxNavigationService Navigation => Mvx.IoCProvider.Resolve<IMvxNavigationService>();
@@ -73,15 +93,24 @@ namespace Quatetro.Tests.Support
             return WaitFor<T>();
         }
 
+        /// <summary>
+        /// A screen of type T that is in front: the view model of the activity on top or of one of
+        /// its fragments (the last screen shown, while no activity is on top).
+        /// </summary>
         public static T Top<T>() where T : class
         {
-            return Screens.Top as T;
+            var activity = Android.App.Instrumentation.Activities.LastOrDefault();
+            var inFront = new[] { (activity as IMvxAndroidView)?.ViewModel }
+                .Concat((activity as Android.Support.V4.App.FragmentActivity)?.SupportFragmentManager.Fragments.Select(f => (f as IMvxAndroidView)?.ViewModel) ?? Enumerable.Empty<IMvxViewModel>())
+                .Where(vm => vm != null).ToList();
+            return inFront.Count == 0 ? Screens.Top as T : inFront.OfType<T>().LastOrDefault();
         }
 
         public static T WaitFor<T>(int seconds = 20) where T : class
         {
             T screen = null;
             Until(() => (screen = Top<T>()) != null, seconds);
+            new Android.App.Instrumentation().WaitForIdleSync();
             return screen;
         }
 
@@ -91,7 +120,7 @@ namespace Quatetro.Tests.Support
             while (!condition())
             {
                 if (watch.Elapsed.TotalSeconds > seconds)
-                    throw new TimeoutException("Condition not met; top screen: " + Top<object>()?.GetType().Name);
+                    throw new TimeoutException("Condition not met; top screen: " + Screens.Top?.GetType().Name);
                 Thread.Sleep(50);
             }
         }

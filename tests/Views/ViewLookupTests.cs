@@ -16,12 +16,12 @@ namespace Quatetro.Tests.Views
     public class ViewLookupTests
     {
         /// <summary>
-        /// Ids of the seed that a screen's parameter names.
+        /// What of the seed a screen's parameter names.
         /// </summary>
-        private static readonly Dictionary<string, int> s_SeedIds = new Dictionary<string, int>
+        private static readonly Dictionary<string, object> s_Seed = new Dictionary<string, object>
         {
             ["Member_ID"] = 1002, ["Animal_ID"] = 2001, ["Breed_ID"] = 5001, ["Album_ID"] = 4001, ["News_ID"] = 6001,
-            ["Referrer_ID"] = 2001, ["Source_ID"] = 1002, ["SourceID"] = 4001, ["Message_ID"] = 1,
+            ["Referrer_ID"] = 2001, ["Source_ID"] = 1002, ["SourceID"] = 4001, ["Message_ID"] = 1, ["FileName"] = "ipo.pdf",
         };
 
         /// <summary>
@@ -31,6 +31,8 @@ namespace Quatetro.Tests.Views
         [Fact]
         public void EveryViewModelTheCoreNavigatesToOpensItsView()
         {
+            var failed = new List<string>();
+            MvxAndroidViewPresenter.ViewFailed += (viewModel, e) => { lock (failed) failed.Add(viewModel.GetType().Name + ": " + e); };
             TestApp.SignIn("anna");
             var named = Directory.GetFiles(Path.Combine(Root(), "006_Quatetro", "src"), "*.cs", SearchOption.AllDirectories)
                 .SelectMany(f => Regex.Matches(File.ReadAllText(f), @"Navigate(?:<\s*|\(\s*typeof\(\s*)([\w.]+)"))
@@ -40,11 +42,9 @@ namespace Quatetro.Tests.Views
             var viewModels = typeof(App).Assembly.GetTypes().Where(t => typeof(IMvxViewModel).IsAssignableFrom(t) && named.Contains(t.Name)).ToList();
             Assert.Equal(named.Count, viewModels.Count);
 
-            var failed = new List<string>();
-            MvxAndroidViewPresenter.ViewFailed += (viewModel, e) => { lock (failed) failed.Add(viewModel.GetType().Name + ": " + e); };
             foreach (var viewModel in viewModels)
                 Navigate(viewModel).Wait();
-            Assert.Empty(failed);
+            Assert.True(failed.Count == 0, string.Join(Environment.NewLine, failed));
         }
 
         private static Task<bool> Navigate(Type viewModel)
@@ -53,8 +53,8 @@ namespace Quatetro.Tests.Views
             if (parameterType == null)
                 return TestApp.Navigation.Navigate(viewModel);
             var parameter = Activator.CreateInstance(parameterType);
-            foreach (var property in parameterType.GetProperties().Where(p => s_SeedIds.ContainsKey(p.Name)))
-                property.SetValue(parameter, s_SeedIds[property.Name]);
+            foreach (var property in parameterType.GetProperties().Where(p => s_Seed.ContainsKey(p.Name)))
+                property.SetValue(parameter, s_Seed[property.Name]);
             var navigate = typeof(IMvxNavigationService).GetMethods().Single(m => m.Name == "Navigate" && m.GetGenericArguments().Length == 2);
             return (Task<bool>)navigate.MakeGenericMethod(viewModel, parameterType).Invoke(TestApp.Navigation, new[] { parameter });
         }

@@ -26,12 +26,12 @@ namespace Android.App
         public Window Window => m_Window ?? (m_Window = new Window(this));
         public virtual IWindowManager WindowManager => null;
         public virtual LayoutInflater LayoutInflater => LayoutInflater.From(this);
-        public FragmentManager FragmentManager => null;
+        private FragmentManager m_FragmentManager;
+        public FragmentManager FragmentManager => m_FragmentManager ?? (m_FragmentManager = new FragmentManager());
         public string Title { get; set; }
         public T FindViewById<T>(int id) where T : View => Window.FindViewById<T>(id);
         public virtual View FindViewById(int id) => Window.FindViewById(id);
-        // The stand-in has no UI thread: the action runs at once on the caller's thread.
-        public void RunOnUiThread(Action action) => action();
+        public void RunOnUiThread(Action action) => new Instrumentation().RunOnMainSync(action);
         public virtual void StartActivityForResult(Intent intent, int requestCode) { }
         public Database.ICursor ManagedQuery(Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) => null;
         public virtual void SetContentView(int layoutResID)
@@ -193,7 +193,13 @@ namespace Android.App
         public void SetMessage(string message) { }
     }
 
-    public class FragmentManager : Java.Lang.Object { public Fragment FindFragmentById(int id) => null; }
+    // The fragments that an activity's layout names in <fragment> elements, by id.
+    public class FragmentManager : Java.Lang.Object
+    {
+        private readonly System.Collections.Generic.Dictionary<int, Fragment> m_Fragments = new System.Collections.Generic.Dictionary<int, Fragment>();
+        public Fragment FindFragmentById(int id) => m_Fragments.TryGetValue(id, out var fragment) ? fragment : null;
+        internal void Add(int id, Fragment fragment) => m_Fragments[id] = fragment;
+    }
 
     public class Fragment : Java.Lang.Object { }
 
@@ -249,6 +255,8 @@ namespace Android.App
     public class Instrumentation : Java.Lang.Object
     {
         private static readonly System.Collections.Generic.List<Activity> s_Task = new System.Collections.Generic.List<Activity>();
+        // The app's main thread: what runs on it runs one thing at a time, on the caller's thread.
+        private static readonly object s_MainThread = new object();
         public static event Action<Content.Intent> ActivityStarted;
         internal static void OnActivityStarted(Content.Intent intent) => ActivityStarted?.Invoke(intent);
 
@@ -259,12 +267,22 @@ namespace Android.App
 
         public virtual void CallActivityOnCreate(Activity activity, Bundle icicle) => activity.PerformCreate(icicle);
 
+        public void RunOnMainSync(Action runner)
+        {
+            lock (s_MainThread)
+                runner();
+        }
+
+        public void WaitForIdleSync() => RunOnMainSync(() => { });
+
         /// <summary>
         /// Starts an activity as the system does: a SingleTask activity already in the task is
         /// finished with those above it; the one on top pauses; the new one is created, started
         /// and resumed; the one below stops, and is finished if it keeps no history.
         /// </summary>
-        public virtual void Launch(Activity activity)
+        public virtual void Launch(Activity activity) => RunOnMainSync(() => LaunchOnMain(activity));
+
+        private void LaunchOnMain(Activity activity)
         {
             Activity below;
             var mode = activity.GetType().GetCustomAttributes(typeof(ActivityAttribute), true);
@@ -304,7 +322,9 @@ namespace Android.App
         }
 
         // Pauses, stops and destroys the activity; the one below it comes back to the front.
-        internal static void Finish(Activity activity)
+        internal static void Finish(Activity activity) => new Instrumentation().RunOnMainSync(() => FinishOnMain(activity));
+
+        private static void FinishOnMain(Activity activity)
         {
             bool wasTop;
             Activity top;

@@ -76,6 +76,12 @@ namespace Android.Views
             var id = (string)element.Attribute(AndroidNs + "id");
             if (id != null)
                 view.Id = IdOf(id);
+            if (element.Name.LocalName == "fragment" && context is Android.App.Activity activity)
+            {
+                var fragmentType = ClassNamed((string)element.Attribute(AndroidNs + "name"), typeof(Android.App.Fragment));
+                if (fragmentType != null)
+                    activity.FragmentManager.Add(view.Id, (Android.App.Fragment)Activator.CreateInstance(fragmentType));
+            }
             var visibility = (string)element.Attribute(AndroidNs + "visibility");
             if (visibility == "gone")
                 view.Visibility = ViewStates.Gone;
@@ -95,8 +101,16 @@ namespace Android.Views
                 return new[] { "Android.Widget.", "Android.Views.", "Android.Webkit." }
                     .Select(ns => platform.GetType(ns + name)).FirstOrDefault(t => t != null);
             }
+            return ClassNamed(name, typeof(View));
+        }
+
+        // A class of the app or a library by its Java name (its [Register] name) or its full name.
+        private static Type ClassNamed(string name, Type baseType)
+        {
             return AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types)
-                .FirstOrDefault(t => typeof(View).IsAssignableFrom(t) && string.Equals(t.FullName, name, StringComparison.OrdinalIgnoreCase));
+                .Where(t => baseType.IsAssignableFrom(t))
+                .FirstOrDefault(t => string.Equals(t.FullName, name, StringComparison.OrdinalIgnoreCase)
+                                     || t.GetCustomAttribute<Runtime.RegisterAttribute>(false)?.Name?.Replace('/', '.') == name);
         }
 
         private static IEnumerable<Type> Types(Assembly assembly)

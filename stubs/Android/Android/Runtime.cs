@@ -10,8 +10,10 @@ namespace Android.Runtime
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Constructor | AttributeTargets.Field, AllowMultiple = false)]
     public sealed class RegisterAttribute : Attribute
     {
-        public RegisterAttribute(string name) { }
-        public RegisterAttribute(string name, string signature, string connector) { }
+        public RegisterAttribute(string name) { Name = name; }
+        public RegisterAttribute(string name, string signature, string connector) { Name = name; }
+        // The Java name of the class, as layouts name it.
+        public string Name { get; }
         public bool DoNotGenerateAcw { get; set; }
     }
 

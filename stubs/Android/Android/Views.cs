@@ -82,7 +82,11 @@ namespace Android.Views
     public class Window : Java.Lang.Object
     {
         private readonly Widget.FrameLayout m_Decor;
-        public Window(Context context) { m_Decor = new Widget.FrameLayout(context) { Id = Android.Resource.Id.Content }; }
+        public Window(Context context)
+        {
+            m_Decor = new Widget.FrameLayout(context) { Id = Android.Resource.Id.Content };
+            m_Decor.DispatchAttachedToWindow();
+        }
         public virtual WindowManagerLayoutParams Attributes { get; set; } = new WindowManagerLayoutParams();
         public virtual View DecorView => m_Decor;
         public T FindViewById<T>(int id) where T : View => m_Decor.FindViewById<T>(id);
@@ -137,6 +141,14 @@ namespace Android.Views
         public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
         public View FindViewById(int id) => FindViewTraversal(id);
         internal virtual View FindViewTraversal(int id) => Id == id ? this : null;
+        // A view is attached to the window once it stands in an activity's view tree.
+        internal bool IsAttachedToWindow { get; private set; }
+        internal virtual void DispatchAttachedToWindow()
+        {
+            IsAttachedToWindow = true;
+            OnAttachedToWindow();
+        }
+        protected virtual void OnAttachedToWindow() { }
         public ViewPropertyAnimator Animate() => new ViewPropertyAnimator();
         public void GetWindowVisibleDisplayFrame(Graphics.Rect outRect) { }
         // The stand-in has no message loop: a posted action runs at once.
@@ -178,6 +190,14 @@ namespace Android.Views
         {
             m_Children.Add(child);
             child.Parent = this;
+            if (IsAttachedToWindow)
+                child.DispatchAttachedToWindow();
+        }
+        internal override void DispatchAttachedToWindow()
+        {
+            base.DispatchAttachedToWindow();
+            foreach (var child in m_Children.ToArray())
+                child.DispatchAttachedToWindow();
         }
         public virtual void RemoveView(View view)
         {

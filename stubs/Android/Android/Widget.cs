@@ -275,7 +275,7 @@ namespace Android.Webkit
         public abstract bool UseWideViewPort { get; set; }
         public abstract string UserAgentString { get; set; }
         public abstract void SetSupportZoom(bool support);
-        public sealed class ZoomDensity : Java.Lang.Object { public static ZoomDensity Far => null; }
+        public sealed class ZoomDensity : Java.Lang.Object { public static ZoomDensity Far { get; } = new ZoomDensity(); }
     }
 
     public interface IWebResourceRequest : IJavaObject { Net.Uri Url { get; } }
@@ -301,9 +301,26 @@ namespace Android.Webkit
         public WebView(Context context) : base(context) { }
         public WebView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected WebView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-        public virtual WebSettings Settings => null;
+        private readonly WebSettings m_Settings = new PlainWebSettings();
+        public virtual WebSettings Settings => m_Settings;
         public virtual void SetWebViewClient(WebViewClient client) { }
         public virtual void SetWebChromeClient(WebChromeClient client) { }
         public virtual void LoadUrl(string url) { }
+
+        // The settings keep what the app sets; the page is not rendered.
+        private sealed class PlainWebSettings : WebSettings
+        {
+            public override bool AllowFileAccess { get; set; }
+            public override bool AllowFileAccessFromFileURLs { get; set; }
+            public override bool AllowUniversalAccessFromFileURLs { get; set; }
+            public override bool BuiltInZoomControls { get; set; }
+            public override ZoomDensity DefaultZoom { get; set; }
+            public override bool JavaScriptCanOpenWindowsAutomatically { get; set; }
+            public override bool JavaScriptEnabled { get; set; }
+            public override bool LoadWithOverviewMode { get; set; }
+            public override bool UseWideViewPort { get; set; }
+            public override string UserAgentString { get; set; } = "Mozilla/5.0 (Linux; Android 5.0)";
+            public override void SetSupportZoom(bool support) { }
+        }
     }
 }

@@ -90,14 +90,16 @@ namespace Android.Gms.Maps
 
     public sealed class CameraUpdate : Java.Lang.Object { }
 
-    public sealed class CameraUpdateFactory : Java.Lang.Object { public static CameraUpdate NewCameraPosition(Model.CameraPosition cameraPosition) => null; }
+    public sealed class CameraUpdateFactory : Java.Lang.Object { public static CameraUpdate NewCameraPosition(Model.CameraPosition cameraPosition) => new CameraUpdate(); }
 
     public sealed class UiSettings : Java.Lang.Object { public bool ZoomControlsEnabled { get; set; } }
 
+    // Plain stand-in for the map renderer: it is ready at once, keeps its markers' positions and
+    // draws nothing.
     public sealed class GoogleMap : Java.Lang.Object
     {
-        public UiSettings UiSettings => null;
-        public Model.Marker AddMarker(Model.MarkerOptions options) => null;
+        public UiSettings UiSettings { get; } = new UiSettings();
+        public Model.Marker AddMarker(Model.MarkerOptions options) => new Model.Marker(options.Position);
         public void AnimateCamera(CameraUpdate update) { }
         public event EventHandler<MapClickEventArgs> MapClick;
         public event EventHandler<MarkerDragEndEventArgs> MarkerDragEnd;
@@ -105,23 +107,24 @@ namespace Android.Gms.Maps
         public class MarkerDragEndEventArgs : EventArgs { public Model.Marker Marker => null; }
     }
 
-    public class MapFragment : global::Android.App.Fragment { public void GetMapAsync(IOnMapReadyCallback callback) { } }
+    [Register("com/google/android/gms/maps/MapFragment")]
+    public class MapFragment : global::Android.App.Fragment { public void GetMapAsync(IOnMapReadyCallback callback) => callback.OnMapReady(new GoogleMap()); }
 }
 
 namespace Android.Gms.Maps.Model
 {
     public sealed class BitmapDescriptor : Java.Lang.Object { }
 
-    public sealed class BitmapDescriptorFactory : Java.Lang.Object { public static BitmapDescriptor FromResource(int resourceId) => null; }
+    public sealed class BitmapDescriptorFactory : Java.Lang.Object { public static BitmapDescriptor FromResource(int resourceId) => new BitmapDescriptor(); }
 
     public sealed class CameraPosition : Java.Lang.Object
     {
-        public static Builder InvokeBuilder() => null;
+        public static Builder InvokeBuilder() => new Builder();
         public sealed class Builder : Java.Lang.Object
         {
             public Builder Target(LatLng location) => this;
             public Builder Zoom(float zoom) => this;
-            public CameraPosition Build() => null;
+            public CameraPosition Build() => new CameraPosition();
         }
     }
 
@@ -132,13 +135,14 @@ namespace Android.Gms.Maps.Model
         public double Longitude { get; }
     }
 
-    public sealed class Marker : Java.Lang.Object { public LatLng Position => null; public void Remove() { } }
+    public sealed class Marker : Java.Lang.Object { internal Marker(LatLng position) { Position = position; } public LatLng Position { get; } public void Remove() { } }
 
     public sealed class MarkerOptions : Java.Lang.Object
     {
         public MarkerOptions Draggable(bool draggable) => this;
         public MarkerOptions SetIcon(BitmapDescriptor iconDescriptor) => this;
-        public MarkerOptions SetPosition(LatLng latlng) => this;
+        public MarkerOptions SetPosition(LatLng latlng) { Position = latlng; return this; }
+        internal LatLng Position { get; private set; }
     }
 }
 

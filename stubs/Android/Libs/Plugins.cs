@@ -66,8 +66,8 @@ namespace OpenTK.Platform.Android
     public class AndroidGameView : global::Android.Views.SurfaceView
     {
         public AndroidGameView(Context context) : base(context) { }
-        public bool Paused => false;
-        public virtual void Pause() { }
-        public virtual void Resume() { }
+        public bool Paused { get; private set; }
+        public virtual void Pause() { Paused = true; }
+        public virtual void Resume() { Paused = false; }
     }
 }

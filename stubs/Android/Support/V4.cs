@@ -97,8 +97,7 @@ namespace Android.Support.V4.App
         public FragmentTransaction Remove(Fragment fragment) { m_Steps.Add(() => m_Manager.Remove(fragment)); return this; }
         public int Commit()
         {
-            foreach (var step in m_Steps)
-                step();
+            new global::Android.App.Instrumentation().RunOnMainSync(() => m_Steps.ForEach(step => step()));
             return 0;
         }
     }
