@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -43,12 +42,6 @@ namespace Quatetro.Host
         public Task<bool> Show(IMvxViewModel viewModel)
         {
             lock (m_Screens) m_Screens.Add(viewModel);
-            // As the Android views do, a screen whose view model raises NavBack = true is closed.
-            ((INotifyPropertyChanged)viewModel).PropertyChanged += (sender, e) =>
-            {
-                if (e.PropertyName == "NavBack" && Equals(sender.GetType().GetProperty("NavBack")?.GetValue(sender), true))
-                    Close((IMvxViewModel)sender);
-            };
             Print(viewModel);
             return Task.FromResult(true);
         }
