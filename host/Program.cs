@@ -21,7 +21,7 @@ namespace Quatetro.Host
             AndroidStart.Launch();
             Mvx.IoCProvider.Resolve<Joker.Utils.IErrorApplicationObject>().ExceptionReported += (sender, e) => Console.WriteLine("[error] " + e.ExObject.Message);
 
-            Console.WriteLine("Type Name=value, CommandName [argument], tab News|Contact|Radar|PdfOverview|More, back or quit.");
+            Console.WriteLine("Type Name=value, CommandName [argument], tab News|Contact|Radar|PdfOverview|More, back, location lat lng, push json, pick file, link url, tap id [position], menu [title], tasks or quit.");
             string line;
             while ((line = Console.ReadLine()) != null)
             {

@@ -63,11 +63,14 @@ namespace Quatetro.Host
         };
 
         /// <summary>
-        /// Name=value sets a property, back closes the screen, tab Name taps a tab of the paw menu
-        /// (News, Contact, Radar, PdfOverview, More), anything else runs a command.
+        /// What the device hands the app (see Device), Name=value sets a property, back is the back
+        /// key, tab Name taps a tab of the paw menu (News, Contact, Radar, PdfOverview, More),
+        /// anything else runs a command.
         /// </summary>
         public void Apply(string line)
         {
+            if (Device.Apply(line))
+                return;
             var screen = Top ?? throw new InvalidOperationException("no screen");
             if (line == "back")
             {

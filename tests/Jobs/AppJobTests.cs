@@ -128,14 +128,29 @@ namespace Quatetro.Tests.Jobs
         public void DeactivatedRadarHidesTheMemberFromOthers()
         {
             TestApp.SignIn("clara");
-            Assert.True(TestApp.Show<RadarViewModel>().DeactivateRadar().Result);
+            Android.Gms.Location.FusedLocationProvider.Device.Fix(53.545, 9.95);
+            var clara = TestApp.Show<RadarViewModel>();
+            TestApp.Until(() => TestApp.WaitFor<RadarMembersViewModel>().Members.Count > 0);
+            SelectMenuItem(clara.TextSource.GetText("menu_radar_off"));
+            TestApp.Until(() => Settings.IsRadarDeactivated);
 
+            // The radar stays off on this device until anna turns it on again.
             TestApp.SignIn("anna");
-            var radar = TestApp.Show<RadarViewModel>();
-            Assert.Equal("1", radar.GetRadarMembers(53.55, 10.0).Result);
-            radar.RadarMembersViewModel.GetRadarMembers();
-            Assert.NotEmpty(radar.RadarMembersViewModel.Members);
-            Assert.DoesNotContain(radar.RadarMembersViewModel.Members, m => m.UserId == "1003");
+            var anna = TestApp.Show<RadarViewModel>();
+            SelectMenuItem(anna.TextSource.GetText("menu_radar_on"));
+            var members = TestApp.WaitFor<RadarMembersViewModel>();
+            TestApp.Until(() => !Settings.IsRadarDeactivated && members.Members.Count > 0);
+            Assert.DoesNotContain(members.Members, m => m.UserId == "1003");
+        }
+
+        /// <summary>
+        /// A tap on the item of the options menu of the screen on top.
+        /// </summary>
+        private static void SelectMenuItem(string title)
+        {
+            var instrumentation = new Android.App.Instrumentation();
+            var activity = Android.App.Instrumentation.Activities.Last();
+            Assert.True(instrumentation.InvokeMenuActionSync(activity, instrumentation.MenuItems(activity).Single(i => i.Title == title).Id, 0));
         }
 
         [Fact]
@@ -191,12 +206,21 @@ namespace Quatetro.Tests.Jobs
         }
 
         [Fact]
-        public void FindingFriendsInAnEmptyAddressBookEndsInAnEmptyList()
+        public void FindingFriendsSuggestsTheMembersOfTheAddressBook()
         {
             TestApp.SignIn("david");
-            TestApp.Show<ContactWizardSearchViewModel>().StartSearchCommand.Execute(null);
-            var list = TestApp.WaitFor<ContactWizardListViewModel>(60);
-            Assert.Empty(list.ImportedContacts);
+            var addressBook = System.IO.Path.Combine(TestBackend.Home, "contacts.vcf");
+            System.IO.File.WriteAllText(addressBook, "BEGIN:VCARD\r\nVERSION:3.0\r\nFN:Eva\r\nEMAIL;TYPE=INTERNET:eva@example.org\r\nEND:VCARD\r\n");
+            try
+            {
+                TestApp.Show<ContactWizardSearchViewModel>().StartSearchCommand.Execute(null);
+                var list = TestApp.WaitFor<ContactWizardListViewModel>(60);
+                Assert.Equal(new[] { 1005 }, list.ImportedContacts.Select(m => m.ID));
+            }
+            finally
+            {
+                System.IO.File.Delete(addressBook);
+            }
         }
 
         [Fact]

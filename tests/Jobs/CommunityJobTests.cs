@@ -115,11 +115,21 @@ namespace Quatetro.Tests.Jobs
         public void RadarListsTheMembersAroundNearestFirst()
         {
             TestApp.SignIn("anna");
-            var radar = TestApp.Show<RadarViewModel>();
-            Assert.Equal("1", radar.GetRadarMembers(53.55, 10.0).Result);
-            radar.RadarMembersViewModel.GetRadarMembers();
-            var members = radar.RadarMembersViewModel.Members;
-            Assert.NotEmpty(members);
+            TestApp.Show<RadarViewModel>();
+            var radar = TestApp.WaitFor<RadarMembersViewModel>();
+            // The device reports its position, as a GPS does, until the app has taken it (the app
+            // takes one fix a minute; the last one is older).
+            var fixTaken = Quatetro.Utils.UtilityQuatetro.SharedInstance.ConvertDoubleToString(53.55);
+            TestApp.Until(() =>
+            {
+                if (Quatetro.Utils.Settings.UserLastLat != fixTaken)
+                {
+                    Quatetro.Utils.Settings.LastLocationUpdateTime = 0;
+                    Android.Gms.Location.FusedLocationProvider.Device.Fix(53.55, 10.0);
+                }
+                return Quatetro.Utils.Settings.UserLastLat == fixTaken && radar.Members.Count > 0;
+            });
+            var members = radar.Members;
             Assert.DoesNotContain(members, m => m.UserId == "1001");
             Assert.Equal(members.OrderBy(m => m.Distance).Select(m => m.UserId), members.Select(m => m.UserId));
         }

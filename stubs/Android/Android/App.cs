@@ -32,7 +32,13 @@ namespace Android.App
         public T FindViewById<T>(int id) where T : View => Window.FindViewById<T>(id);
         public virtual View FindViewById(int id) => Window.FindViewById(id);
         public void RunOnUiThread(Action action) => new Instrumentation().RunOnMainSync(action);
-        public virtual void StartActivityForResult(Intent intent, int requestCode) { }
+        // The device opens what the intent asks for; its answer comes back through
+        // Instrumentation.DeliverResult.
+        public virtual void StartActivityForResult(Intent intent, int requestCode)
+        {
+            Instrumentation.AwaitResult(this, requestCode);
+            Instrumentation.OnActivityStarted(intent);
+        }
         public Database.ICursor ManagedQuery(Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) => null;
         public virtual void SetContentView(int layoutResID)
         {
@@ -72,6 +78,15 @@ namespace Android.App
         internal virtual void PerformPause() { IsResumed = false; OnPause(); }
         internal virtual void PerformStop() { IsStarted = false; OnStop(); }
         internal virtual void PerformDestroy() => OnDestroy();
+        internal void PerformActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
+        // The options menu as the activity (and its fragments) create it now.
+        internal virtual OptionsMenu CreateOptionsMenu()
+        {
+            var menu = new OptionsMenu();
+            OnCreateOptionsMenu(menu);
+            return menu;
+        }
+        internal virtual bool PerformOptionsItemSelected(IMenuItem item) => OnOptionsItemSelected(item);
 
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
@@ -205,11 +220,15 @@ namespace Android.App
 
     public sealed class PendingIntent : Java.Lang.Object
     {
-        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, [GeneratedEnum] PendingIntentFlags flags) => null;
+        internal PendingIntent(Intent intent) { Intent = intent; }
+        internal Intent Intent { get; }
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, [GeneratedEnum] PendingIntentFlags flags) => new PendingIntent(intent);
     }
 
     public class Notification : Java.Lang.Object
     {
+        public string Title { get; private set; }
+        public string Text { get; private set; }
         public abstract class Style : Java.Lang.Object { }
         public class BigTextStyle : Style
         {
@@ -217,22 +236,24 @@ namespace Android.App
         }
         public class Builder : Java.Lang.Object
         {
+            private readonly Notification m_Notification = new Notification();
             public Builder(Context context) { }
-            public Notification Build() => null;
+            public Notification Build() => m_Notification;
             public Builder SetAutoCancel(bool autoCancel) => this;
             public Builder SetContentIntent(PendingIntent intent) => this;
             public Builder SetDeleteIntent(PendingIntent intent) => this;
-            public Builder SetContentText(string text) => this;
-            public Builder SetContentTitle(string title) => this;
+            public Builder SetContentText(string text) { m_Notification.Text = text; return this; }
+            public Builder SetContentTitle(string title) { m_Notification.Title = title; return this; }
             public Builder SetDefaults([GeneratedEnum] NotificationDefaults defaults) => this;
             public Builder SetSmallIcon(int icon) => this;
             public Builder SetStyle(Style style) => this;
         }
     }
 
+    // A notification the app posts is written as a line on standard output, as the toasts are.
     public class NotificationManager : Java.Lang.Object
     {
-        public void Notify(int id, Notification notification) { }
+        public void Notify(int id, Notification notification) => Console.WriteLine("[Notification] " + notification.Title + ": " + notification.Text);
         public Android.Service.Notification.StatusBarNotification[] GetActiveNotifications() => null;
     }
 
@@ -266,6 +287,47 @@ namespace Android.App
         }
 
         public virtual void CallActivityOnCreate(Activity activity, Bundle icicle) => activity.PerformCreate(icicle);
+
+        private static (Activity Activity, int RequestCode)? s_AwaitingResult;
+        internal static void AwaitResult(Activity activity, int requestCode) => s_AwaitingResult = (activity, requestCode);
+
+        /// <summary>
+        /// The answer of what the app opened for a result (e.g. the file picked in the picker):
+        /// the activity that asked gets it with its request code. False when none is waiting.
+        /// </summary>
+        public bool DeliverResult(Result resultCode, Intent data)
+        {
+            var awaiting = s_AwaitingResult;
+            s_AwaitingResult = null;
+            if (awaiting == null)
+                return false;
+            RunOnMainSync(() => awaiting.Value.Activity.PerformActivityResult(awaiting.Value.RequestCode, resultCode, data));
+            return true;
+        }
+
+        /// <summary>
+        /// The items of the activity's options menu: id and title.
+        /// </summary>
+        public System.Collections.Generic.IList<(int Id, string Title)> MenuItems(Activity activity)
+        {
+            System.Collections.Generic.IList<(int, string)> items = null;
+            RunOnMainSync(() => items = activity.CreateOptionsMenu().Items.Select(i => (i.ItemId, i.Title)).ToList());
+            return items;
+        }
+
+        /// <summary>
+        /// Selects the item of the activity's options menu, as a tap on it does.
+        /// </summary>
+        public bool InvokeMenuActionSync(Activity targetActivity, int id, int flag)
+        {
+            var selected = false;
+            RunOnMainSync(() =>
+            {
+                var item = targetActivity.CreateOptionsMenu().Items.FirstOrDefault(i => i.ItemId == id);
+                selected = item != null && targetActivity.PerformOptionsItemSelected(item);
+            });
+            return selected;
+        }
 
         public void RunOnMainSync(Action runner)
         {

@@ -21,7 +21,7 @@ namespace Android.Content
         protected Context(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         // One application per process; the installed package is the application's assembly.
         public virtual Context ApplicationContext => Android.App.Application.Context;
-        public virtual ContentResolver ContentResolver => null;
+        public virtual ContentResolver ContentResolver => new ContentResolver();
         public virtual PM.PackageManager PackageManager => new PM.AssemblyPackageManager();
         public virtual string PackageName => ApplicationContext?.GetType().Assembly.GetName().Name;
         public virtual Res.Resources Resources => Res.Resources.System;
@@ -48,9 +48,25 @@ namespace Android.Content
             Android.App.Service.Start(service);
             return new ComponentName();
         }
-        public virtual void SendBroadcast(Intent intent) { }
-        public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) => null;
-        public virtual void UnregisterReceiver(BroadcastReceiver receiver) { }
+        // Receivers registered for an action get each broadcast of it.
+        private static readonly System.Collections.Generic.List<(BroadcastReceiver Receiver, IntentFilter Filter, Context Context)> s_Receivers = new System.Collections.Generic.List<(BroadcastReceiver, IntentFilter, Context)>();
+        public virtual void SendBroadcast(Intent intent)
+        {
+            (BroadcastReceiver Receiver, IntentFilter Filter, Context Context)[] receivers;
+            lock (s_Receivers) receivers = s_Receivers.ToArray();
+            foreach (var registered in receivers)
+                if (registered.Filter.Action == intent.Action)
+                    registered.Receiver.OnReceive(registered.Context, intent);
+        }
+        public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
+        {
+            lock (s_Receivers) s_Receivers.Add((receiver, filter, this));
+            return null;
+        }
+        public virtual void UnregisterReceiver(BroadcastReceiver receiver)
+        {
+            lock (s_Receivers) s_Receivers.RemoveAll(r => r.Receiver == receiver);
+        }
         // No styled attribute has a value: each read gives its default.
         public Res.TypedArray ObtainStyledAttributes(int[] attrs) => new Res.TypedArray();
         public Res.TypedArray ObtainStyledAttributes(int resid, int[] attrs) => new Res.TypedArray();
@@ -75,19 +91,37 @@ namespace Android.Content
         public abstract void OnReceive(Context context, Intent intent);
     }
 
-    public class IntentFilter : Java.Lang.Object { public IntentFilter(string action) { } }
+    public class IntentFilter : Java.Lang.Object { public IntentFilter(string action) { Action = action; } internal string Action { get; } }
 
+    // Answers the address book's e-mail and phone queries from the vCard file contacts.vcf in the
+    // user's home (none: an empty address book); other providers have no rows.
     public class ContentResolver : Java.Lang.Object
     {
-        public Database.ICursor Query(Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) => null;
+        public Database.ICursor Query(Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
+        {
+            var property = uri?.ToString() == Provider.ContactsContract.CommonDataKinds.Email.ContentUri.ToString() ? "EMAIL"
+                : uri?.ToString() == Provider.ContactsContract.CommonDataKinds.Phone.ContentUri.ToString() ? "TEL" : null;
+            var file = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile), "contacts.vcf");
+            if (property == null || !System.IO.File.Exists(file))
+                return new Database.EmptyCursor();
+            // Folded lines go on with a space or a tab; a property may have a group ("item1.") and
+            // parameters (";TYPE=...") before its value.
+            var lines = System.Text.RegularExpressions.Regex.Replace(System.IO.File.ReadAllText(file), "\r?\n[ \t]", "").Split('\n');
+            var values = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(
+                System.Linq.Enumerable.Where(lines, l => l.IndexOf(':') > 0 && System.Linq.Enumerable.Last(l.Substring(0, l.IndexOf(':')).Split(';')[0].Split('.')).Equals(property, StringComparison.OrdinalIgnoreCase)),
+                l => l.Substring(l.IndexOf(':') + 1).Trim()));
+            return new Database.EmptyCursor(values);
+        }
     }
 
     public static class ContentUris { public static Net.Uri WithAppendedId(Net.Uri contentUri, long id) => null; }
 
     public class CursorLoader : Java.Lang.Object
     {
-        public CursorLoader(Context context, Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) { }
-        public Database.ICursor LoadInBackground() => new Database.EmptyCursor();
+        private readonly Context m_Context;
+        private readonly Net.Uri m_Uri;
+        public CursorLoader(Context context, Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) { m_Context = context; m_Uri = uri; }
+        public Database.ICursor LoadInBackground() => (m_Context ?? Android.App.Application.Context).ContentResolver.Query(m_Uri, null, null, null, null);
     }
 
     public interface IDialogInterface { }
@@ -116,22 +150,28 @@ namespace Android.Content
         public Net.Uri Data { get; private set; }
         public string DataString => Data?.ToString();
         public virtual string Action { get; private set; }
-        public bool GetBooleanExtra(string name, bool defaultValue) => defaultValue;
-        public static Intent CreateChooser(Intent target, string title) => null;
+        private readonly OS.Bundle m_Extras = new OS.Bundle();
+        public bool GetBooleanExtra(string name, bool defaultValue) => m_Extras.Values.TryGetValue(name, out var value) && value is bool b ? b : defaultValue;
+        public static Intent CreateChooser(Intent target, string title) => new Intent("android.intent.action.CHOOSER").PutExtra("android.intent.extra.INTENT", target);
         public Intent AddCategory(string category) => this;
         public Intent AddFlags(ActivityFlags flags) => this;
         public Intent SetAction(string action) { Action = action; return this; }
         public Intent SetData(Net.Uri data) { Data = data; return this; }
         public Intent SetType(string type) => this;
-        public Intent PutExtra(string name, bool value) => this;
-        public Intent PutExtra(string name, int value) => this;
-        public Intent PutExtra(string name, string[] value) => this;
-        public Intent PutExtra(string name, OS.IParcelable value) => this;
-        public Intent PutExtra(string name, OS.IParcelable[] value) => this;
-        public Intent PutParcelableArrayListExtra(string name, System.Collections.Generic.IList<OS.IParcelable> value) => this;
-        public int GetIntExtra(string name, int defaultValue) => defaultValue;
-        public Intent PutExtras(OS.Bundle extras) => this;
-        public System.Collections.IList GetParcelableArrayListExtra(string name) => null;
+        public Intent PutExtra(string name, bool value) { m_Extras.Values[name] = value; return this; }
+        public Intent PutExtra(string name, int value) { m_Extras.Values[name] = value; return this; }
+        public Intent PutExtra(string name, string[] value) { m_Extras.Values[name] = value; return this; }
+        public Intent PutExtra(string name, OS.IParcelable value) { m_Extras.Values[name] = value; return this; }
+        public Intent PutExtra(string name, OS.IParcelable[] value) { m_Extras.Values[name] = value; return this; }
+        public Intent PutParcelableArrayListExtra(string name, System.Collections.Generic.IList<OS.IParcelable> value) { m_Extras.Values[name] = value; return this; }
+        public int GetIntExtra(string name, int defaultValue) => m_Extras.Values.TryGetValue(name, out var value) && value is int i ? i : defaultValue;
+        public Intent PutExtras(OS.Bundle extras)
+        {
+            foreach (var extra in extras.Values)
+                m_Extras.Values[extra.Key] = extra.Value;
+            return this;
+        }
+        public System.Collections.IList GetParcelableArrayListExtra(string name) => m_Extras.Values.TryGetValue(name, out var value) ? value as System.Collections.IList : null;
         public ComponentName ResolveActivity(PM.PackageManager pm) => new ComponentName();
     }
 }

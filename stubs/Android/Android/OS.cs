@@ -37,12 +37,14 @@ namespace Android.OS
 
     public sealed class Bundle : Java.Lang.Object, IParcelable
     {
+        private readonly System.Collections.Generic.Dictionary<string, object> m_Values = new System.Collections.Generic.Dictionary<string, object>();
         public Bundle() { }
-        public int GetInt(string key) => 0;
-        public string GetString(string key) => null;
-        public void PutBoolean(string key, bool value) { }
-        public void PutInt(string key, int value) { }
-        public void PutString(string key, string value) { }
+        internal System.Collections.Generic.IDictionary<string, object> Values => m_Values;
+        public int GetInt(string key) => m_Values.TryGetValue(key, out var value) && value is int i ? i : 0;
+        public string GetString(string key) => m_Values.TryGetValue(key, out var value) ? value as string : null;
+        public void PutBoolean(string key, bool value) => m_Values[key] = value;
+        public void PutInt(string key, int value) => m_Values[key] = value;
+        public void PutString(string key, string value) => m_Values[key] = value;
     }
 
     public class Build : Java.Lang.Object
@@ -80,7 +82,7 @@ namespace Android.Net
     public abstract class Uri : Java.Lang.Object, OS.IParcelable
     {
         public static Uri Parse(string uriString) => new StringUri(uriString);
-        public static Uri FromFile(Java.IO.File file) => null;
+        public static Uri FromFile(Java.IO.File file) => new StringUri(new System.Uri(System.IO.Path.GetFullPath(file.Path)).AbsoluteUri);
         public abstract string Authority { get; }
         public abstract string Path { get; }
         public abstract string Scheme { get; }
@@ -126,18 +128,22 @@ namespace Android.Database
         bool MoveToNext();
     }
 
-    // What a content provider of the stand-in device answers: no rows.
+    // What a content provider of the stand-in device answers: rows of one text column ("data1"),
+    // none where it has nothing.
     internal sealed class EmptyCursor : Java.Lang.Object, ICursor
     {
-        public int Count => 0;
-        public bool IsAfterLast => true;
+        private readonly string[] m_Rows;
+        private int m_Position = -1;
+        public EmptyCursor(params string[] rows) { m_Rows = rows; }
+        public int Count => m_Rows.Length;
+        public bool IsAfterLast => m_Position >= m_Rows.Length;
         public void Close() { }
-        public int GetColumnIndex(string columnName) => -1;
-        public int GetColumnIndexOrThrow(string columnName) => throw new ArgumentException(columnName);
-        public string GetString(int columnIndex) => throw new IndexOutOfRangeException();
-        public long GetLong(int columnIndex) => throw new IndexOutOfRangeException();
-        public bool MoveToFirst() => false;
-        public bool MoveToNext() => false;
+        public int GetColumnIndex(string columnName) => columnName == "data1" ? 0 : -1;
+        public int GetColumnIndexOrThrow(string columnName) => columnName == "data1" ? 0 : throw new ArgumentException(columnName);
+        public string GetString(int columnIndex) => columnIndex == 0 && m_Position >= 0 && m_Position < m_Rows.Length ? m_Rows[m_Position] : throw new IndexOutOfRangeException();
+        public long GetLong(int columnIndex) => long.Parse(GetString(columnIndex));
+        public bool MoveToFirst() { m_Position = 0; return m_Rows.Length > 0; }
+        public bool MoveToNext() { m_Position++; return m_Position < m_Rows.Length; }
     }
 }
 
@@ -147,8 +153,8 @@ namespace Android.Provider
     {
         public sealed class CommonDataKinds : Java.Lang.Object
         {
-            public sealed class Email : Java.Lang.Object { public static Net.Uri ContentUri => null; public static class InterfaceConsts { public const string Data1 = "data1"; } }
-            public sealed class Phone : Java.Lang.Object { public static Net.Uri ContentUri => null; public static class InterfaceConsts { public const string Data1 = "data1"; } }
+            public sealed class Email : Java.Lang.Object { public static Net.Uri ContentUri { get; } = Net.Uri.Parse("content://com.android.contacts/data/emails"); public static class InterfaceConsts { public const string Data1 = "data1"; } }
+            public sealed class Phone : Java.Lang.Object { public static Net.Uri ContentUri { get; } = Net.Uri.Parse("content://com.android.contacts/data/phones"); public static class InterfaceConsts { public const string Data1 = "data1"; } }
         }
     }
 
@@ -186,7 +192,8 @@ namespace Android.Locations
     {
         public const string GpsProvider = "gps";
         public const string NetworkProvider = "network";
-        public virtual bool IsProviderEnabled(string provider) => false;
+        // Location is on: the host hands the device its position.
+        public virtual bool IsProviderEnabled(string provider) => true;
     }
 
     public class Location : Java.Lang.Object

@@ -32,6 +32,27 @@ namespace Android.Views
 
     public class MenuInflater : Java.Lang.Object { }
 
+    // An options menu: its items, in the order they were added.
+    internal sealed class OptionsMenu : Java.Lang.Object, IMenu
+    {
+        public readonly System.Collections.Generic.List<OptionsMenuItem> Items = new System.Collections.Generic.List<OptionsMenuItem>();
+        public IMenuItem Add(int groupId, int itemId, int order, Java.Lang.ICharSequence title)
+        {
+            var item = new OptionsMenuItem(itemId, title?.ToString());
+            Items.Add(item);
+            return item;
+        }
+    }
+
+    internal sealed class OptionsMenuItem : Java.Lang.Object, IMenuItem
+    {
+        public OptionsMenuItem(int itemId, string title) { ItemId = itemId; Title = title; }
+        public int ItemId { get; }
+        public string Title { get; }
+        public IMenuItem SetIcon(int iconRes) => this;
+        public IMenuItem SetShowAsAction([GeneratedEnum] ShowAsAction actionEnum) => this;
+    }
+
     public sealed class MotionEvent : Java.Lang.Object { public MotionEventActions Action => default; public float GetX() => 0; public float GetY() => 0; }
 
     public class Display : Java.Lang.Object
@@ -162,7 +183,15 @@ namespace Android.Views
         // A drawable resource stands as a frame animation that draws nothing.
         public virtual void SetBackgroundResource(int resid) { Background = new Graphics.Drawables.AnimationDrawable(); }
         public void SetBackgroundDrawable(Graphics.Drawables.Drawable background) { }
-        public virtual void SetOnClickListener(IOnClickListener l) { }
+        private IOnClickListener m_OnClickListener;
+        public virtual void SetOnClickListener(IOnClickListener l) => m_OnClickListener = l;
+        // A tap on the view: its click listener and Click handlers run.
+        public bool PerformClick()
+        {
+            m_OnClickListener?.OnClick(this);
+            Click?.Invoke(this, EventArgs.Empty);
+            return m_OnClickListener != null || Click != null;
+        }
         public virtual bool OnTouchEvent(MotionEvent e) => false;
         protected virtual void OnScrollChanged(int l, int t, int oldl, int oldt) { }
         public virtual InputMethods.IInputConnection OnCreateInputConnection(InputMethods.EditorInfo outAttrs) => null;

@@ -174,6 +174,11 @@ namespace Android.Widget
         public AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         protected AdapterView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public event EventHandler<ItemClickEventArgs> ItemClick;
+        public bool PerformItemClick(View view, int position, long id)
+        {
+            ItemClick?.Invoke(this, new ItemClickEventArgs(this, view, position, id));
+            return ItemClick != null;
+        }
         public class ItemClickEventArgs : EventArgs
         {
             public ItemClickEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
@@ -303,7 +308,8 @@ namespace Android.Webkit
         protected WebView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         private readonly WebSettings m_Settings = new PlainWebSettings();
         public virtual WebSettings Settings => m_Settings;
-        public virtual void SetWebViewClient(WebViewClient client) { }
+        public WebViewClient WebViewClient { get; private set; } = new WebViewClient();
+        public virtual void SetWebViewClient(WebViewClient client) => WebViewClient = client;
         public virtual void SetWebChromeClient(WebChromeClient client) { }
         public virtual void LoadUrl(string url) { }
 

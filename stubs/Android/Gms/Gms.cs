@@ -24,11 +24,27 @@ namespace Android.Gms.Common.Apis
 
         public sealed class Builder : Java.Lang.Object
         {
+            private IConnectionCallbacks m_Callbacks;
             public Builder(Context context) { }
             public Builder AddApi(Api api) => this;
-            public Builder AddConnectionCallbacks(IConnectionCallbacks listener) => this;
+            public Builder AddConnectionCallbacks(IConnectionCallbacks listener) { m_Callbacks = listener; return this; }
             public Builder AddOnConnectionFailedListener(IOnConnectionFailedListener listener) => this;
-            public GoogleApiClient Build() => null;
+            public GoogleApiClient Build() => new PlayServicesClient(m_Callbacks);
+        }
+
+        // Google Play services are there: the client connects at once.
+        private sealed class PlayServicesClient : GoogleApiClient
+        {
+            private readonly IConnectionCallbacks m_Callbacks;
+            public PlayServicesClient(IConnectionCallbacks callbacks) { m_Callbacks = callbacks; }
+            public override bool IsConnected => m_Connected;
+            private bool m_Connected;
+            public override void Connect()
+            {
+                m_Connected = true;
+                m_Callbacks?.OnConnected(null);
+            }
+            public override void Disconnect() => m_Connected = false;
         }
 
         public interface IConnectionCallbacks
@@ -61,7 +77,41 @@ namespace Android.Gms.Location
         public LocationRequest SetSmallestDisplacement(float smallestDisplacementMeters) => this;
     }
 
-    public class LocationServices : Java.Lang.Object { public static Common.Apis.Api API => null; public static IFusedLocationProviderApi FusedLocationApi => null; }
+    public class LocationServices : Java.Lang.Object
+    {
+        public static Common.Apis.Api API { get; } = new Common.Apis.Api();
+        public static IFusedLocationProviderApi FusedLocationApi => FusedLocationProvider.Device;
+    }
+
+    /// <summary>
+    /// The device's position: a fix handed to the device (Fix) goes to every listener the app
+    /// registered and is the last known location.
+    /// </summary>
+    public sealed class FusedLocationProvider : Java.Lang.Object, IFusedLocationProviderApi
+    {
+        private readonly System.Collections.Generic.List<ILocationListener> m_Listeners = new System.Collections.Generic.List<ILocationListener>();
+        private Android.Locations.Location m_Last;
+        public static FusedLocationProvider Device { get; } = new FusedLocationProvider();
+        public Android.Locations.Location GetLastLocation(Common.Apis.GoogleApiClient client) => m_Last;
+        public System.Threading.Tasks.Task RequestLocationUpdates(Common.Apis.GoogleApiClient client, LocationRequest request, ILocationListener listener)
+        {
+            lock (m_Listeners) m_Listeners.Add(listener);
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+        public System.Threading.Tasks.Task RemoveLocationUpdates(Common.Apis.GoogleApiClient client, ILocationListener listener)
+        {
+            lock (m_Listeners) m_Listeners.Remove(listener);
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+        public void Fix(double latitude, double longitude)
+        {
+            m_Last = new Android.Locations.Location { Latitude = latitude, Longitude = longitude, Accuracy = 10, Time = Java.Lang.JavaSystem.CurrentTimeMillis() };
+            ILocationListener[] listeners;
+            lock (m_Listeners) listeners = m_Listeners.ToArray();
+            foreach (var listener in listeners)
+                listener.OnLocationChanged(m_Last);
+        }
+    }
 }
 
 namespace Android.Gms.Location.Places
@@ -210,6 +260,23 @@ namespace Android.Gms.Gcm
         public static GcmNetworkManager GetInstance(Context context) => s_Instance;
         public void Schedule(Task task) { lock (m_Tasks) m_Tasks[task.Tag ?? ""] = task; }
         public static Task[] Scheduled { get { lock (s_Instance.m_Tasks) return System.Linq.Enumerable.ToArray(s_Instance.m_Tasks.Values); } }
+
+        /// <summary>
+        /// Runs each scheduled task once, as Google Play services does when it is due: its
+        /// service is created and runs it; the results, by tag.
+        /// </summary>
+        public static System.Collections.Generic.Dictionary<string, int> RunScheduled()
+        {
+            var results = new System.Collections.Generic.Dictionary<string, int>();
+            foreach (var task in Scheduled)
+            {
+                var service = (GcmTaskService)Activator.CreateInstance(task.Service, true);
+                service.OnCreate();
+                results[task.Tag] = service.OnRunTask(new TaskParams(task.Tag));
+                service.OnDestroy();
+            }
+            return results;
+        }
     }
 
     public abstract class GcmTaskService : global::Android.App.Service

@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Android.Support.v4 (Android.Support.V4.*): plain signatures so the app compiles; the host is not rebuilt.
 using System;
+using System.Linq;
 using Android.Content;
 using Android.Content.Res;
 using Android.OS;
@@ -21,6 +22,14 @@ namespace Android.Support.V4.App
         internal override void PerformPause() { SupportFragmentManager.Dispatch(f => f.OnPause()); base.PerformPause(); }
         internal override void PerformStop() { SupportFragmentManager.Dispatch(f => f.OnStop()); base.PerformStop(); }
         internal override void PerformDestroy() { SupportFragmentManager.RemoveAll(); base.PerformDestroy(); }
+        internal override OptionsMenu CreateOptionsMenu()
+        {
+            var menu = base.CreateOptionsMenu();
+            SupportFragmentManager.Dispatch(f => { if (f.HasOptionsMenu) f.OnCreateOptionsMenu(menu, new MenuInflater()); });
+            return menu;
+        }
+        internal override bool PerformOptionsItemSelected(IMenuItem item)
+            => base.PerformOptionsItemSelected(item) || SupportFragmentManager.Fragments.Any(f => f.HasOptionsMenu && f.OnOptionsItemSelected(item));
     }
 
     /// <summary>
@@ -147,10 +156,11 @@ namespace Android.Support.V4.App
 
     public sealed class TaskStackBuilder : Java.Lang.Object
     {
-        public static TaskStackBuilder Create(Context context) => null;
-        public TaskStackBuilder AddNextIntent(Intent nextIntent) => this;
+        private Intent m_Next;
+        public static TaskStackBuilder Create(Context context) => new TaskStackBuilder();
+        public TaskStackBuilder AddNextIntent(Intent nextIntent) { m_Next = nextIntent; return this; }
         public TaskStackBuilder AddParentStack(Java.Lang.Class sourceActivityClass) => this;
-        public global::Android.App.PendingIntent GetPendingIntent(int requestCode, int flags) => null;
+        public global::Android.App.PendingIntent GetPendingIntent(int requestCode, int flags) => global::Android.App.PendingIntent.GetActivity(null, requestCode, m_Next, 0);
     }
 }
 
