@@ -14,8 +14,8 @@ namespace Quatetro.Host
         /// location lat lng (a position fix), push json (a push message), pick file (the file chosen
         /// in the picker the app opened), link url (a link tapped in the web view on top), tap
         /// id-name [position] (a tap on a view of the screen on top), menu [title] (the options menu
-        /// of the screen on top, or a tap on its item), tasks (the scheduled tasks come due). False
-        /// for any other line.
+        /// of the screen on top, or a tap on its item), choose n (a tap on the n-th choice of the
+        /// dialog on top), tasks (the scheduled tasks come due). False for any other line.
         /// </summary>
         public static bool Apply(string line)
         {
@@ -50,6 +50,10 @@ namespace Quatetro.Host
                     return true;
                 case "tap":
                     Tap(argument.Split(' '));
+                    return true;
+                case "choose":
+                    if (!new Instrumentation().Choose(int.Parse(argument)))
+                        throw new InvalidOperationException("no dialog on the screen");
                     return true;
                 case "menu":
                     var items = new Instrumentation().MenuItems(TopActivity());

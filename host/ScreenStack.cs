@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using MvvmCross.ViewModels;
@@ -65,7 +66,7 @@ namespace Quatetro.Host
         /// <summary>
         /// What the device hands the app (see Device), Name=value sets a property, back is the back
         /// key, tab Name taps a tab of the paw menu (News, Contact, Radar, PdfOverview, More),
-        /// anything else runs a command.
+        /// anything else runs a command or calls a method, of the screen or of an item of its lists.
         /// </summary>
         public void Apply(string line)
         {
@@ -97,9 +98,38 @@ namespace Quatetro.Host
                 return;
             }
             var parts = line.Split(new[] { ' ' }, 2);
-            var command = Property(screen, parts[0]).GetValue(screen) as ICommand
-                          ?? throw new InvalidOperationException(parts[0] + " is not a command");
-            command.Execute(parts.Length > 1 ? parts[1] : null);
+            var argument = parts.Length > 1 ? parts[1].Trim() : null;
+            // List[n].Name runs the command or method of the n-th item of a list property.
+            object target = screen;
+            var name = parts[0];
+            var itemName = Regex.Match(name, @"^(\w+)\[(\d+)\]\.(\w+)$");
+            if (itemName.Success)
+            {
+                target = Item(screen, itemName.Groups[1].Value, int.Parse(itemName.Groups[2].Value));
+                name = itemName.Groups[3].Value;
+            }
+            if (target.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance)?.GetValue(target) is ICommand command)
+            {
+                // CommandName List[n] passes the n-th item of a list property as the argument.
+                var itemArgument = argument == null ? Match.Empty : Regex.Match(argument, @"^(\w+)\[(\d+)\]$");
+                command.Execute(itemArgument.Success ? Item(screen, itemArgument.Groups[1].Value, int.Parse(itemArgument.Groups[2].Value)) : argument);
+                return;
+            }
+            // MethodName [args...] calls a public method, each argument converted to its parameter's type.
+            var arguments = argument == null ? new string[0] : argument.Split(' ');
+            var method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                             .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == arguments.Length)
+                         ?? throw new InvalidOperationException(target.GetType().Name + " has no command or method " + name + " taking " + arguments.Length + " argument(s)");
+            var result = method.Invoke(target, method.GetParameters().Select((p, i) => Convert(arguments[i], p.ParameterType)).ToArray());
+            if (result is Task task)
+                task.Wait();
+        }
+
+        private static object Item(object screen, string list, int index)
+        {
+            var items = (Property(screen, list).GetValue(screen) as IEnumerable)?.Cast<object>().ToList()
+                        ?? throw new InvalidOperationException(list + " is not a list");
+            return index < items.Count ? items[index] : throw new InvalidOperationException(list + " has no item " + index);
         }
 
         public void Print(IMvxViewModel screen)

@@ -92,7 +92,7 @@ namespace Quatetro.Tests.Droid
         public void AlertShowsWhileVisibleAndAButtonRunsItsCommandAndHidesIt()
         {
             var ran = "";
-            var alert = new BindableAlertDialog(null, "Title", "Text", "Yes", "No", new MvxCommand(() => ran += "yes"), new MvxCommand(() => ran += "no"));
+            var alert = new BindableAlertDialog(new Android.Support.V4.App.FragmentActivity().SupportFragmentManager, "Title", "Text", "Yes", "No", new MvxCommand(() => ran += "yes"), new MvxCommand(() => ran += "no"));
             alert.Visible = true;
             var shown = (CommonDialog)alert.Fragment;
             Assert.True(shown.IsShown);

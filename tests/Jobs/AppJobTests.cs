@@ -163,6 +163,8 @@ namespace Quatetro.Tests.Jobs
             Assert.All(rules.Container, c => Assert.Equal(buy, c.ActionButtonTitle));
 
             var mondioring = rules.Container.Single(c => c.Key == "mondioring");
+            mondioring.ActionButtonCommand.Execute(null);
+            Assert.Equal(buy, mondioring.ActionButtonTitle);
             rules.SaveInSettings(mondioring, new InAppBillingPurchase { ProductId = "mondioring", PurchaseToken = "test-purchase" });
             Assert.NotEqual(buy, mondioring.ActionButtonTitle);
             rules = TestApp.Show<PdfOverviewViewModel>();

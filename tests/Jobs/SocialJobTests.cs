@@ -175,7 +175,12 @@ namespace Quatetro.Tests.Jobs
             var upload = TestApp.WaitFor<MediaUploadViewModel>();
             var file = Path.Combine(TestBackend.Home, "picked-" + Guid.NewGuid().ToString("N") + ".png");
             File.WriteAllBytes(file, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg=="));
-            upload.AddFile(file);
+            // The library, then the file the device's picker gives back.
+            upload.StartLibraryCommand.Execute(null);
+            var device = new Android.App.Instrumentation();
+            Assert.True(device.Choose(1));
+            Assert.True(device.DeliverResult(Android.App.Result.Ok, new Android.Content.Intent().SetData(Android.Net.Uri.FromFile(new Java.IO.File((string)null, file)))));
+            TestApp.Until(() => upload.MediaFiles.Count == 1);
             upload.UploadFilesCommand.Execute(null);
             TestApp.Until(() => upload.UploadFinished, 30);
             Assert.Equal(before + 1, OpenAlbum(4001).CurrentAlbum.ImageCount);

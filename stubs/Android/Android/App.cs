@@ -169,35 +169,90 @@ namespace Android.App
         }
     }
 
+    // A dialog on screen is written as a line on standard output, with its numbered choices; the
+    // newest one on screen is the one a tap reaches (Instrumentation.Choose).
     public class Dialog : Java.Lang.Object, IDialogInterface
     {
-        public Window Window => null;
-        public bool IsShowing => false;
-        public virtual void Show() { }
-        public virtual void Dismiss() { }
-        public virtual void Cancel() { }
+        private static readonly System.Collections.Generic.List<Dialog> s_Showing = new System.Collections.Generic.List<Dialog>();
+        private Window m_Window;
+        public Window Window => m_Window ?? (m_Window = new Window(Application.Context));
+        public bool IsShowing { get; private set; }
+        internal string Title { get; set; }
+        internal string Message { get; set; }
+        internal virtual string[] Choices => new string[0];
+        internal static Dialog Top { get { lock (s_Showing) return s_Showing.LastOrDefault(); } }
+        public virtual void Show()
+        {
+            IsShowing = true;
+            lock (s_Showing) s_Showing.Add(this);
+            Console.WriteLine("[Dialog] " + Title + ": " + Message + string.Concat(Choices.Select((c, i) => " [" + i + "] " + c)));
+        }
+        public virtual void Dismiss()
+        {
+            IsShowing = false;
+            lock (s_Showing) s_Showing.Remove(this);
+        }
+        public virtual void Cancel() => Dismiss();
         public void SetCancelable(bool flag) { }
         public void SetCanceledOnTouchOutside(bool cancel) { }
-        public virtual void SetTitle(string title) { }
+        public virtual void SetTitle(string title) => Title = title;
+        internal virtual void Choose(int which) { }
     }
 
+    // Its choices are the items of its list, or else its buttons (positive, negative, neutral).
     public class AlertDialog : Dialog
     {
+        private readonly System.Collections.Generic.List<(string Text, Action<int> Click)> m_Choices = new System.Collections.Generic.List<(string, Action<int>)>();
+        private bool m_Items;
+        private IDialogInterfaceOnCancelListener m_OnCancel;
+        internal override string[] Choices => m_Choices.Select(c => c.Text).ToArray();
+        internal override void Choose(int which)
+        {
+            m_Choices[which].Click(which);
+            if (!m_Items)
+                Dismiss();
+        }
+        public override void Cancel()
+        {
+            m_OnCancel?.OnCancel(this);
+            base.Cancel();
+        }
+
         public class Builder : Java.Lang.Object
         {
+            private readonly AlertDialog m_Dialog = new AlertDialog();
+            private readonly System.Collections.Generic.List<(string, Action<int>)> m_Buttons = new System.Collections.Generic.List<(string, Action<int>)>();
             public Builder(Context context) { }
-            public AlertDialog Create() => new AlertDialog();
+            public AlertDialog Create()
+            {
+                if (!m_Dialog.m_Items)
+                    m_Dialog.m_Choices.AddRange(m_Buttons);
+                return m_Dialog;
+            }
             public Builder SetIcon(int iconId) => this;
-            public Builder SetTitle(string title) => this;
-            public Builder SetMessage(string message) => this;
-            public Builder SetPositiveButton(string text, IDialogInterfaceOnClickListener listener) => this;
-            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => this;
-            public Builder SetNegativeButton(string text, IDialogInterfaceOnClickListener listener) => this;
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => this;
-            public Builder SetNeutralButton(string text, IDialogInterfaceOnClickListener listener) => this;
-            public Builder SetOnCancelListener(IDialogInterfaceOnCancelListener listener) => this;
-            public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler) => this;
+            public Builder SetTitle(string title) { m_Dialog.Title = title; return this; }
+            public Builder SetMessage(string message) { m_Dialog.Message = message; return this; }
+            public Builder SetPositiveButton(string text, IDialogInterfaceOnClickListener listener) => Button(text, DialogButtonType.Positive, w => listener?.OnClick(m_Dialog, w));
+            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(text, DialogButtonType.Positive, w => handler?.Invoke(m_Dialog, new DialogClickEventArgs(w)));
+            public Builder SetNegativeButton(string text, IDialogInterfaceOnClickListener listener) => Button(text, DialogButtonType.Negative, w => listener?.OnClick(m_Dialog, w));
+            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(text, DialogButtonType.Negative, w => handler?.Invoke(m_Dialog, new DialogClickEventArgs(w)));
+            public Builder SetNeutralButton(string text, IDialogInterfaceOnClickListener listener) => Button(text, DialogButtonType.Neutral, w => listener?.OnClick(m_Dialog, w));
+            public Builder SetOnCancelListener(IDialogInterfaceOnCancelListener listener) { m_Dialog.m_OnCancel = listener; return this; }
+            public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler)
+            {
+                m_Dialog.m_Items = true;
+                m_Dialog.m_Choices.AddRange(items.Select(item => (item, (Action<int>)(w => handler?.Invoke(m_Dialog, new DialogClickEventArgs(w))))));
+                return this;
+            }
             public Builder SetSingleChoiceItems(Widget.IListAdapter adapter, int checkedItem, EventHandler<DialogClickEventArgs> handler) => this;
+
+            // A button without text is not shown.
+            private Builder Button(string text, DialogButtonType type, Action<int> click)
+            {
+                if (!string.IsNullOrEmpty(text))
+                    m_Buttons.Add((text, w => click((int)type)));
+                return this;
+            }
         }
     }
 
@@ -205,7 +260,7 @@ namespace Android.App
     {
         public ProgressDialog(Context context) { }
         public void SetProgressStyle(ProgressDialogStyle style) { }
-        public void SetMessage(string message) { }
+        public void SetMessage(string message) => Message = message;
     }
 
     // The fragments that an activity's layout names in <fragment> elements, by id.
@@ -327,6 +382,18 @@ namespace Android.App
                 selected = item != null && targetActivity.PerformOptionsItemSelected(item);
             });
             return selected;
+        }
+
+        /// <summary>
+        /// A tap on the n-th choice of the dialog on top; false when no dialog is on screen.
+        /// </summary>
+        public bool Choose(int which)
+        {
+            var dialog = Dialog.Top;
+            if (dialog == null)
+                return false;
+            RunOnMainSync(() => dialog.Choose(which));
+            return true;
         }
 
         public void RunOnMainSync(Action runner)

@@ -128,7 +128,7 @@ namespace Android.Content
     public interface IDialogInterfaceOnClickListener { void OnClick(IDialogInterface dialog, int which); }
     public interface IDialogInterfaceOnCancelListener { void OnCancel(IDialogInterface dialog); }
 
-    public class DialogClickEventArgs : EventArgs { public int Which { get; } }
+    public class DialogClickEventArgs : EventArgs { public DialogClickEventArgs(int which) { Which = which; } public int Which { get; } }
 
     public class Intent : Java.Lang.Object, OS.IParcelable
     {

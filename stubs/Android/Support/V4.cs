@@ -43,6 +43,7 @@ namespace Android.Support.V4.App
         private readonly FragmentActivity m_Activity;
         private readonly System.Collections.Generic.List<Fragment> m_Fragments = new System.Collections.Generic.List<Fragment>();
         internal FragmentManager(FragmentActivity activity) { m_Activity = activity; }
+        internal FragmentActivity Activity => m_Activity;
         public System.Collections.Generic.IList<Fragment> Fragments { get { lock (m_Fragments) return m_Fragments.ToArray(); } }
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
 
@@ -146,10 +147,20 @@ namespace Android.Support.V4.App
     {
         public DialogFragment() { }
         protected DialogFragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-        public global::Android.App.Dialog Dialog => null;
+        public global::Android.App.Dialog Dialog { get; private set; }
         public virtual global::Android.App.Dialog OnCreateDialog(Bundle savedInstanceState) => null;
-        public virtual void Show(FragmentManager manager, string tag) { }
-        public virtual void Dismiss() { }
+        // The fragment joins the manager's activity and shows the dialog it creates.
+        public virtual void Show(FragmentManager manager, string tag)
+        {
+            new global::Android.App.Instrumentation().RunOnMainSync(() =>
+            {
+                Attach(manager.Activity, 0, tag);
+                OnCreate(null);
+                Dialog = OnCreateDialog(null);
+                Dialog?.Show();
+            });
+        }
+        public virtual void Dismiss() => Dialog?.Dismiss();
     }
 
     public class ActivityCompat : Content.ContextCompat { public static void RequestPermissions(global::Android.App.Activity activity, string[] permissions, int requestCode) { } }

@@ -1,9 +1,47 @@
-// Stand-in for Plugin.InAppBilling (not served here): the purchase types the app reads. No store is
-// reached, so nothing is ever purchased here.
+// Stand-in for Plugin.InAppBilling (not served here), the billing service: no store is reached, so it
+// answers unpaid: no purchase is made, there is nothing to restore and no product has details.
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
+using Plugin.InAppBilling.Abstractions;
+
+namespace Plugin.InAppBilling
+{
+    public static class CrossInAppBilling
+    {
+        public static IInAppBilling Current { get; } = new UnpaidBilling();
+
+        private sealed class UnpaidBilling : IInAppBilling
+        {
+            public Task<bool> ConnectAsync(ItemType itemType = ItemType.InAppPurchase) => Task.FromResult(true);
+            public Task DisconnectAsync() => Task.CompletedTask;
+            public Task<InAppBillingPurchase> PurchaseAsync(string productId, ItemType itemType, string payload, IInAppBillingVerifyPurchase verifyPurchase = null)
+                => Task.FromResult<InAppBillingPurchase>(null);
+            public Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType, IInAppBillingVerifyPurchase verifyPurchase = null)
+                => Task.FromResult(Enumerable.Empty<InAppBillingPurchase>());
+            public Task<IEnumerable<InAppBillingProduct>> GetProductInfoAsync(ItemType itemType, params string[] productIds)
+                => Task.FromResult(Enumerable.Empty<InAppBillingProduct>());
+        }
+    }
+}
 
 namespace Plugin.InAppBilling.Abstractions
 {
+    public enum ItemType
+    {
+        InAppPurchase,
+        Subscription,
+    }
+
+    public interface IInAppBilling
+    {
+        Task<bool> ConnectAsync(ItemType itemType = ItemType.InAppPurchase);
+        Task DisconnectAsync();
+        Task<InAppBillingPurchase> PurchaseAsync(string productId, ItemType itemType, string payload, IInAppBillingVerifyPurchase verifyPurchase = null);
+        Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType, IInAppBillingVerifyPurchase verifyPurchase = null);
+        Task<IEnumerable<InAppBillingProduct>> GetProductInfoAsync(ItemType itemType, params string[] productIds);
+    }
+
     public enum PurchaseState
     {
         Purchased,
