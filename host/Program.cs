@@ -21,7 +21,7 @@ namespace Quatetro.Host
             AndroidStart.Launch();
             Mvx.IoCProvider.Resolve<Joker.Utils.IErrorApplicationObject>().ExceptionReported += (sender, e) => Console.WriteLine("[error] " + e.ExObject.Message);
 
-            Console.WriteLine("Type Name=value, CommandName [argument], tab News|Contact|Radar|PdfOverview|More, back, location lat lng, push json, pick file, link url, tap id [position], menu [title], tasks or quit.");
+            Console.WriteLine("Type Name=value, CommandName [argument|List[n]], MethodName [args], List[n].CommandName, tab News|Contact|Radar|PdfOverview|More, back, tap id [position], menu [title], choose n, location lat lng, push json, pick file, link url, tasks or quit (see README).");
             string line;
             while ((line = Console.ReadLine()) != null)
             {

@@ -72,7 +72,7 @@ namespace Quatetro.Host
         {
             if (Device.Apply(line))
                 return;
-            var screen = Top ?? throw new InvalidOperationException("no screen");
+            var screen = WaitForScreenWith(Regex.Match(line, @"^\w+").Value) ?? throw new InvalidOperationException("no screen");
             if (line == "back")
             {
                 // The device's back key goes to the activity on top.
@@ -123,6 +123,22 @@ namespace Quatetro.Host
             var result = method.Invoke(target, method.GetParameters().Select((p, i) => Convert(arguments[i], p.ParameterType)).ToArray());
             if (result is Task task)
                 task.Wait();
+        }
+
+        /// <summary>
+        /// The screen on top, once it has the property or method that a line names: a screen the
+        /// app is still opening is waited for (20 s at most), as a user waits to see it.
+        /// </summary>
+        private IMvxViewModel WaitForScreenWith(string name)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (true)
+            {
+                var screen = Top;
+                if (screen == null || name == "back" || name == "tab" || screen.GetType().GetMember(name, BindingFlags.Public | BindingFlags.Instance).Length > 0 || watch.Elapsed.TotalSeconds > 20)
+                    return screen;
+                System.Threading.Thread.Sleep(100);
+            }
         }
 
         private static object Item(object screen, string list, int index)
