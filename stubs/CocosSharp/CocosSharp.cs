@@ -1,4 +1,4 @@
-// Stand-in for the CocosSharp game engine (Android): plain signatures so the radar game compiles; the engine is not rebuilt.
+// Stand-in for the CocosSharp game engine (Android): plain signatures so the radar game runs (its view reports it was created once it stands in the window); the engine is not rebuilt.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

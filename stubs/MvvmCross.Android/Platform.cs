@@ -1,4 +1,4 @@
-// Stand-in for MvvmCross 6 Android platform (MvvmCross.Platforms.Android.*): plain signatures so the Android parts compile; the host is not rebuilt.
+// Stand-in for MvvmCross 6 Android platform (MvvmCross.Platforms.Android.*): the start sequence and a presenter that creates each view model's view and runs it; the rest plain.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for MvvmCross 6 Android support packages (MvvmCross.Droid.Support.V4 / V7.AppCompat / V7.RecyclerView): plain signatures so the Android parts compile; the host is not rebuilt.
+// Stand-in for MvvmCross 6 Android support packages (MvvmCross.Droid.Support.V4 / V7.AppCompat / V7.RecyclerView): views whose view model is their binding context, the launcher, the application; the rest plain.
 using System;
 using System.Collections;
 using System.Collections.Generic;

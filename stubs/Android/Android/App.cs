@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Android (Mono.Android) Android.App: plain signatures so the app compiles; the host is not rebuilt.
+// Stand-in for Xamarin.Android (Mono.Android) Android.App: a plain host that lets the app's code run (activities in one task on one main thread with their lifecycle, started services, dialogs and notifications written to standard output); the host is not rebuilt.
 using System;
 using System.Linq;
 using Android.Content;

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Android (Mono.Android) Android.Content(.PM/.Res): plain signatures so the app compiles; the host is not rebuilt.
+// Stand-in for Xamarin.Android (Mono.Android) Android.Content(.PM/.Res): plain contexts, intents with their extras, broadcasts to registered receivers and an address book read from ~/contacts.vcf; the host is not rebuilt.
 using System;
 using Android.Runtime;
 

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Android (Mono.Android) Android.OS/Net/Database/Provider and small namespaces: plain signatures so the app compiles; the host is not rebuilt.
+// Stand-in for Xamarin.Android (Mono.Android) Android.OS/Net/Database/Provider and small namespaces: plain objects that keep what the app puts in them; the host is not rebuilt.
 using System;
 using Android.Content;
 

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Android (Mono.Android) Android.Views/Text/Util: plain signatures so the app compiles; the host is not rebuilt.
+// Stand-in for Xamarin.Android (Mono.Android) Android.Views/Text/Util: plain views in a tree that FindViewById searches, clicks and options menus; views draw nothing; the host is not rebuilt.
 using System;
 using Android.Content;
 using Android.Runtime;

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Android (Mono.Android) Android.Widget/Webkit: plain signatures so the app compiles; the host is not rebuilt.
+// Stand-in for Xamarin.Android (Mono.Android) Android.Widget/Webkit: plain widgets (web views keep their settings and client, nothing is rendered); the host is not rebuilt.
 using System;
 using System.Collections;
 using Android.Content;

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.GooglePlayServices (Base, Location, Places, Maps, Gcm, Iid): plain signatures so the app compiles; the host is not rebuilt.
+// Stand-in for Xamarin.GooglePlayServices (Base, Location, Places, Maps, Gcm, Iid): plain services (a client that connects, the device's position as the host hands it, kept GCM tasks, a locally made instance token, a map that draws nothing); Google's services are not rebuilt.
 using System;
 using Android.Content;
 using Android.OS;

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Mobile (Xamarin.Media), Plugin.CurrentActivity, Plugin.Permissions, Raygun, Toasts.Forms and OpenTK.Platform.Android: plain signatures so the app compiles; the host is not rebuilt.
+// Stand-in for Xamarin.Mobile (Xamarin.Media), Plugin.CurrentActivity, Plugin.Permissions, Raygun, Toasts.Forms and OpenTK.Platform.Android: plain signatures so the app runs; the host is not rebuilt.
 using System;
 using System.Threading.Tasks;
 using Android.App;

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Android.Support.Design (Android.Support.Design.Widget): plain signatures so the app compiles; the host is not rebuilt.
+// Stand-in for Xamarin.Android.Support.Design (Android.Support.Design.Widget): plain widgets, tabs that tell their listener; the host is not rebuilt.
 using System;
 using Android.Content;
 using Android.Views;

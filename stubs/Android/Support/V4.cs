@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Android.Support.v4 (Android.Support.V4.*): plain signatures so the app compiles; the host is not rebuilt.
+// Stand-in for Xamarin.Android.Support.v4 (Android.Support.V4.*): fragments that follow their activity, dialog fragments, plain helpers; the host is not rebuilt.
 using System;
 using System.Linq;
 using Android.Content;

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Android.Support.v7 (AppCompat, RecyclerView, CardView): plain signatures so the app compiles; the host is not rebuilt.
+// Stand-in for Xamarin.Android.Support.v7 (AppCompat, RecyclerView, CardView): plain signatures so the app runs; the host is not rebuilt.
 using System;
 using Android.Content;
 using Android.Runtime;
