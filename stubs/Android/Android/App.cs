@@ -244,7 +244,20 @@ namespace Android.App
                 m_Dialog.m_Choices.AddRange(items.Select(item => (item, (Action<int>)(w => handler?.Invoke(m_Dialog, new DialogClickEventArgs(w))))));
                 return this;
             }
-            public Builder SetSingleChoiceItems(Widget.IListAdapter adapter, int checkedItem, EventHandler<DialogClickEventArgs> handler) => this;
+            // The rows the adapter makes, each named by its first text.
+            public Builder SetSingleChoiceItems(Widget.IListAdapter adapter, int checkedItem, EventHandler<DialogClickEventArgs> handler)
+            {
+                var rows = adapter as Widget.BaseAdapter;
+                return SetSingleChoiceItems(Enumerable.Range(0, rows?.Count ?? 0).Select(i => FirstText(rows.GetView(i, null, null))).ToArray(), checkedItem, handler);
+            }
+
+            private static string FirstText(View view)
+            {
+                if (view is Widget.TextView text)
+                    return text.Text;
+                var group = view as ViewGroup;
+                return Enumerable.Range(0, group?.ChildCount ?? 0).Select(i => FirstText(group.GetChildAt(i))).FirstOrDefault(t => t != null);
+            }
 
             // A button without text is not shown.
             private Builder Button(string text, DialogButtonType type, Action<int> click)
