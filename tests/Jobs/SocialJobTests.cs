@@ -186,6 +186,23 @@ namespace Quatetro.Tests.Jobs
             Assert.Equal(before + 1, OpenAlbum(4001).CurrentAlbum.ImageCount);
         }
 
+        [Fact]
+        public void OnlyTheOwnAlbumHasTheEditMenuWhoseDoneLeavesTheEditMode()
+        {
+            TestApp.SignIn("anna");
+            Open<AlbumViewModel, AlbumViewModel.InitParameter>(new AlbumViewModel.InitParameter { Album_ID = 4002, IsOwnAlbum = false });
+            var device = new Android.App.Instrumentation();
+            Assert.Empty(device.MenuItems(Android.App.Instrumentation.Activities.Last()));
+
+            var album = OpenAlbum(4001);
+            var view = Android.App.Instrumentation.Activities.Last();
+            var delete = device.MenuItems(view).Single(i => i.Title == album.TextSource.GetText("menu_delete_pictures"));
+            Assert.True(device.InvokeMenuActionSync(view, delete.Id, 0));
+            Assert.Equal(AlbumViewModel.EditModes.DeleteImages, album.EditMode);
+            album.LeaveEditModeCommand.Execute(null);
+            Assert.Equal(AlbumViewModel.EditModes.None, album.EditMode);
+        }
+
         static TVm Open<TVm, TParam>(TParam param) where TVm : class, IMvxViewModel<TParam>
         {
             TestApp.Navigation.Navigate<TVm, TParam>(param).Wait();
