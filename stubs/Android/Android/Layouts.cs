@@ -16,7 +16,9 @@ namespace Android.Views
     {
         private static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
         private static readonly object s_Lock = new object();
-        private static Dictionary<int, (Assembly Assembly, string Name)> s_Layouts;
+        // By layout id: the assembly and the name of the embedded layout file.
+        private static Dictionary<int, (Assembly Assembly, string File)> s_Layouts;
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<(string, Type), Type> s_Classes = new System.Collections.Concurrent.ConcurrentDictionary<(string, Type), Type>();
         private static Dictionary<string, int> s_LayoutIds;
         private static Dictionary<string, int> s_Ids;
 
@@ -25,10 +27,8 @@ namespace Android.Views
             Load();
             if (!s_Layouts.TryGetValue(resource, out var layout))
                 throw new InflateException("no layout with id 0x" + resource.ToString("x"));
-            var file = layout.Assembly.GetManifestResourceNames().FirstOrDefault(n => string.Equals(n, "layout/" + layout.Name + ".xml", StringComparison.OrdinalIgnoreCase))
-                       ?? throw new InflateException("layout " + layout.Name + " does not ship with " + layout.Assembly.GetName().Name);
             XElement element;
-            using (var stream = layout.Assembly.GetManifestResourceStream(file))
+            using (var stream = layout.Assembly.GetManifestResourceStream(layout.File))
                 element = XDocument.Load(stream).Root;
             if (element.Name.LocalName == "merge")
             {
@@ -104,13 +104,14 @@ namespace Android.Views
             return ClassNamed(name, typeof(View));
         }
 
-        // A class of the app or a library by its Java name (its [Register] name) or its full name.
+        // A class of the app or a library by its Java name (its [Register] name) or its full name,
+        // looked up once.
         private static Type ClassNamed(string name, Type baseType)
         {
-            return AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types)
+            return s_Classes.GetOrAdd((name, baseType), key => AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types)
                 .Where(t => baseType.IsAssignableFrom(t))
                 .FirstOrDefault(t => string.Equals(t.FullName, name, StringComparison.OrdinalIgnoreCase)
-                                     || t.GetCustomAttribute<Runtime.RegisterAttribute>(false)?.Name?.Replace('/', '.') == name);
+                                     || t.GetCustomAttribute<Runtime.RegisterAttribute>(false)?.Name?.Replace('/', '.') == name));
         }
 
         private static IEnumerable<Type> Types(Assembly assembly)
@@ -160,14 +161,16 @@ namespace Android.Views
                 var ids = new Dictionary<string, int>();
                 foreach (var assembly in AppAssemblies())
                 {
+                    var files = assembly.GetManifestResourceNames();
                     foreach (var resource in Types(assembly).Where(t => t.Name == "Resource" && !t.IsNested))
                     {
                         foreach (var field in Constants(resource, "Layout"))
                         {
                             var value = (int)field.GetValue(null);
-                            if (!layouts.ContainsKey(value) && assembly.GetManifestResourceNames().Any(n => string.Equals(n, "layout/" + field.Name + ".xml", StringComparison.OrdinalIgnoreCase)))
+                            var file = files.FirstOrDefault(n => string.Equals(n, "layout/" + field.Name + ".xml", StringComparison.OrdinalIgnoreCase));
+                            if (!layouts.ContainsKey(value) && file != null)
                             {
-                                layouts[value] = (assembly, field.Name);
+                                layouts[value] = (assembly, file);
                                 if (!layoutIds.ContainsKey(field.Name.ToLowerInvariant()))
                                     layoutIds[field.Name.ToLowerInvariant()] = value;
                             }
