@@ -71,8 +71,7 @@ namespace Android.App
         internal virtual void PerformResume()
         {
             IsResumed = true;
-            if (((Plugin.CurrentActivity.CrossCurrentActivity)Plugin.CurrentActivity.CrossCurrentActivity.Current).Initialized)
-                Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = this;
+            BecomeCurrent();
             OnResume();
         }
         internal virtual void PerformPause() { IsResumed = false; OnPause(); }
@@ -88,7 +87,10 @@ namespace Android.App
         }
         internal virtual bool PerformOptionsItemSelected(IMenuItem item) => OnOptionsItemSelected(item);
 
-        protected virtual void OnCreate(Bundle savedInstanceState)
+        protected virtual void OnCreate(Bundle savedInstanceState) => BecomeCurrent();
+
+        // The activity created or resumed last is the current one, once the app set the plug-in up.
+        private void BecomeCurrent()
         {
             if (((Plugin.CurrentActivity.CrossCurrentActivity)Plugin.CurrentActivity.CrossCurrentActivity.Current).Initialized)
                 Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = this;
@@ -427,8 +429,7 @@ namespace Android.App
         private void LaunchOnMain(Activity activity)
         {
             Activity below;
-            var mode = activity.GetType().GetCustomAttributes(typeof(ActivityAttribute), true);
-            if (mode.Length > 0 && ((ActivityAttribute)mode[0]).LaunchMode == LaunchMode.SingleTask)
+            if (Attribute(activity)?.LaunchMode == LaunchMode.SingleTask)
             {
                 Activity[] above;
                 lock (s_Task)
@@ -458,10 +459,12 @@ namespace Android.App
                 if (!s_Task.Contains(below))
                     return;
             below.PerformStop();
-            var history = below.GetType().GetCustomAttributes(typeof(ActivityAttribute), true);
-            if (history.Length > 0 && ((ActivityAttribute)history[0]).NoHistory)
+            if (Attribute(below)?.NoHistory == true)
                 below.Finish();
         }
+
+        private static ActivityAttribute Attribute(Activity activity)
+            => (ActivityAttribute)activity.GetType().GetCustomAttributes(typeof(ActivityAttribute), true).FirstOrDefault();
 
         // Pauses, stops and destroys the activity; the one below it comes back to the front.
         internal static void Finish(Activity activity) => new Instrumentation().RunOnMainSync(() => FinishOnMain(activity));
