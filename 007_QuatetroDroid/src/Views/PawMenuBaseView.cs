@@ -167,6 +167,17 @@ namespace Quatetro.Droid.Views
             }
         }
 
+        /// <summary>
+        /// Highlights this screen's own tab with the listener muted, so it does not navigate again.
+        /// </summary>
+        protected void SelectOwnTab()
+        {
+            m_Processing_OnTabChange = false;
+            m_currentTab = m_lookup.Values.First(o => o.ViewModelType == typeof(T));
+            m_currentTab.Tab.Select();
+            m_Processing_OnTabChange = true;
+        }
+
         private void InitializeNavBar()
         {
             PawMenu = FindViewById<PawMenu>(Resource.Id.pawmenu_main);

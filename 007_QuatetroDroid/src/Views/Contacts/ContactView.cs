@@ -1,4 +1,3 @@
-using System.Linq;
 using Android.App;
 using Android.OS;
 using Quatetro.ViewModels.Contacts;
@@ -35,15 +34,7 @@ namespace Quatetro.Droid.Views.Contacts
         protected override void Init(Bundle savedInstanceState)
         {
             SupportActionBar.SetDisplayHomeAsUpEnabled(false);
-
-            m_Processing_OnTabChange = false;
-            m_currentTab = m_lookup
-                .Where(o => o.Value.ViewModelType == typeof(ContactViewModel))
-                .First()
-                .Value;
-
-            m_currentTab.Tab.Select();
-            m_Processing_OnTabChange = true;
+            SelectOwnTab();
         }
 
         protected override void OnResume()

@@ -54,15 +54,7 @@ namespace Quatetro.Droid.Views.WebPdf
         protected override void Init(Bundle savedInstanceState)
         {
             SupportActionBar.SetDisplayHomeAsUpEnabled(false);
-
-            m_Processing_OnTabChange = false;
-            m_currentTab = m_lookup
-                .Where(o => o.Value.ViewModelType == typeof(PdfOverviewViewModel))
-                .First()
-                .Value;
-
-            m_currentTab.Tab.Select();
-            m_Processing_OnTabChange = true;
+            SelectOwnTab();
         }
 
         protected override void OnResume()
