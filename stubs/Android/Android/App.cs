@@ -106,8 +106,15 @@ namespace Android.App
 
     public class Application : ContextWrapper
     {
-        public Application() { Context = this; }
-        protected Application(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { Context = this; }
+        public Application() { Begin(); }
+        protected Application(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { Begin(); }
+        // The application becomes the context, and the device gives it its files folder, as a phone
+        // does; .NET names that folder Personal (= MyDocuments), here ~/Documents under HOME.
+        private void Begin()
+        {
+            Context = this;
+            System.IO.Directory.CreateDirectory(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.DoNotVerify));
+        }
         public static Context Context { get; private set; }
         public virtual void OnCreate() { }
     }
