@@ -221,7 +221,7 @@ namespace Echo.Services.Network
                        {
                            Reporter?.Provide<IRequestReporterHandler>()?.NetworkRequestFinishing(response, null);
 
-                           entities = response.Result;
+                           entities = response.Result ?? new List<EntityDataT>();
 
                            // A list holding one null is treated as an empty result.
                            if (entities.Count == 1 && entities[0] == null)
