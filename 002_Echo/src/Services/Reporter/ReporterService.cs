@@ -31,10 +31,10 @@ namespace Echo.Services.Reporter
             try
             {
                 string reporter_key = typeof(T).Name;
-                // Picks the first key contained in the requested type name, so
+                // Picks the longest key contained in the requested type name, so
                 // "IRequestReporterHandler" matches a key "RequestReporterHandler". Any failure,
                 // including no match or a bad cast, returns default.
-                KeyValuePair<string, object> reporter = m_Reporters.First(x => reporter_key.Contains(x.Key));
+                KeyValuePair<string, object> reporter = m_Reporters.Where(x => reporter_key.Contains(x.Key)).OrderByDescending(x => x.Key.Length).First();
                 return (T)reporter.Value;
             }
             catch(Exception)
