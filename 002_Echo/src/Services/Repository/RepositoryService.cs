@@ -92,12 +92,12 @@ namespace Echo.Services.Repository
         }
 
         /// <summary>
-        /// Deletes documents one by one while enumerating FindAll.
+        /// Deletes documents one by one after reading FindAll into a list.
         /// </summary>
         public virtual void Clear()
         {
             
-            foreach(var documment in _collection.FindAll())
+            foreach(var documment in _collection.FindAll().ToList())
             {
                 _collection.Delete(documment.ID);
             }
