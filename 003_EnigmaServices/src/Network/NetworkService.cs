@@ -76,8 +76,14 @@ namespace Enigma.Services.Network
             }
             catch (WebException webExc)
             {
-                // Assumes the WebException carries an HttpWebResponse; only its status code
-                // decides the mapped exception, the body stream is not read.
+                // A WebException without an HttpWebResponse is wrapped like any other exception;
+                // otherwise only its status code decides the mapped exception, the body stream is not read.
+                if (!(webExc.Response is HttpWebResponse))
+                {
+                    MvxLogExtensions.Trace(Mvx.IoCProvider.Resolve<IMvxLog>(), "Exception occured: {0} Trace: {1}", exc.Message, exc.StackTrace);
+                    handle.Invoke(new LocalizedException(exc.ToString()));
+                    return;
+                }
                 var responseString = (webExc.Response as HttpWebResponse).GetResponseStream();
                 MvxStreamRestResponse serializedResponse = new MvxStreamRestResponse
                 {
