@@ -133,6 +133,20 @@ namespace Joker.Job
             {
                 OnProcessingStopped();
             }
+
+            // Work queued after the drain loop ended still gets a block of its own.
+            Func<Task> LateItem = null;
+            lock (m_ProcessingLock)
+            {
+                if (!m_ProcessingData && m_LoadingQueue.Count > 0)
+                {
+                    LateItem = m_LoadingQueue[0];
+                    m_LoadingQueue.RemoveAt(0);
+                }
+            }
+
+            if (LateItem != null)
+                InvokeLoadingBlock_OnQueue(Type, LateItem, false);
             return true;
         }
 
@@ -287,12 +301,18 @@ namespace Joker.Job
 
         protected void ChildJob_ProcessingStarted()
         {
-            m_Operations_Counter++;
+            lock (m_ProcessingLock)
+            {
+                m_Operations_Counter++;
+            }
         }
 
         protected void ChildJob_ProcessingStopped()
         {
-            m_Operations_Counter--;
+            lock (m_ProcessingLock)
+            {
+                m_Operations_Counter--;
+            }
 
             VerifyProcessingStopped();
         }
