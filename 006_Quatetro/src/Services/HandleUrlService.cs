@@ -63,6 +63,7 @@ namespace Quatetro.Services
 			if (IsGuardedType(type) && !m_AuthService.IsAuthorized())
 			{
 				await nav.Navigate<LoginViewModel>();
+				return false;
 			}
 
 			switch (type)
