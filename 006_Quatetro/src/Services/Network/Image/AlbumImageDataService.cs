@@ -64,7 +64,8 @@ namespace Quatetro.Services.Network.Image
         {
             var Result = await GetCollection(AlbumID, ProcessJob.Limit, ProcessJob.Offset, IgnoreCache);
 
-            ProcessJob.ItemsAdded(Result.Items);
+            if (Result?.Items != null)
+                ProcessJob.ItemsAdded(Result.Items);
             if (Result?.MetaData != null)
                 ProcessJob.UpdateTotal(Result.MetaData.Total);
 
@@ -78,7 +79,7 @@ namespace Quatetro.Services.Network.Image
         public static async Task<List<Image>> LoadImages(Domains.Album TargetAlbum, ProcessingJobPaginated SubProcessJob, bool IgnoreCache)
         {
             if (TargetAlbum.AllImagesLoaded && !IgnoreCache)
-                return new List<Image>(TargetAlbum.Images);
+                return new List<Image>(TargetAlbum.Images ?? new List<Image>());
 
             var dataService = Mvx.IoCProvider.Resolve<IAlbumImageDataService>();
 
@@ -86,7 +87,7 @@ namespace Quatetro.Services.Network.Image
             // the cache, decides which page comes next.
             var AlbumImages = await dataService.GetCollection(TargetAlbum.ID, SubProcessJob.Limit, SubProcessJob.Offset, true);
 
-            var newImages = AlbumImages.Items;
+            var newImages = AlbumImages?.Items;
             SubProcessJob.UpdateTotal(AlbumImages?.MetaData?.Total ?? 0);
             // A short or missing page means the server has nothing more. With a limit of 20, a
             // page of 12 marks the album complete.
@@ -102,7 +103,7 @@ namespace Quatetro.Services.Network.Image
                 }
                 // Pages are appended in the order they arrive, so Images keeps the server order
                 // only while offsets only grow.
-                if (TargetAlbum.Images == null)
+                if (TargetAlbum.Images == null || SubProcessJob.Offset == 0)
                     TargetAlbum.Images = newImages;
                 else
                     TargetAlbum.Images.AddRange(newImages);
