@@ -57,19 +57,19 @@ namespace Quatetro.Services.Network.Image
 
         /// <summary>
         /// Same paging rules as the album loader. A page shorter than Limit, or no page at all,
-        /// marks the animal complete, and each page is appended to Images.
+        /// marks the animal complete; the first page replaces Images and each later one is appended.
         /// </summary>
         public static async Task<List<Image>> LoadImages(Domains.Animal TargetAnimal, ProcessingJobPaginated SubProcessJob, bool IgnoreCache)
         {
             if (TargetAnimal.AllImagesLoaded && !IgnoreCache)
-                return new List<Image>(TargetAnimal.Images);
+                return TargetAnimal.Images == null ? new List<Image>() : new List<Image>(TargetAnimal.Images);
 
             var dataService = Mvx.IoCProvider.Resolve<IAnimalImageDataService>();
 
             // Bypasses the cache so the job's offset always selects a fresh page.
             var AnimalImages = await dataService.GetCollection(TargetAnimal.ID, SubProcessJob.Limit, SubProcessJob.Offset, true);
 
-            var newImages = AnimalImages.Items;
+            var newImages = AnimalImages?.Items;
 
             SubProcessJob.UpdateTotal(AnimalImages?.MetaData?.Total ?? 0);
 
@@ -83,7 +83,7 @@ namespace Quatetro.Services.Network.Image
                 {
                     dataService.Repository.InsertOrReplace(img);
                 }
-                if (TargetAnimal.Images == null)
+                if (TargetAnimal.Images == null || SubProcessJob.Offset == 0)
                     TargetAnimal.Images = newImages;
                 else
                     TargetAnimal.Images.AddRange(newImages);
