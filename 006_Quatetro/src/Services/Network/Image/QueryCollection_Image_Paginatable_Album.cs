@@ -42,21 +42,24 @@ namespace Quatetro.Services.Network.Image
 
         public override void SaveDataInRepository(IRepositoryService<Image> Repository, List<Image> data)
         {
+            var toSave = data;
             if (data != null)
             {
+                toSave = new List<Image>();
                 foreach (var image in data)
                 {
-                    // Tags only images not yet cached at this dimension. Every image is still
+                    // Tags only images not yet cached at this dimension. Only those images are
                     // passed on to the base class to be saved.
                     if (Repository.FindAll(i => i.Remote_ID == image.Remote_ID && i.ImageDim == this.m_Image_Dim).Any() == false)
                     {
                         image.ImageRefType = Image.ImageRefTypes.Album;
                         image.Referrer_ID = m_Album_ID;
                         image.ImageDim = this.m_Image_Dim;
+                        toSave.Add(image);
                     }
                 }
             }
-            base.SaveDataInRepository(Repository, data);
+            base.SaveDataInRepository(Repository, toSave);
         }
     }
 }
