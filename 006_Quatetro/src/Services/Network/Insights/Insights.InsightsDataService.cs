@@ -48,7 +48,7 @@ namespace Quatetro.Services.Network.Insights
 		private async void ProcessTrackingQueue()
 		{
 			//take 10 next to transmit
-			var queue = (m_ViewsQueue.Count > PER_REQUEST) ? m_ViewsQueue.GetRange(0, PER_REQUEST) : m_ViewsQueue;
+			var queue = m_ViewsQueue.GetRange(0, Math.Min(m_ViewsQueue.Count, PER_REQUEST));
 
 			// When the queue is empty the timer stops, so there is no polling while nothing is
 			// pending.
