@@ -65,7 +65,7 @@ namespace Quatetro.Services.Network.Upload
         /// </summary>
         public async Task<List<Tuple<string, string>>> UploadFiles(List<string> files, MediaTypes mediaType)
         {
-            OnProcessing(this, new TypeEventArgs<bool>(true));
+            OnProcessing?.Invoke(this, new TypeEventArgs<bool>(true));
             UploadHost uploadHost = await GetUploadHost();
             return await HelperService.UploadFile(files, uploadHost, mediaType);
         }
