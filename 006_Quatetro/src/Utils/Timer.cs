@@ -21,6 +21,11 @@ namespace Quatetro.Utils
         bool m_TimerRunning;
 
         /// <summary>
+        /// Incremented by each Start so a loop from an earlier Start can tell it has been replaced.
+        /// </summary>
+        volatile int m_Generation;
+
+        /// <summary>
         /// Serializes Start so two concurrent calls cannot launch two loops.
         /// </summary>
         object m_Locker = new object();
@@ -38,6 +43,7 @@ namespace Quatetro.Utils
                 if (!m_TimerRunning)
                 {
                     m_TimerRunning = true;
+                    m_Generation++;
                     RunTimer();
                 }
             }
@@ -58,11 +64,13 @@ namespace Quatetro.Utils
         /// </summary>
         private async void RunTimer()
         {
-            while (m_TimerRunning) 
+            int generation = m_Generation;
+
+            while (m_TimerRunning && generation == m_Generation) 
             {
                 await Task.Delay(m_Interval);
 
-                if (m_TimerRunning)
+                if (m_TimerRunning && generation == m_Generation)
                     m_Tick.Invoke();
             }
         }
