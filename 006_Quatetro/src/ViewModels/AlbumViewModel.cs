@@ -293,9 +293,9 @@ namespace Quatetro.ViewModels {
 			LoadMoreImages();
 		}
 		public void LoadMoreImages() {
-			// When CurrentAlbum is null this does not return, and LoadMoreImagesAsync would then
+			// When CurrentAlbum is null this returns, since LoadMoreImagesAsync would
 			// dereference it.
-			if (CurrentAlbum is not null && CurrentAlbum.AllImagesLoaded) {
+			if (CurrentAlbum is null || CurrentAlbum.AllImagesLoaded) {
 				return;
 			}
 			// The load goes through ProcessJob, so pagination is tracked as a loading block.
