@@ -264,13 +264,18 @@ namespace Quatetro.ViewModels.Animals
 		{
 			get
 			{
-				// This blocks on the async profile lookup with .Result, so it waits on the calling
-				// thread each time the property is read.
-				Member member = Mvx.IoCProvider.Resolve<IMemberDataService>().GetUserProfile(true).Result;
-				// Returns false while owners are not loaded yet, because a null OwnerContainers
-				// falls through to "?? false".
-				return OwnerContainers?.Select(o => o.BaseEntity.ID).Contains(member.ID) ?? false;
+				// This blocks on the async profile lookup, run on a worker thread, so it waits on
+				// the calling thread each time the property is read.
+				return Task.Run(() => IsOwnAnimalAsync()).Result;
 			}
+		}
+
+		private async Task<bool> IsOwnAnimalAsync()
+		{
+			Member member = await Mvx.IoCProvider.Resolve<IMemberDataService>().GetUserProfile(true);
+			// Returns false while owners are not loaded yet, because a null OwnerContainers
+			// falls through to "?? false".
+			return OwnerContainers?.Select(o => o.BaseEntity.ID).Contains(member.ID) ?? false;
 		}
 
 		#endregion
@@ -1005,7 +1010,7 @@ namespace Quatetro.ViewModels.Animals
 				new PedigreeViewModel.InitParameter
 				{
 					Animal_ID = animal_id,
-					IsOwnAnimal = this.IsOwnAnimal
+					IsOwnAnimal = await IsOwnAnimalAsync()
 				});
 		}
 
@@ -1016,7 +1021,7 @@ namespace Quatetro.ViewModels.Animals
 				{
 					Source_ID = animal_id,
 					Source = ResultViewModel.ResultSource.Animal,
-					IsOwnAnimal = this.IsOwnAnimal
+					IsOwnAnimal = await IsOwnAnimalAsync()
 				});
 		}
 
