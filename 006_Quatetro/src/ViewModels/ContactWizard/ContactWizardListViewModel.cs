@@ -106,7 +106,7 @@ namespace Quatetro.ViewModels.ContactWizard
 
         /// <summary>
         /// Returns whether the request counts as sent. A server error yields false and queues a
-        /// refresh; an exception yields true, so the row stays marked as added.
+        /// refresh; an exception also yields false.
         /// </summary>
         internal async Task<bool> AddContact( Member contact )
         {
@@ -127,7 +127,7 @@ namespace Quatetro.ViewModels.ContactWizard
             catch( System.Exception ex )
             {
                 OnError( ex );
-                return true;
+                return false;
             }
         }
 
