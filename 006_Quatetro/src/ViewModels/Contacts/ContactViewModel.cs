@@ -364,13 +364,16 @@ namespace Quatetro.ViewModels.Contacts {
             var temp = m_ContactDataService.Repository.FindAll(x => x.ContactType == Contact.ContactTypes.NormalContact).OrderBy(x => x.Name).ToList();
             if (!Settings.HasImportedContacts || !temp.Any()) {
                 InProgress = true;
-                await m_ContactDataService.GetAllChunked(true, CONTACT_CHUNK_SIZE, progress => {
-                    InvokeOnMainThread(() => {
-                        Progress = progress;
-                    }, true);
-                });
-                Progress = 0;
-                InProgress = false;
+                try {
+                    await m_ContactDataService.GetAllChunked(true, CONTACT_CHUNK_SIZE, progress => {
+                        InvokeOnMainThread(() => {
+                            Progress = progress;
+                        }, true);
+                    });
+                } finally {
+                    Progress = 0;
+                    InProgress = false;
+                }
                 temp = m_ContactDataService.Repository.FindAll(x => x.ContactType == Contact.ContactTypes.NormalContact).OrderBy(x => x.Name).ToList();
             }
             HasContacts = temp.Any();
