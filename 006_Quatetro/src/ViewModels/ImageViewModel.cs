@@ -42,6 +42,7 @@ namespace Quatetro.ViewModels
         private bool m_HUD_Top_Visible = true;
         private bool m_HUD_Bottom_Visible = true;
         private bool m_SlideshowRun;
+        private int m_SlideshowGeneration;
 
         public int Referrer_ID { get => m_Referrer_ID; set => m_Referrer_ID = value; }
         public Image.ImageRefTypes Image_Ref_Type { get => m_Image_Ref_Type; set => m_Image_Ref_Type = value; }
@@ -92,7 +93,7 @@ namespace Quatetro.ViewModels
 
                 // Loading starts three images before the end: with 20 loaded, reaching position 17
                 // fetches the next page. A null list never matches.
-                if(Images?.Count - 3 == m_Position)
+                if(Images?.Count - 3 <= m_Position)
                 {
                     PaginateNext();
                 }
@@ -147,7 +148,7 @@ namespace Quatetro.ViewModels
 
                 // The first page must reach the start image: an initial position of 40 with a
                 // limit of 20 raises the limit to 43, leaving three images beyond it.
-                if (m_Initial_Pos > ProcessJob.Limit)
+                if (m_Initial_Pos >= ProcessJob.Limit)
                 {
                     ProcessJob.Limit = m_Initial_Pos + 3;
                 }
@@ -345,6 +346,7 @@ namespace Quatetro.ViewModels
             else
             {
                 SlideshowRun = true;
+                m_SlideshowGeneration++;
 
                 Processing_SlideShow();
             }
@@ -372,9 +374,13 @@ namespace Quatetro.ViewModels
 
             // Every step schedules the next one after 3 seconds; clearing SlideshowRun ends the
             // chain at the next check.
+            var generation = m_SlideshowGeneration;
             Task.Delay(new TimeSpan(0, 0, 3)).ContinueWith((continuation) =>
             {
-                Processing_SlideShow();
+                if (generation == m_SlideshowGeneration)
+                {
+                    Processing_SlideShow();
+                }
             });
         }
 
