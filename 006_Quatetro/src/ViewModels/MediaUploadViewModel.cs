@@ -507,9 +507,10 @@ namespace Quatetro.ViewModels
                     else
                     {
                         // Only entries the service reported as successful are deleted and removed;
-                        // failed ones stay for a retry. Remove edits the list in place, so no
-                        // change notification is raised here.
+                        // failed ones stay for a retry. Removal works on a copy that is then
+                        // reassigned, so the MediaFiles setter raises change notifications.
                         List<MediaFileContainer> remList = MediaFiles.Where(x => x.UploadStatus == MediaFileContainer.RemoteStatus.Success).ToList();
+                        List<MediaFileContainer> tmpList = new List<MediaFileContainer>(MediaFiles);
                         var fileStore = Mvx.IoCProvider.Resolve<IMvxFileStore>();
 
                         foreach (MediaFileContainer mfc in remList)
@@ -517,8 +518,9 @@ namespace Quatetro.ViewModels
                             if (fileStore.Exists(mfc.FileName))
                                 fileStore.DeleteFile(mfc.FileName);
 
-                            MediaFiles.Remove(mfc);
+                            tmpList.Remove(mfc);
                         }
+                        MediaFiles = tmpList;
                     }
                 }
 
