@@ -502,6 +502,8 @@ namespace Quatetro.ViewModels.Members
                 // These flags are computed from CurrentMember with no change events of their own,
                 // so they are raised once the member and their relationship are known.
                 RaisePropertyChanged(() => this.Can_Send_Contact_Request);
+                RaisePropertyChanged(() => this.Is_Request);
+                RaisePropertyChanged(() => this.Is_Open_Request);
                 RaisePropertyChanged(() => this.Can_Send_Message);
                 RaisePropertyChanged(() => this.Can_Delete_Contact);
                 RaisePropertyChanged(() => this.IsPremium);
