@@ -205,12 +205,13 @@ namespace Quatetro.ViewModels
 
     public void DeleteMessage(int pos)
     {
+      var container = this.MessageList[pos];
       ProcessJob.InvokeLoadingBlock_OnQueue(ProcessingJob.LoadingType.Section, async () =>
       {
         try
         {
-          await this.m_MessageDataService.DeleteMessage(this.MessageList[pos].BaseEntity);
-          this.MessageList.RemoveAt(pos);
+          await this.m_MessageDataService.DeleteMessage(container.BaseEntity);
+          this.MessageList.Remove(container);
           // Paging is rebuilt from the remaining items so the next page offset matches the
           // shortened list.
           this.ProcessJob.Reset();
@@ -220,10 +221,10 @@ namespace Quatetro.ViewModels
         {
           // A server error with details means the message is already gone on the server; it is
           // removed locally and reported as not found.
-          var entity = this.m_MessageDataService.Repository.Find(this.MessageList[pos].BaseEntity.ID);
+          var entity = this.m_MessageDataService.Repository.Find(container.BaseEntity.ID);
           if (entity != null)
             this.m_MessageDataService.Repository.Delete(entity);
-          this.MessageList.RemoveAt(pos);
+          this.MessageList.Remove(container);
           this.ProcessJob.Reset();
           this.ProcessJob.ItemsAdded(this.MessageList);
           OnError(new MessageNotFoundException(GlobalTextSource.GetText("exception_message_not_found"), exception));
