@@ -459,9 +459,9 @@ namespace Quatetro.ViewModels.Messages
 			await NavigationService.Navigate<MessageViewModel>();
 		}
 		/// <summary>
-		/// Unlike the event actions, a server error here is rethrown instead of passed to OnError.
+		/// Unlike the event actions, the error passed to OnError depends on the server error number.
 		/// Error number 20001 becomes an accept failure and any other number becomes
-		/// user-not-found. The processing stop and the navigation below are skipped in that case.
+		/// user-not-found. The processing stop and the navigation below still run in that case.
 		/// </summary>
 		public async void AcceptContactMessage()
 		{
@@ -482,10 +482,12 @@ namespace Quatetro.ViewModels.Messages
 
                 if (e.ServerError.ErrorNumber == 20001)
                 {
-                    throw new ContactAcceptFailedException(GlobalTextSource.GetText("exception_contact_accept_failed"));
+                    OnError(new ContactAcceptFailedException(GlobalTextSource.GetText("exception_contact_accept_failed")));
                 }
-
-                throw new UserNotFoundException(GlobalTextSource.GetText("exception_user_not_found"));
+                else
+                {
+                    OnError(new UserNotFoundException(GlobalTextSource.GetText("exception_user_not_found")));
+                }
 			}
 
 			ProcessJob.OnProcessingStopped();
@@ -493,7 +495,7 @@ namespace Quatetro.ViewModels.Messages
 		}
 
 		/// <summary>
-		/// Same rethrow pattern as accept, except that the code checked is 20002 and it becomes a
+		/// Same error pattern as accept, except that the code checked is 20002 and it becomes a
 		/// decline failure.
 		/// </summary>
 		public async void DenyContactMessage()
@@ -514,10 +516,12 @@ namespace Quatetro.ViewModels.Messages
 				
 				if(e.ServerError.ErrorNumber == 20002)
 				{
-					throw new ContactDeclineFailedException(GlobalTextSource.GetText("exception_contact_decline_failed"));
+					OnError(new ContactDeclineFailedException(GlobalTextSource.GetText("exception_contact_decline_failed")));
 				}
-
-				throw new UserNotFoundException(GlobalTextSource.GetText("exception_user_not_found"));
+				else
+				{
+					OnError(new UserNotFoundException(GlobalTextSource.GetText("exception_user_not_found")));
+				}
 			}
 
 			ProcessJob.OnProcessingStopped();
