@@ -158,6 +158,12 @@ namespace Quatetro.ViewModels.News
                     case Domains.News.NewsTypes.ADD_NEW_ANIMAL:
                         NewsDetailList = LoadAnimals(CurrentNews);
                         break;
+                    case Domains.News.NewsTypes.ADD_MOVIES_TO_ANIMAL:
+                        NewsDetailList = LoadMovies(CurrentNews);
+                        break;
+                    case Domains.News.NewsTypes.ADD_NEW_ALBUM:
+                        NewsDetailList = LoadAlben(CurrentNews);
+                        break;
                     // Other news types leave NewsDetailList as it was, so the screen keeps any
                     // entries loaded earlier.
                     default:
@@ -215,9 +221,8 @@ namespace Quatetro.ViewModels.News
 
             switch (CurrentNews.News_Type)
             {
-                // Videos and albums are handled here, but LoadDataAsync never builds a list for
-                // these types, so these branches run only if NewsDetailList is filled in some
-                // other way.
+                // Videos and albums are handled here; LoadDataAsync builds their lists with
+                // LoadMovies and LoadAlben.
                 case Domains.News.NewsTypes.ADD_MOVIES_TO_ANIMAL:
                     ShowVideo(CurrentNews.News_Media[Index]);
                     break;
