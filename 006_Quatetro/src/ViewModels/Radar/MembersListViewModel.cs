@@ -159,7 +159,7 @@ namespace Quatetro.ViewModels.Radar
                         // Pages are requested by offset: the count already held is sent, so 20
                         // loaded members ask for the page starting at 20.
                         List<RadarMember> radarMembers = await _dataService.GetMoreMembersList(TempMembers.Count);
-                        m_IsNetworkBusy = false;
+                        ShowProgressBar = false;
 
                         // An empty page leaves the list and the view untouched, so the end of the
                         // data is reached without an error.
