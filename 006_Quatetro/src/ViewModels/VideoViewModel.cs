@@ -75,6 +75,7 @@ namespace Quatetro.ViewModels
         }
 
         public void Prepare(InitParameter parameter) {
+            this.m_StartPosition = parameter.StartPosition;
             // For FromReference, Video stays null here; this class only stores the IDs and does
             // not load the video.
             switch (parameter.Init_Type) {
