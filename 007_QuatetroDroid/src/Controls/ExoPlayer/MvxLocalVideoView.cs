@@ -52,6 +52,7 @@ namespace Quatetro.Droid.Controls.ExoPlayer
                if (_source == value)
                     return;
                 _source = value;
+                ReleasePlayer();
                 PreparePlayer(false);
             }
         }
@@ -146,7 +147,7 @@ namespace Quatetro.Droid.Controls.ExoPlayer
             }
             // Each Down toggles playback and the play button. All events are marked handled so the
             // gesture keeps arriving here.
-            if (args.Event.Action == MotionEventActions.Down)
+            if (args.Event.Action == MotionEventActions.Down && _player != null)
             {
                 if (_player.PlayerControl.IsPlaying)
                 {
