@@ -275,7 +275,7 @@ namespace Quatetro.Droid.Controls.ExoPlayer
                 if (MediaType == NewsMedia.MediaTypes.TYPE_LIVESTREAM)
                 {
                     // Video passes the saved position without reading a player.
-                    ClickWithPosition.Execute(_playerPosition);
+                    ClickWithPosition?.Execute(_playerPosition);
                 }
                 else
                 {
