@@ -294,9 +294,12 @@ namespace Quatetro.Droid.Dialog
              // DownloadsProvider
              else if (IsDownloadsDocument(uri)) {
                  string id = DocumentsContract.GetDocumentId(uri);
-                 // For downloads the document id is a numeric row id; long.Parse throws on an id
-                 // that is not numeric.
-                 Android.Net.Uri contentUri = ContentUris.WithAppendedId(Android.Net.Uri.Parse("content://downloads/public_downloads"), long.Parse (id));
+                 // For downloads the document id is usually a numeric row id; an id that is not
+                 // numeric yields null.
+                 long rowId;
+                 if (!long.TryParse(id, out rowId))
+                     return null;
+                 Android.Net.Uri contentUri = ContentUris.WithAppendedId(Android.Net.Uri.Parse("content://downloads/public_downloads"), rowId);
                  path = MediaPickerDialog.GetDataColumn(context, contentUri, null, null);
                  return path;
              }
