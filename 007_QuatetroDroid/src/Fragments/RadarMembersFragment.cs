@@ -1199,7 +1199,7 @@ namespace Quatetro.Droid.Fragments
                 return;
             }
 
-            if (m_SeekBar.Progress >= 6)
+            if (m_SeekBar.Progress >= 1)
             {
                 m_SeekBar.IncrementProgressBy(-1);
             }
@@ -1303,7 +1303,7 @@ namespace Quatetro.Droid.Fragments
         public float ConvertPixelForDevice(Int32 pxGiven)
         {
             m_DeviceDensity = (int)Android.Content.Res.Resources.System.DisplayMetrics.DensityDpi;
-            float deviceMdpi = m_DeviceDensity / 160;
+            float deviceMdpi = m_DeviceDensity / 160f;
             return (pxGiven * deviceMdpi);
         }
 
@@ -1380,6 +1380,7 @@ namespace Quatetro.Droid.Fragments
 
         private void RadarView_ActivateRadarEvent(object sender)
         {
+            (Activity.Application as App).LocationEvent -= App_LocationEvent;
             (Activity.Application as App).LocationEvent += App_LocationEvent;
             SettingRefreshRadarTimer();
         }
