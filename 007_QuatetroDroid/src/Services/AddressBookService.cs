@@ -19,25 +19,28 @@ namespace Quatetro.Droid.Services
     public class AddressBookService : Java.Lang.Object, IAddressBookService
     {
         /// <summary>
-        /// These lists are fields, not locals. Every call to GetAddresses appends to the same two
-        /// lists and returns them, so entries from earlier calls stay in later results.
+        /// These lists are fields, not locals. Every call to GetAddresses replaces both with new
+        /// lists, fills them and returns them, so earlier results are not carried over.
         /// </summary>
         private List<string> emails = new List<string>();
         private List<string> phones = new List<string>();
 
         public async Task<Tuple<List<string>, List<string>>> GetAddresses(CancellationToken ct)
         {
+            emails = new List<string>();
+            phones = new List<string>();
             // A denied permission ends the call before any query runs.
             if (!await HasPermission())
             {
                 throw new InvalidOperationException("permission to access contacts was denied by user");
             }
 
+            ICursor emailCursor = null;
             try
             {
                 // LoadInBackground runs the query on the calling thread. The projection holds only
                 // Data1, so column 0 is the address.
-                var emailCursor = new CursorLoader(ActivityUtils.CurrentActivity, ContactsContract.CommonDataKinds.Email.ContentUri, new string[] { ContactsContract.CommonDataKinds.Email.InterfaceConsts.Data1 }, null, null, null).LoadInBackground();
+                emailCursor = new CursorLoader(ActivityUtils.CurrentActivity, ContactsContract.CommonDataKinds.Email.ContentUri, new string[] { ContactsContract.CommonDataKinds.Email.InterfaceConsts.Data1 }, null, null, null).LoadInBackground();
                 if (emailCursor.MoveToFirst())
                 {
                     while (emailCursor.IsAfterLast == false)
@@ -62,10 +65,15 @@ namespace Quatetro.Droid.Services
                 // the phone query still runs.
                 Mvx.Resolve<IErrorApplicationObject>().ReportException(e);
             }
+            finally
+            {
+                emailCursor?.Close();
+            }
 
+            ICursor phoneCursor = null;
             try
             {
-                var phoneCursor = new CursorLoader(ActivityUtils.CurrentActivity, ContactsContract.CommonDataKinds.Phone.ContentUri, new string[] { ContactsContract.CommonDataKinds.Phone.InterfaceConsts.Data1 }, null, null, null).LoadInBackground();
+                phoneCursor = new CursorLoader(ActivityUtils.CurrentActivity, ContactsContract.CommonDataKinds.Phone.ContentUri, new string[] { ContactsContract.CommonDataKinds.Phone.InterfaceConsts.Data1 }, null, null, null).LoadInBackground();
                 if (phoneCursor.MoveToFirst())
                 {
                     while (phoneCursor.IsAfterLast == false)
@@ -88,6 +96,10 @@ namespace Quatetro.Droid.Services
             catch (Exception e)
             {
                 Mvx.IoCProvider.Resolve<IErrorApplicationObject>().ReportException(e);
+            }
+            finally
+            {
+                phoneCursor?.Close();
             }
 
             // Item1 holds the emails and Item2 the phone numbers.
