@@ -153,18 +153,19 @@ namespace Quatetro.Droid.Services
                         var currentChunk = 0;
                         var startIndex = 0;
                         var endIndex = 2560000;
+                        int read;
 
-                        while (await fileStream.ReadAsync(bytes, 0, bytes.Length) > 0)
+                        while ((read = await fileStream.ReadAsync(bytes, 0, bytes.Length)) > 0)
                         {
                             var part = new MimePart();
                             part.Headers["Content-Disposition"] = string.Format("form-data; name=\"filedata\"; filename=\"{0}\"", Path.GetFileName(file));
 
-                            // The stream wraps the whole buffer, so a short final read still sends
-                            // the full buffer length.
-                            part.Data = new MemoryStream(bytes);
+                            // The stream wraps only the bytes actually read into the buffer.
+                            part.Data = new MemoryStream(bytes, 0, read);
 
-                            // Parts are never removed, so each new request resends every earlier
-                            // chunk part together with the current one.
+                            // Earlier parts are removed, so each request sends only the current
+                            // chunk part.
+                            _mimeParts.Clear();
                             _mimeParts.Add(part);
 
                             // A tick-based boundary changes with every request, so each chunk gets
@@ -256,18 +257,16 @@ namespace Quatetro.Droid.Services
 
                                 bytes = new byte[actualChunkSize];
 
-                                // Invoked without a null check, so at least one handler must be
-                                // subscribed once a file has more than one chunk.
-                                OnProcessing(this, new TypeEventArgs<bool>(false));
+                                OnProcessing?.Invoke(this, new TypeEventArgs<bool>(false));
 
                                 OnProgress?.Invoke(file, new ProgressEventArgs(true, currentChunk, totalChunks));
 
                             }
                         }
 
-                        // An ident already in the result list is skipped, so the same server file
-                        // is never reported twice.
-                        if (fileInfos.Any(f => f.Item1 == identResult.Ident))
+                        // A file that produced no result is skipped, and an ident already in the
+                        // result list is skipped, so the same server file is never reported twice.
+                        if (identResult == null || fileInfos.Any(f => f.Item1 == identResult.Ident))
                         {
                             continue;
                         }
