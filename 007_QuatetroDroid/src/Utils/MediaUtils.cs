@@ -125,6 +125,12 @@ namespace Quatetro.Droid.Utils
                 filePath = GetRealPathForUri(context, data.Data);
             }
 
+            if (filePath == null)
+            {
+                Mvx.IoCProvider.Resolve<IMvxLog>().Trace($"no file path for media uri");
+                return;
+            }
+
             Java.IO.File folder = new Java.IO.File(Environment.GetExternalStoragePublicDirectory(Environment.DirectoryDcim), FOLDER_NAME);
             folder.Mkdirs();
 
