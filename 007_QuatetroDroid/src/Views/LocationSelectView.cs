@@ -134,7 +134,10 @@ namespace Quatetro.Droid.Views
 			if (!lastUserLat.Equals(""))
 			{
 				var currentLocation = new LatLng(UtilityDroid.GetInstance().ConvertStringToDouble(lastUserLat), UtilityDroid.GetInstance().ConvertStringToDouble(lastUserLong));
-				ResetMarker(currentLocation.Latitude, currentLocation.Longitude);
+				if (m_GoogleMap != null)
+				{
+					ResetMarker(currentLocation.Latitude, currentLocation.Longitude);
+				}
 
 				this.m_TxtSearch.Text = string.Empty;
 				this.m_UserLocation = string.Empty;
