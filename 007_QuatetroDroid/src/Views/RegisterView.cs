@@ -154,7 +154,7 @@ namespace Quatetro.Droid.Views
                             }
                         }
                     }
-                    m_UMA.OnReceiveValue(results);
+                    m_UMA?.OnReceiveValue(results);
                     // Cleared so the same callback is never answered twice.
                     m_UMA = null;
                 }
@@ -162,7 +162,7 @@ namespace Quatetro.Droid.Views
                 {
                     Mvx.IoCProvider.Resolve<Joker.Utils.IErrorApplicationObject>().ReportException(new Exception("REGISTER_IMAGE_SELECT_ERROR1", ex));
                     m_CM = null;
-                    m_UMA.OnReceiveValue(null);
+                    m_UMA?.OnReceiveValue(null);
                     m_UMA = null;
                 }
             }
