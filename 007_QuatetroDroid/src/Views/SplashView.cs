@@ -131,7 +131,7 @@ namespace Quatetro.Droid.Views
 
             vid_Splash.LayoutParameters = lp;
 
-            if (!mp.IsPlaying)
+            if (!mp.IsPlaying && Settings.AutoPlayIntroVideoEnable)
                 mp.Start();
         }
 
