@@ -173,7 +173,7 @@ namespace RadarGame.Entities
                         member.Scale = 1.0f;
                     }
                 }
-                else
+                else if (!collision)
                 {
                     member.IsAnimating = collision;
                     // Outside the sweep, size is reset every frame: 1.0 if selected and 0.75 if
@@ -297,6 +297,8 @@ namespace RadarGame.Entities
 
                         foreach (var radarMember in m_ListRadarMember)
                         {
+                            if (m_ListRadarMemberSprites.Any(s => s.RadarMember.UserId.Equals(radarMember.UserId)))
+                                continue;
                             var member = new MemberSprite(
                                 GameUtils.GetImageIconForGender(radarMember.Gender, false))
                             {
@@ -639,12 +641,12 @@ namespace RadarGame.Entities
                 {
                     lock (m_ListRadarMember)
                     {
+                        // Sprites are removed from the node in every case, and the sprite list is
+                        // cleared in every case.
+                        foreach (var memberSprite in m_ListRadarMemberSprites)
+                            RemoveChild(memberSprite, true);
                         if (m_ListRadarMember.Count > 0)
                         {
-                            // Sprites are removed from the node only when the member list is not
-                            // empty. The sprite list is cleared in every case.
-                            foreach (var memberSprite in m_ListRadarMemberSprites)
-                                RemoveChild(memberSprite, true);
                             m_ListRadarMember.Clear();
                         }
                     }
