@@ -50,6 +50,8 @@ namespace RadarGame.Scenes
 
         private float m_DYBegan;
 
+        private CCPoint m_LastBeganLocation;
+
         private double m_PreviousDistance;
 
         private Int32 m_TounchBeganCount = 0;
@@ -175,7 +177,7 @@ namespace RadarGame.Scenes
                 MoveCompassToDefaultPosition();
                 HandlePullToRefresh();
                 
-                m_ZoomFlag = false;
+                m_ZoomFlag = m_ZoomFlag && m_TounchBeganCount > 0;
                 m_ZeroDistCount = 0;
             }
             catch (Exception ex)
@@ -185,7 +187,8 @@ namespace RadarGame.Scenes
             }
             finally
             {
-                m_TounchBeganCount = 0;
+                if (UtilityQuatetro.SharedInstance.ShouldRadarDeactivated())
+                    m_TounchBeganCount = 0;
             }
         }
 
@@ -213,12 +216,14 @@ namespace RadarGame.Scenes
 
                 if ( m_TounchBeganCount >= 2)
                 {
-                    float dx = (touches[0].Location.X - touches[1].Location.X);
-                    float dy = (touches[0].Location.Y - touches[1].Location.Y);
+                    CCPoint other = touches.Count >= 2 ? touches[1].Location : this.m_LastBeganLocation;
+                    float dx = (touches[0].Location.X - other.X);
+                    float dy = (touches[0].Location.Y - other.Y);
                     // Starting separation, so the first move has a distance to compare against.
                     this.m_PreviousDistance = Math.Sqrt (dx * dx + dy * dy);
                     this.m_ZoomFlag = true;
                 }
+                this.m_LastBeganLocation = startpoint;
             } catch (Exception ex) {
                 String strException = (ex != null) ? ex.Message : string.Empty;
                 this.m_ActionTouchListener.ShowErrorLog (TAG, "HandleTouchesBegan", strException);
