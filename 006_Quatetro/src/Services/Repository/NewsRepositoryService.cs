@@ -40,6 +40,13 @@ namespace Quatetro.Services.Repository
                    .ToList();
         }
 
+        public override News Find(int id)
+        {
+            return _collection
+               .Include(x => x.News_Creator).Include(x => x.News_Referrer).Include(x => x.News_Media)
+               .FindById(id);
+        }
+
         /// <summary>
         /// Sets the flag on the passed instance and writes it back to the NewsMedia collection. The
         /// entity must already exist there for Update to change anything.
