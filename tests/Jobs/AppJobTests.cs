@@ -238,6 +238,7 @@ namespace Quatetro.Tests.Jobs
             var shown = TestApp.History.Count;
             links.NavigateToRequestedUrl(new Uri("wd://animals/2001")).Wait();
             Assert.Contains(TestApp.History.Skip(shown), s => s is LoginViewModel);
+            Assert.DoesNotContain(TestApp.History.Skip(shown), s => s is AnimalViewModel);
         }
     }
 }

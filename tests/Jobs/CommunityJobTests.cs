@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using MvvmCross;
+using Quatetro.Services;
 using Quatetro.Services.Network.Contact;
 using Quatetro.Domains;
 using Quatetro.Tests.Support;
@@ -36,6 +37,13 @@ namespace Quatetro.Tests.Jobs
             Assert.Equal(news.NewsList.Count, news.NewsList.Select(n => n.BaseEntity.ID).Distinct().Count());
             Assert.Contains(news.NewsList.Count.ToString(), news.FooterText);
             Assert.DoesNotContain(news.NewsList, n => n.Summary != null && n.Summary.Contains('%'));
+
+            // A news item about a new album, opened from a link, lists the album, and its entry opens it.
+            Mvx.IoCProvider.Resolve<IHandleUrlService>().NavigateToRequestedUrl(new Uri("wd://news/6006")).Wait();
+            var details = TestApp.WaitFor<NewsDetailsViewModel>();
+            TestApp.Until(() => details.NewsDetailList?.Count == 1);
+            details.SelectItem(details.NewsDetailList[0]);
+            TestApp.Until(() => TestApp.Top<AlbumViewModel>()?.CurrentAlbum?.ID == 4001);
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System.Linq;
 using MvvmCross.ViewModels;
 using Quatetro.Domains;
 using Quatetro.Tests.Support;
+using Quatetro.Utils.Exceptions;
 using Quatetro.ViewModels;
 using Quatetro.ViewModels.Animals;
 using Quatetro.ViewModels.Contacts;
@@ -92,6 +93,10 @@ namespace Quatetro.Tests.Jobs
             TestApp.Until(() => read.CurrentMessage != null);
             read.AcceptMessageContactCommand.Execute(null);
             TestApp.WaitFor<MessageViewModel>();
+            // The request is no longer open, so accepting it again is refused and reported.
+            TestApp.Errors.Clear();
+            read.AcceptMessageContactCommand.Execute(null);
+            TestApp.Until(() => TestApp.Errors.OfType<ContactAcceptFailedException>().Any());
 
             TestApp.SignIn("clara");
             var anna = Open<MemberViewModel, MemberViewModel.InitParameter>(new MemberViewModel.InitParameter { Member_ID = 1001 });
