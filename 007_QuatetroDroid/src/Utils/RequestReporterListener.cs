@@ -12,7 +12,7 @@ namespace Quatetro.Droid.Utils
         /// <summary>
         /// error is ignored, so failed requests are timed as well.
         /// </summary>
-        public void MeassurePerformance(MvxRestRequest request, MvxRestResponse response, TimeSpan duration, Exception error)
+        public void MeasurePerformance(MvxRestRequest request, MvxRestResponse response, TimeSpan duration, Exception error)
         {
             CrashHandler.ReportPerformance(request, duration);
         }

@@ -37,12 +37,12 @@ namespace Echo.Contracts.Listener
         void NetworkRequestFinished(ApiPlugin.MvxRestResponse response, Exception error);
 
         /// <summary>
-        /// Meassures the performance of a request.
+        /// Measures the performance of a request.
         /// </summary>
         /// <param name="request"> The MvxRestRequest. </param>
         /// <param name="response"> The MvxRestResponse. </param>
         /// <param name="duration">Duration</param>
         /// <param name="error">Error.</param>
-        void MeassurePerformance(ApiPlugin.MvxRestRequest request, ApiPlugin.MvxRestResponse response, TimeSpan duration, Exception error);
+        void MeasurePerformance(ApiPlugin.MvxRestRequest request, ApiPlugin.MvxRestResponse response, TimeSpan duration, Exception error);
     }
 }

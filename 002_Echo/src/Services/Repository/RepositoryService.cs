@@ -97,9 +97,9 @@ namespace Echo.Services.Repository
         public virtual void Clear()
         {
             
-            foreach(var documment in _collection.FindAll().ToList())
+            foreach(var document in _collection.FindAll().ToList())
             {
-                _collection.Delete(documment.ID);
+                _collection.Delete(document.ID);
             }
         }
 

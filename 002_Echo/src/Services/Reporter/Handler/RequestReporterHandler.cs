@@ -60,7 +60,7 @@ namespace Echo.Services.Reporter.Handler
                 m_Listener.NetworkRequestFinished(response, error);
 
             if (m_Listener != null)
-                m_Listener.MeassurePerformance(m_Request, response, m_Stopwatch.Elapsed, error);
+                m_Listener.MeasurePerformance(m_Request, response, m_Stopwatch.Elapsed, error);
 
             // Reset prepares the handler for the next request, but one instance holds only one
             // request at a time.
