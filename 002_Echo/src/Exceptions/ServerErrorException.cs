@@ -65,12 +65,12 @@ namespace Echo.Exceptions
 
 				if (this.IsServerError)
 				{
-					var serverException = this.ServerError;
-					if (serverException != null && serverException.IsError)
+					var serverError = this.ServerError;
+					if (serverError != null && serverError.IsError)
 					{
 						result.AppendLine("Server response error: ");
-						result.AppendLine("Code: " + serverException.ErrorNumber.ToString());
-						result.AppendLine("Message: " + serverException.ErrorMessage);
+						result.AppendLine("Code: " + serverError.ErrorNumber.ToString());
+						result.AppendLine("Message: " + serverError.ErrorMessage);
 					}
 					else
 					{

@@ -273,9 +273,9 @@ namespace Enigma.Services.Auth
                 };
             myReq.UpdateContentType();
 
-            m_Client.MakeRequest(myReq, (MvxStreamRestResponse) =>
+            m_Client.MakeRequest(myReq, (response) =>
             {
-                var body = GetAuthBody(MvxStreamRestResponse);
+                var body = GetAuthBody(response);
                 var errResponse = GetAuthError(body);
 
                 MvxLogExtensions.Warn(Mvx.IoCProvider.Resolve<IMvxLog>(), "AUTH, finished REGISTER, body length: {0}", body.Length);
@@ -332,9 +332,9 @@ namespace Enigma.Services.Auth
                 };
             myReq.UpdateContentType();
 
-            m_Client.MakeRequest(myReq, (MvxStreamRestResponse) =>
+            m_Client.MakeRequest(myReq, (response) =>
             {
-                var body = GetAuthBody(MvxStreamRestResponse);
+                var body = GetAuthBody(response);
                 var errResponse = GetAuthError(body);
 
                 // Unlike the other calls, this logs the full response body.
@@ -368,9 +368,9 @@ namespace Enigma.Services.Auth
             myReq.UpdateContentType(); //For some security reasons, it's better to send the nonce and signature not in URL
 
 
-            m_Client.MakeRequest(myReq, (MvxStreamRestResponse) =>
+            m_Client.MakeRequest(myReq, (response) =>
             {
-                var body = GetAuthBody(MvxStreamRestResponse);
+                var body = GetAuthBody(response);
                 MvxLogExtensions.Warn(Mvx.IoCProvider.Resolve<IMvxLog>(), "AUTH, finished REQUEST, body length: {0}", body.Length);
 
                 var collection = ParseQueryString(body);
@@ -412,9 +412,9 @@ namespace Enigma.Services.Auth
             myReq.UpdateContentType(); //For some security reasons, it's better to send the nonce and signature not in URL
 
 
-            m_Client.MakeRequest(myReq, (MvxStreamRestResponse) =>
+            m_Client.MakeRequest(myReq, (response) =>
             {
-                var body = GetAuthBody(MvxStreamRestResponse);
+                var body = GetAuthBody(response);
                 // The authorize response body is only logged; success does not depend on its
                 // content.
                 MvxLogExtensions.Warn(Mvx.IoCProvider.Resolve<IMvxLog>(), "AUTH, finished AUTHORIZE, body: {0}", body);
@@ -441,9 +441,9 @@ namespace Enigma.Services.Auth
 
             myReq.UpdateContentType(); //For some security reasons, it's better to send the nonce and signature not in URL
 
-            m_Client.MakeRequest(myReq, (MvxStreamRestResponse) =>
+            m_Client.MakeRequest(myReq, (response) =>
             {
-                var body = GetAuthBody(MvxStreamRestResponse);
+                var body = GetAuthBody(response);
                 MvxLogExtensions.Warn(Mvx.IoCProvider.Resolve<IMvxLog>(), "AUTH, finished ACCESS, body length: {0}", body.Length);
 
                 var collection = ParseQueryString(body);
@@ -479,7 +479,7 @@ namespace Enigma.Services.Auth
 
             myReq.UpdateContentType(); //For some security reasons, it's better to send the nonce and signature not in URL
 
-            m_Client.MakeRequest(myReq, (MvxStreamRestResponse) =>
+            m_Client.MakeRequest(myReq, (response) =>
             {
                 // Local credentials are cleared on both outcomes, so logout always leaves the
                 // device unauthorized.

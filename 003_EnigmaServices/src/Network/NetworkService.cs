@@ -84,10 +84,10 @@ namespace Enigma.Services.Network
                     handle.Invoke(new LocalizedException(exc.ToString()));
                     return;
                 }
-                var responseString = (webExc.Response as HttpWebResponse).GetResponseStream();
+                var responseStream = (webExc.Response as HttpWebResponse).GetResponseStream();
                 MvxStreamRestResponse serializedResponse = new MvxStreamRestResponse
                 {
-                    Stream = responseString,
+                    Stream = responseStream,
                     StatusCode = (webExc.Response as HttpWebResponse).StatusCode //HttpStatusCode - ENUM!
                 };
 

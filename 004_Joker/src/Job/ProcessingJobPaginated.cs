@@ -197,11 +197,11 @@ namespace Joker.Job
             {
                 m_PaginateCommand = m_PaginateCommand ?? new MvxCommand(() =>
                 {
-                    IJobCallbackPaginated ParentJob;
+                    IJobCallbackPaginated Creator;
                     // Does nothing once the last page is reached or the creator has been
                     // collected.
-                    if( HasMorePages && m_Job_Creator.TryGetTarget(out ParentJob))
-                        ParentJob.PaginateNext();
+                    if( HasMorePages && m_Job_Creator.TryGetTarget(out Creator))
+                        Creator.PaginateNext();
                 });
 
                 return m_PaginateCommand;

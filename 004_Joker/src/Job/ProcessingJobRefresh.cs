@@ -102,9 +102,9 @@ namespace Joker.Job
                 // Created once; does nothing if the creator has been collected.
                 m_RefreshCommand = m_RefreshCommand ?? new MvxCommand(() =>
                 {
-                    IJobCallbackRefresh ParentJob;
-                    if( m_Job_Creator.TryGetTarget(out ParentJob))
-                        ParentJob.RefreshData();
+                    IJobCallbackRefresh Creator;
+                    if( m_Job_Creator.TryGetTarget(out Creator))
+                        Creator.RefreshData();
                 });
 
                 return m_RefreshCommand;

@@ -14,9 +14,9 @@ namespace Joker.Utils
         public static string GetPlural(this IMvxLanguageBinder LangBinder, string entryKey, int count)
         {
             // An empty suffix is returned when no form matches, so the bare key is used.
-            var SuffixURL = Suffix_ForPlural(LangBinder, count, entryKey);
+            var Suffix = Suffix_ForPlural(LangBinder, count, entryKey);
 
-            return LangBinder.GetText($"{entryKey}{SuffixURL}");
+            return LangBinder.GetText($"{entryKey}{Suffix}");
         }
 
         public static string GetText(this IMvxLanguageBinder LangBinder, string entryKey, Dictionary<string,string> fields)
@@ -44,28 +44,28 @@ namespace Joker.Utils
             // Only counts 1, 2 and 3 have their own forms; 0 and every other count fall back to
             // "__other", then to the bare key. Example: count 2 without a "__two" entry uses
             // "key__other".
-            string suffixURL = "";
+            string suffix = "";
             if (count == 1 && Probe_WithSuffix(LangBinder, $"{entryKey}__one"))
             {
-                suffixURL = "__one";
+                suffix = "__one";
             }
 
             else if (count == 2 && Probe_WithSuffix(LangBinder, $"{entryKey}__two"))
             {
-                suffixURL = "__two";
+                suffix = "__two";
             }
 
             else if (count == 3 && Probe_WithSuffix(LangBinder, $"{entryKey}__three"))
             {
-                suffixURL = "__three";
+                suffix = "__three";
             }
 
             else if (Probe_WithSuffix(LangBinder, $"{entryKey}__other"))
             {
-                suffixURL = "__other";
+                suffix = "__other";
             }
 
-            return suffixURL;
+            return suffix;
         }
 
         // Dirty, dirty code, but do not know another way to test if key is available, since no function available from language binder
