@@ -162,7 +162,7 @@ namespace Quatetro.Droid
         {
             UserLocation = "";
             Settings.RadarLatFilter = 0;
-            Settings.RadarLangFilter = 0;
+            Settings.RadarLongFilter = 0;
         }
 
         protected void InitImageLoader()
@@ -231,7 +231,7 @@ namespace Quatetro.Droid
             try
             {
                 SetDeviceType();
-                var getResponse = await WebServiceMethods.SveDeviceLocation(Constants.BASE_URL, Enigma.Helpers.Settings.UserId.ToString(), Settings.DeviceToken, Constants.DeviceType, Settings.UserLastLat, Settings.UserLastLong);
+                var getResponse = await WebServiceMethods.SaveDeviceLocation(Constants.BASE_URL, Enigma.Helpers.Settings.UserId.ToString(), Settings.DeviceToken, Constants.DeviceType, Settings.UserLastLat, Settings.UserLastLong);
 
                 // Only a non-null response with status "1" counts as success.
                 if (getResponse != null && getResponse.status == "1")

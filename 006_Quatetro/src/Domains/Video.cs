@@ -57,7 +57,7 @@ namespace Quatetro.Domains
         /// Source.
         /// </summary>
         [JsonIgnore]
-        public string UnqiueHash
+        public string UniqueHash
         {
             get
             {

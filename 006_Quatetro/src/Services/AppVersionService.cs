@@ -18,7 +18,7 @@ namespace Quatetro.Services
         /// Turns the callback-based request into a Task; the wait runs on a pool thread so the
         /// caller is not blocked.
         /// </summary>
-        public Task<string> GetLastestVersionNumber()
+        public Task<string> GetLatestVersionNumber()
         {
             return Task.Run(() =>
             {

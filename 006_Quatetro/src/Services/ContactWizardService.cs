@@ -19,7 +19,7 @@ namespace Quatetro.Services
     {
         public event EventHandler OnCanceled;
         public event ResultEventHandler<Member> OnFinished;
-        public event ErrorEventHandler OnErrorOccured;
+        public event ErrorEventHandler OnErrorOccurred;
         public event ProgressEventHandler OnProgress;
 
         protected CancellationTokenSource cts;
@@ -58,7 +58,7 @@ namespace Quatetro.Services
             }
             catch(Exception e)
             {
-                OnErrorOccured?.Invoke(this, new Joker.Utils.ExceptionEventArgs(e));
+                OnErrorOccurred?.Invoke(this, new Joker.Utils.ExceptionEventArgs(e));
                 // On failure, any members already found are still stored and announced before the
                 // error is rethrown.
                 if(m_ImportedContacts?.Any() == true)

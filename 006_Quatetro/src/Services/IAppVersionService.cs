@@ -10,6 +10,6 @@ namespace Quatetro.Services
         /// <summary>
         /// Returns the newest version number as a dotted string, or null when none was sent.
         /// </summary>
-        Task<string> GetLastestVersionNumber();
+        Task<string> GetLatestVersionNumber();
     }
 }

@@ -120,7 +120,7 @@ namespace Quatetro.Services
             BsonMapper.Entity<Video>()
                .Id(e => e.ID, autoId: true)
                .Ignore(e => e.RefType)
-               .Ignore(e => e.UnqiueHash);
+               .Ignore(e => e.UniqueHash);
             Connection.GetCollection<Video>().EnsureIndex(e => e.ID, false);
 
             // Father, Mother and Breeds are ignored here, so parent links are not persisted with

@@ -162,7 +162,7 @@ namespace Quatetro.Utils
         /// <summary>
         /// -1 lies outside any 0..1 ratio, so it marks "no progress stored yet".
         /// </summary>
-        private const double LastProgressRatioKeyDefaultValue = -1;
+        private const double LastProgressRatioDefaultValue = -1;
 
         private const bool IsRadarDeactivatedDefault = false;
         private const string IsRadarDeactivatedKey = "is_radar_deactivated";
@@ -171,10 +171,9 @@ namespace Quatetro.Utils
         private const string AskRadarBackgroundUpdatesKey = "ask_radar_background";
         private const string IsLocationGrantedKey = "location_permission";
         /// <summary>
-        /// Despite its name this is the int default for IsFirstRequest: 1 until something else is
-        /// written.
+        /// The int default for IsFirstRequest: 1 until something else is written.
         /// </summary>
-        private const int IsFirstRadarRequest = 1;
+        private const int IsFirstRadarRequestDefault = 1;
 
 
         private const string IsFirstRadarRequestKey = "is_first_radarrequest";
@@ -371,7 +370,7 @@ namespace Quatetro.Utils
             set => AppSettings.AddOrUpdateValue(RadarLatitudeKey, value);
         }
 
-        public static double RadarLangFilter
+        public static double RadarLongFilter
         {
             get => AppSettings.GetValueOrDefault(RadarLongitudeKey, LongitudeDefaultValue);
             set => AppSettings.AddOrUpdateValue(RadarLongitudeKey, value);
@@ -407,7 +406,7 @@ namespace Quatetro.Utils
         }
 
         public static double LastProgressRatio{
-            get => AppSettings.GetValueOrDefault(LastProgressRatioKey, LastProgressRatioKeyDefaultValue);
+            get => AppSettings.GetValueOrDefault(LastProgressRatioKey, LastProgressRatioDefaultValue);
             set => AppSettings.AddOrUpdateValue(LastProgressRatioKey, value);
         }
 
@@ -427,7 +426,7 @@ namespace Quatetro.Utils
         /// </summary>
         public static int IsFirstRequest
         {
-            get => AppSettings.GetValueOrDefault(IsFirstRadarRequestKey, IsFirstRadarRequest);
+            get => AppSettings.GetValueOrDefault(IsFirstRadarRequestKey, IsFirstRadarRequestDefault);
             set => AppSettings.AddOrUpdateValue(IsFirstRadarRequestKey, value);
         }
 

@@ -175,8 +175,8 @@ namespace Quatetro.Utils
         {
             var isMetricSystemSupported = true;
 
-            var countryCodeterLowerCase = Convert.ToString(countryCode.ToLower());
-            switch (countryCodeterLowerCase)
+            var countryCodeLowerCase = Convert.ToString(countryCode.ToLower());
+            switch (countryCodeLowerCase)
             {
                 case "mm": //Burma
                     isMetricSystemSupported = false;

@@ -144,7 +144,7 @@ namespace Quatetro.Droid.Views
 
 				// Zero latitude is the marker for "no manual filter", which OnMapReady checks.
 				Settings.RadarLatFilter = 0d;
-				Settings.RadarLangFilter = 0d;
+				Settings.RadarLongFilter = 0d;
 
 				UpdateButtonText(ViewModel.TextSource.GetText("current_location"));
 			}
@@ -157,7 +157,7 @@ namespace Quatetro.Droid.Views
 			if (m_MapMarker != null)
 			{
 				Settings.RadarLatFilter = m_MapMarker.Position.Latitude;
-				Settings.RadarLangFilter = m_MapMarker.Position.Longitude;
+				Settings.RadarLongFilter = m_MapMarker.Position.Longitude;
 
 				//Send to radar view
 				((App)Application).UserLocation = this.m_UserLocation;
@@ -217,7 +217,7 @@ namespace Quatetro.Droid.Views
 			// latitude is read as none.
 			if (Settings.RadarLatFilter != 0)
 			{
-				LatLng latLng = new LatLng(Settings.RadarLatFilter, Settings.RadarLangFilter);
+				LatLng latLng = new LatLng(Settings.RadarLatFilter, Settings.RadarLongFilter);
 				MarkOnMap(latLng);
 				UpdateCameraPosition(latLng);
 			}

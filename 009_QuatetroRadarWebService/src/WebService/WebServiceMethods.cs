@@ -19,7 +19,7 @@ namespace Quatetro.RadarWebService.WebService
         //4. RequestRadarDeactivate
 
         // SaveDeviceLocation
-        public static async Task<CommonResponseModel> SveDeviceLocation(string WebService_URL,string userid,string deviceid,string devicetype,string latitude,string longitude)
+        public static async Task<CommonResponseModel> SaveDeviceLocation(string WebService_URL,string userid,string deviceid,string devicetype,string latitude,string longitude)
         {
             try
             {

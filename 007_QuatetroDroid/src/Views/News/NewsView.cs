@@ -188,7 +188,7 @@ namespace Quatetro.Droid.Views.News
                 DateTime lastTimeHintWasShown = Settings.LastTimeVersionHintWasShown.ToLocalTime();
                 if (lastTimeHintWasShown.AddDays(1) < DateTime.Now)
                 {
-                    string lastVersionNumber = await Mvx.IoCProvider.Resolve<IAppVersionService>().GetLastestVersionNumber();
+                    string lastVersionNumber = await Mvx.IoCProvider.Resolve<IAppVersionService>().GetLatestVersionNumber();
 
                     // An empty answer returns before the timestamp is written, so the check runs
                     // again on the next start.

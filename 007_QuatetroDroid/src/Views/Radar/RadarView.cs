@@ -326,7 +326,7 @@ namespace Quatetro.Droid.Views.Radar
         {
             if (Settings.RadarLatFilter != 0)
             {
-                return new LatLng(Settings.RadarLatFilter, Settings.RadarLangFilter);
+                return new LatLng(Settings.RadarLatFilter, Settings.RadarLongFilter);
             }
 
             if (!string.IsNullOrEmpty(Settings.UserLastLat) && !string.IsNullOrEmpty(Settings.UserLastLong))

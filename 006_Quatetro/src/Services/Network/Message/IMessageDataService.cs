@@ -25,7 +25,7 @@ namespace Quatetro.Services.Network.Message
         /// <summary>
         /// Loads the message with the given id from the given mailbox.
         /// </summary>
-        Task<Domains.Message> Get(int messageID, bool IgnoreChache, Domains.Message.Mailbox_Type mailboxType);
+        Task<Domains.Message> Get(int messageID, bool IgnoreCache, Domains.Message.Mailbox_Type mailboxType);
 
         /// <summary>
         /// Sends a new message to the given members.

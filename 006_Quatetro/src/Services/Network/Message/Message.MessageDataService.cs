@@ -163,16 +163,16 @@ namespace Quatetro.Services.Network.Message
 			return $"messages/{id}?dim={dimType}";
 		}
 
-        public Task<Domains.Message> Get (int messageID, bool IgnoreChache)
+        public Task<Domains.Message> Get (int messageID, bool IgnoreCache)
         {
 			// With no mailbox given, the message is stored tagged as Inbox.
-			return this.Get(new QueryItem_ByID_WithMailboxType(this, messageID, Domains.Message.Mailbox_Type.Inbox), IgnoreChache, false);
+			return this.Get(new QueryItem_ByID_WithMailboxType(this, messageID, Domains.Message.Mailbox_Type.Inbox), IgnoreCache, false);
 		}
 
 
-		public Task<Domains.Message> Get(int messageID, bool IgnoreChache, Domains.Message.Mailbox_Type mailboxType)
+		public Task<Domains.Message> Get(int messageID, bool IgnoreCache, Domains.Message.Mailbox_Type mailboxType)
 		{
-			return this.Get(new QueryItem_ByID_WithMailboxType(this, messageID, mailboxType), IgnoreChache, false);
+			return this.Get(new QueryItem_ByID_WithMailboxType(this, messageID, mailboxType), IgnoreCache, false);
 		}
 
 		public Task<ChangeResult> Create(object RequestData, Domains.Message EntityData)

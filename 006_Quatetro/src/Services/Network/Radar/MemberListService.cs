@@ -35,10 +35,10 @@ namespace Quatetro.Services.Network.Radar
         {
             string lat = Utils.Settings.UserLastLat ?? string.Empty;
             string lng = Utils.Settings.UserLastLong ?? string.Empty;
-            if (Utils.Settings.RadarLatFilter != 0 || Utils.Settings.RadarLangFilter != 0)
+            if (Utils.Settings.RadarLatFilter != 0 || Utils.Settings.RadarLongFilter != 0)
             {
                 lat = RadarDataService.Format(Utils.Settings.RadarLatFilter);
-                lng = RadarDataService.Format(Utils.Settings.RadarLangFilter);
+                lng = RadarDataService.Format(Utils.Settings.RadarLongFilter);
             }
 
             var response = await WebServiceMethods.GetRadarMemberList(
