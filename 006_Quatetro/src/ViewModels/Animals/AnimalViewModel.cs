@@ -1232,10 +1232,10 @@ namespace Quatetro.ViewModels.Animals
 					// exceptions go to the base handler unchanged.
 					switch (ex.ServerError.ErrorNumber)
 					{
-						case 10404: // animal not found
+						case (int)CommonApiErrors.AnimalNotFound:
 							base.OnError(new AnimalNotFoundException(GlobalTextSource.GetText("exception_animal_not_found"), ex));
 							break;
-						case 13001: // animal subscription failed
+						case (int)CommonApiErrors.SubscriptionFailed:
 							base.OnError(new SubscriptionFailedException(GlobalTextSource.GetText("exception_subscription_failed"), ex));
 							break;
 						default:

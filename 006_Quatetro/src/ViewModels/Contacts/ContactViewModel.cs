@@ -192,7 +192,7 @@ namespace Quatetro.ViewModels.Contacts {
                     if (request != null)
                         m_ContactRequestDataService.Repository.Delete(request);
 
-                    if (ex.ServerError.ErrorNumber == 20002)
+                    if (ex.ServerError.ErrorNumber == (int)CommonApiErrors.ContactDeclineFailed)
                         OnError(new ContactDeclineFailedException(GlobalTextSource.GetText("exception_contact_decline_failed"), ex));
                     else
                         OnError(new UserNotFoundException(GlobalTextSource.GetText("exception_not_found"), ex));
@@ -214,7 +214,7 @@ namespace Quatetro.ViewModels.Contacts {
                     if (request != null)
                         m_ContactRequestDataService.Repository.Delete(request);
 
-                    if (ex.ServerError.ErrorNumber == 20001)
+                    if (ex.ServerError.ErrorNumber == (int)CommonApiErrors.ContactAcceptFailed)
                         OnError(new ContactAcceptFailedException(GlobalTextSource.GetText("exception_contact_accept_failed"), ex));
                     else
                         OnError(new UserNotFoundException(GlobalTextSource.GetText("exception_not_found"), ex));

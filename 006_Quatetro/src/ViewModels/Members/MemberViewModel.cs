@@ -802,35 +802,35 @@ namespace Quatetro.ViewModels.Members
                 {
                     switch (SrvException.ServerError.ErrorNumber)
                     {
-                        case 20001:
+                        case (int)CommonApiErrors.ContactAcceptFailed:
 
                             base.OnError(new ContactAcceptFailedException(
                                 this.GlobalTextSource.GetText("exception_contact_accept_failed")
                                 , SrvException));
 
                             break;
-                        case 20002:
+                        case (int)CommonApiErrors.ContactDeclineFailed:
 
                             base.OnError(new ContactDeclineFailedException(
                                 this.GlobalTextSource.GetText("exception_contact_decline_failed")
                                 , SrvException));
 
                             break;
-                        case 20003:
+                        case (int)CommonApiErrors.ContactAddFailed:
 
                             base.OnError(new ContactAddFailedException(
                                 this.GlobalTextSource.GetText("exception_contact_add_failed")
                                 , SrvException));
 
                             break;
-                        case 20004:
+                        case (int)CommonApiErrors.ContactDeleteFailed:
 
                             base.OnError(new ContactDeleteFailedException(
                                 this.GlobalTextSource.GetText("exception_contact_delete_failed")
                                 , SrvException));
 
                             break;
-                        case 20404:
+                        case (int)CommonApiErrors.UserNotFound:
 
                             base.OnError(new UserNotFoundException(
                                 this.GlobalTextSource.GetText("exception_user_not_found")

@@ -480,7 +480,7 @@ namespace Quatetro.ViewModels.Messages
 					m_DataService.Repository.Delete(invalidMessage);
 				}
 
-                if (e.ServerError.ErrorNumber == 20001)
+                if (e.ServerError.ErrorNumber == (int)CommonApiErrors.ContactAcceptFailed)
                 {
                     OnError(new ContactAcceptFailedException(GlobalTextSource.GetText("exception_contact_accept_failed")));
                 }
@@ -514,7 +514,7 @@ namespace Quatetro.ViewModels.Messages
 					m_DataService.Repository.Delete(invalidMessage);
 				}
 				
-				if(e.ServerError.ErrorNumber == 20002)
+				if(e.ServerError.ErrorNumber == (int)CommonApiErrors.ContactDeclineFailed)
 				{
 					OnError(new ContactDeclineFailedException(GlobalTextSource.GetText("exception_contact_decline_failed")));
 				}
