@@ -75,7 +75,7 @@ namespace Quatetro.Services.Network.Event
         public EventDataService(IMvxJsonRestClient restClient, IEventRepositoryService repository, IRequestBuilderService builder) : base(restClient, repository, builder)
         {
             // The enum holds seconds, which is why a raw number is cast to it.
-            CacheDuration = (CacheDuration)(24 * 60 * 60); // 24 * 60 * 60 seconds = 1 day
+            CacheDuration = CacheDuration.ONE_DAY;
         }
 
         public Task<List<Domains.Event>> GetCollection(int limit, int offset, bool IgnoreCache)

@@ -44,7 +44,7 @@ namespace Quatetro.Services.Network.Event
 
         public ResultDataService(IMvxJsonRestClient restClient, IResultRepositoryService repository, IRequestBuilderService builder) : base(restClient, repository, builder)
         {
-            CacheDuration = (CacheDuration)(24 * 60 * 60); // 24 * 60 * 60 seconds = 1 day
+            CacheDuration = CacheDuration.ONE_DAY;
         }
 
         /// <summary>

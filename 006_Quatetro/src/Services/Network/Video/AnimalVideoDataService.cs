@@ -27,12 +27,10 @@ namespace Quatetro.Services.Network.Video
     /// </summary>
     public class AnimalVideoDataService : PagedMeta_DataService<Domains.Video, AnimalVideo_MetaData>, IAnimalVideoDataService
     {
-        private const int CACHE_ONE_MONTH = 2629743;
-
         public AnimalVideoDataService(IMvxJsonRestClient restClient, IVideoRepositoryService repository, IRequestBuilderService builder) : base(restClient, repository, builder)
         {
             // Cached results are kept for about one month.
-            CacheDuration = (CacheDuration)CACHE_ONE_MONTH;
+            CacheDuration = CacheDuration.ONE_MONTH;
             ImageDim = ImageDimension.DIM_Types.DIM_300_400;
         }
 
