@@ -68,7 +68,7 @@ namespace Quatetro.Utils
 
         public string GetCityNameFromReverseGeoCodeResponse(ReverseGeoCodeResponseModel reverseGeoCoderResponseModel)
         {
-            var localNameStr = "";
+            var cityName = "";
             try
             {
                 for (int i = 0; i < reverseGeoCoderResponseModel.results[0].address_components.Count; i++)
@@ -77,7 +77,7 @@ namespace Quatetro.Utils
                     switch (obj.types[0])
                     {
                         case "locality":
-                            localNameStr = obj.long_name;
+                            cityName = obj.long_name;
                             break;
                     }
                 }
@@ -86,7 +86,7 @@ namespace Quatetro.Utils
             {
             }
 
-            return localNameStr;
+            return cityName;
         }
 
         /// <summary>

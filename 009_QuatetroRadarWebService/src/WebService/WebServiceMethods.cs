@@ -150,11 +150,11 @@ namespace Quatetro.RadarWebService.WebService
                 // an extra comma into the "lat,lng" pair; "G" gives round-trippable precision for
                 // doubles on current .NET.
                 string latstr = lat.ToString(specifier, System.Globalization.CultureInfo.InvariantCulture);
-                string langstr = lng.ToString(specifier, System.Globalization.CultureInfo.InvariantCulture);
+                string lngstr = lng.ToString(specifier, System.Globalization.CultureInfo.InvariantCulture);
 
                 // The key is appended without encoding; a non-success status throws instead of
                 // returning null.
-                string Url = WebConstatnts.WebServiceConstants.GOOGLE_REVERSE_GEOCODE_URL + "json?latlng=" + latstr + "," + langstr + "&key=" + googleMapApiKey;
+                string Url = WebConstatnts.WebServiceConstants.GOOGLE_REVERSE_GEOCODE_URL + "json?latlng=" + latstr + "," + lngstr + "&key=" + googleMapApiKey;
 
                 return await WebServiceHandler<ReverseGeoCodeResponseModel>.GetWebserviceResultOfGetRequest(Url);
 

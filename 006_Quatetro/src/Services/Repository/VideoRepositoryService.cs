@@ -22,9 +22,9 @@ namespace Quatetro.Services.Repository
         /// </summary>
         public void DeleteAllVideos(int Referrer_ID, RefTypes refType)
         {
-            List<Video> entities = FindAll(image =>
-               image.RefType == refType
-                && image.Referrer_ID == Referrer_ID
+            List<Video> entities = FindAll(video =>
+               video.RefType == refType
+                && video.Referrer_ID == Referrer_ID
                 );
             if (entities != null)
                 foreach (Video entity in entities)

@@ -77,14 +77,14 @@ namespace Quatetro.ViewModels.Radar
         /// Returns a status code as a string: "1" success, "0" MemberNotFoundException, "3"
         /// NewMemberNotFoundException, "-1" any other failure.
         /// </summary>
-        public async Task<string> GetRadarMembers(double lat, double lang)
+        public async Task<string> GetRadarMembers(double lat, double lng)
         {
             try
             {
                 // Cleared on each attempt so an earlier failure does not linger after a retry.
                 IsExceptionReceived = false;
 
-                await _service.GetRadarMembers(lat, lang);
+                await _service.GetRadarMembers(lat, lng);
 
                 return "1";
             }

@@ -64,37 +64,37 @@ namespace Quatetro.Services.Network.Contact
             m_BaseUrl      =   "contacts/diff";
             // Repository is skipped and the network forced, so the diff always comes from the
             // server.
-            var problems        =   await GetCollection(
+            var changes         =   await GetCollection(
                 new QueryCollection_Contact(this, Domains.Contact.ContactTypes.NormalContact, false),
                 IgnoreCache:true
             );
             m_BaseUrl      =   "contacts";
 
-            foreach (var problem in problems)
+            foreach (var change in changes)
             {
                 // Applies each change to the local cache; change types other than Added and
                 // Deleted are returned but not stored.
-                switch (problem.ChangeType)
+                switch (change.ChangeType)
                 {
                     case    Domains.Contact.ChangeTypes.Added:
                     {
                         // Added entries are tagged NormalContact so repository queries by type
                         // find them.
-                        problem.ContactType     =   Domains.Contact.ContactTypes.NormalContact;
+                        change.ContactType      =   Domains.Contact.ContactTypes.NormalContact;
 
-                        m_Repository.InsertOrReplace(problem);
+                        m_Repository.InsertOrReplace(change);
                         break;
                     }
 
                     case    Domains.Contact.ChangeTypes.Deleted:
                     {
-                        m_Repository.Delete(problem);
+                        m_Repository.Delete(change);
                         break;
                     }
                 }
             }
 
-            return problems;
+            return changes;
         }
 
 

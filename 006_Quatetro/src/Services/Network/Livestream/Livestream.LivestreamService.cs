@@ -22,7 +22,7 @@ namespace Quatetro.Services.Network.Livestream
 
 		public async System.Threading.Tasks.Task<ChangeResult> MarkLivestream (int id)
 		{
-			return await PostQueuedObjects(id);
+			return await SendMarkRequest(id);
 		}
 
 		public string ResourcePath (int id)
@@ -30,7 +30,7 @@ namespace Quatetro.Services.Network.Livestream
 			return $"/news/mark-livestream-teaser-as-viewed/?id={id}";
 		}
 
-		System.Threading.Tasks.Task<ChangeResult> PostQueuedObjects (int id)
+		System.Threading.Tasks.Task<ChangeResult> SendMarkRequest (int id)
 		{
 			// Wraps the callback-based REST client in a Task by blocking a pool thread until
 			// either callback signals.

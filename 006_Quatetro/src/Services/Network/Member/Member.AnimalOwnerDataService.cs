@@ -32,9 +32,9 @@ namespace Quatetro.Services.Network.Member
 				return;
 
 			var dataService = Mvx.IoCProvider.Resolve<IAnimalOwnerDataService>();
-			var Breeders = await dataService.GetCollection(TargetAnimal.ID, true);
+			var Owners = await dataService.GetCollection(TargetAnimal.ID, true);
 
-			TargetAnimal.Owners = Breeders;
+			TargetAnimal.Owners = Owners;
 			TargetAnimal.AllOwnersLoaded = true;
 
 			// The animal is persisted with its children so the loaded flag and owners survive a
