@@ -31,11 +31,11 @@ namespace Quatetro.ViewModels {
 		#endregion
 
 		#region Properties
-		private bool m_AccepptChangesButtonVisible;
+		private bool m_AcceptChangesButtonVisible;
 		public bool AcceptChangesButtonVisible {
-			get { return m_AccepptChangesButtonVisible; }
+			get { return m_AcceptChangesButtonVisible; }
 			set {
-				m_AccepptChangesButtonVisible = value;
+				m_AcceptChangesButtonVisible = value;
 				RaisePropertyChanged(() => AcceptChangesButtonVisible);
 			}
 		}

@@ -25,13 +25,13 @@ namespace Quatetro.ViewModels.Dialog
         /// </summary>
         private ILangService _langService = Mvx.IoCProvider.Resolve<ILangService>();
 
-        private string _tile;
+        private string _title;
         public string Title
         {
-            get { return _tile; }
+            get { return _title; }
             set
             {
-                _tile = value;
+                _title = value;
                 RaisePropertyChanged( () => Title );
             }
         }

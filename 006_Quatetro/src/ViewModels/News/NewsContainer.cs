@@ -52,11 +52,11 @@ namespace Quatetro.ViewModels.News
             Breed_Planning,
             Litters_Added,
             Breed_Promotion,
-            Seperator,
+            Separator,
             Link,
             Quote,
             Map,
-            InfoCollectedPrivatly,
+            InfoCollectedPrivately,
             Sticker,
             GifVideo,
             EventNotification

@@ -28,7 +28,7 @@ namespace Quatetro.ViewModels.News
         private int m_ID;
         private NewsReferrer m_Detail_Breed;
 
-        public enum DisplayType { Album, Animal, Breed, Breed_Planning, Breed_LittersAdded, Video, Seperator, SingleImage, GifVideo };
+        public enum DisplayType { Album, Animal, Breed, Breed_Planning, Breed_LittersAdded, Video, Separator, SingleImage, GifVideo };
 
         /// <summary>
         /// The display type passed in is only a starting value; assigning Detail_Breed afterwards

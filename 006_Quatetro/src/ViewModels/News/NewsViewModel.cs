@@ -359,7 +359,7 @@ namespace Quatetro.ViewModels.News
                 AddPicForNewProfilPic(news);
                 // Only network results are enriched with event data. Cached items keep whatever
                 // News_Event they already had.
-                await UpdateReferedNewsData(news);
+                await UpdateReferredNewsData(news);
             }
 
             // Filtering checks against NewsList as it stands, so it must run before AddSection
@@ -383,7 +383,7 @@ namespace Quatetro.ViewModels.News
             MessageBadge = Mvx.IoCProvider.Resolve<IBadgeNotificationService>().CurrentBadges[3];
         }
 
-        private async Task UpdateReferedNewsData(List<Domains.News> news_list)
+        private async Task UpdateReferredNewsData(List<Domains.News> news_list)
         {
             bool shouldUpdate = false;
             foreach (var news in news_list)

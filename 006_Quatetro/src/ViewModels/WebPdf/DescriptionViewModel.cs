@@ -15,7 +15,7 @@ namespace Quatetro.ViewModels.WebPdf
         private ILangService _langService = Mvx.IoCProvider.Resolve<ILangService>();
         private IGlobalWorkflowService _workflowService = Mvx.IoCProvider.Resolve<IGlobalWorkflowService>();
         private PdfContainer _container;
-        private string _descriprionImageUrl;
+        private string _descriptionImageUrl;
 
         public DescriptionViewModel() { }
 
@@ -81,10 +81,10 @@ namespace Quatetro.ViewModels.WebPdf
         }
         public string DescriprionImageUrl
         {
-            get { return _descriprionImageUrl; }
+            get { return _descriptionImageUrl; }
             set
             {
-                _descriprionImageUrl = value;
+                _descriptionImageUrl = value;
                 RaisePropertyChanged(() => DescriprionImageUrl);
             }
         }
@@ -96,7 +96,7 @@ namespace Quatetro.ViewModels.WebPdf
                 Name = parameter.Name;
                 Description = parameter.Description;
                 Price = parameter.Price;
-                DescriprionImageUrl = parameter.DecsriptionImageUrl;
+                DescriprionImageUrl = parameter.DescriptionImageUrl;
             }
 
             if (_workflowService.HasItemFrom("in-app-billing"))
@@ -110,7 +110,7 @@ namespace Quatetro.ViewModels.WebPdf
             public string Name { get; set; }
             public string Description { get; set; }
             public string Price { get; set; }
-            public string DecsriptionImageUrl { get; set; }
+            public string DescriptionImageUrl { get; set; }
         }
     }
 }

@@ -25,14 +25,14 @@ namespace Quatetro.ViewModels.WebPdf
         private bool _activityIndicatorProgress;
         private ICommand _actionButtonCommand;
 
-        public PdfContainer(IDownloadService downladService,
+        public PdfContainer(IDownloadService downloadService,
             ILangService langService,
             IToastNotificator toastNotif,
             PdfOverviewViewModel parentViewModel, 
             string key,
             Rules baseEntity) : base(parentViewModel, baseEntity)
         {
-            DownloadService = downladService;
+            DownloadService = downloadService;
             LangService = langService;
             ToastNotif = toastNotif;
             Key = key;

@@ -222,7 +222,7 @@ namespace Quatetro.ViewModels.WebPdf
                         Name = tmpName,
                         Description = tmpDescription,
                         Price = description.LocalizedPrice,
-                        DecsriptionImageUrl = descriptionImageUrl
+                        DescriptionImageUrl = descriptionImageUrl
                     });
             }
         }

@@ -51,7 +51,7 @@ namespace Quatetro.Droid.Controls.News
                 // incoming templateId.
                 switch ((dataContext as NewsContainer).Display)
                 {
-                    case NewsContainer.DisplayType.Seperator:
+                    case NewsContainer.DisplayType.Separator:
                         templateId = Resource.Layout.NewsSeperatorListItem;
                         break;
                     case NewsContainer.DisplayType.BigImage:
@@ -76,7 +76,7 @@ namespace Quatetro.Droid.Controls.News
                     case NewsContainer.DisplayType.Map:
                         templateId = Resource.Layout.NewsMapListItem;
                         break;
-                    case NewsContainer.DisplayType.InfoCollectedPrivatly:
+                    case NewsContainer.DisplayType.InfoCollectedPrivately:
                         templateId = Resource.Layout.NewsInfoCollectedPrivatlyListItem;
                         break;
                     case NewsContainer.DisplayType.Sticker:
@@ -130,7 +130,7 @@ namespace Quatetro.Droid.Controls.News
                     indicator.SetViewPager(gallerypager);
                     break;
                 // The remaining types need no size or pager adjustment.
-                case NewsContainer.DisplayType.Seperator:
+                case NewsContainer.DisplayType.Separator:
                     break;
                 case NewsContainer.DisplayType.Link:
                     break;
@@ -142,7 +142,7 @@ namespace Quatetro.Droid.Controls.News
                     break;
                 case NewsContainer.DisplayType.Map:
                     break;
-                case NewsContainer.DisplayType.InfoCollectedPrivatly:
+                case NewsContainer.DisplayType.InfoCollectedPrivately:
                     break;
                 case NewsContainer.DisplayType.Sticker:
                     break;

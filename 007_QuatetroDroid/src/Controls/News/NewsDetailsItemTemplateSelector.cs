@@ -26,7 +26,7 @@ namespace Quatetro.Droid.Controls.News
             int pattern = 0;
             switch (forItemObject.Display)
             {
-                case NewsDetailsContainer.DisplayType.Seperator:
+                case NewsDetailsContainer.DisplayType.Separator:
                     pattern = Resource.Layout.NewsDetailsSeperatorListItem;
                     break;
                 case NewsDetailsContainer.DisplayType.SingleImage:

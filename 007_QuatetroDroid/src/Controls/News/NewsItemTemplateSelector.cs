@@ -48,7 +48,7 @@ namespace Quatetro.Droid.Controls.News
             }
             switch (forItemObject.Display)
             {
-                case NewsContainer.DisplayType.Seperator:
+                case NewsContainer.DisplayType.Separator:
                     pattern = Resource.Layout.NewsSeperatorListItem;
                     break;
                 case NewsContainer.DisplayType.BigImage:
@@ -74,7 +74,7 @@ namespace Quatetro.Droid.Controls.News
                 case NewsContainer.DisplayType.Map:
                     pattern = Resource.Layout.NewsMapListItem;
                     break;
-                case NewsContainer.DisplayType.InfoCollectedPrivatly:
+                case NewsContainer.DisplayType.InfoCollectedPrivately:
                     pattern = Resource.Layout.NewsInfoCollectedPrivatlyListItem;
                     break;
                 // Stickers and both kinds of notification share one layout.
