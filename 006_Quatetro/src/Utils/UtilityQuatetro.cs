@@ -175,7 +175,7 @@ namespace Quatetro.Utils
         {
             var isMetricSystemSupported = true;
 
-            var countryCodeLowerCase = Convert.ToString(countryCode.ToLower());
+            var countryCodeLowerCase = countryCode.ToLower();
             switch (countryCodeLowerCase)
             {
                 case "mm": //Burma
@@ -194,17 +194,17 @@ namespace Quatetro.Utils
 
         public static double ConvertMeterToKilometer(double meters)
         {
-            return (double) (meters / 1000.0);
+            return meters / 1000.0;
         }
 
         public static double ConvertKilometerToMeter(double kilometers)
         {
-            return (double) (kilometers * 1000.0);
+            return kilometers * 1000.0;
         }
 
         public static double ConvertKilometerToCentimeter(double kilometers)
         {
-            return (double) (kilometers * 100000.0);
+            return kilometers * 100000.0;
         }
 
         /// <summary>
@@ -217,29 +217,29 @@ namespace Quatetro.Utils
 
         public static double ConvertMilesToFoot(double Miles)
         {
-            return (double) (Miles * 5280);
+            return Miles * 5280;
         }
 
         public static double GetMilesFromKms(double kms)
         {
-            return (double) (kms / 1.60934);
+            return kms / 1.60934;
         }
 
         public static double GetKmsFromMiles(double miles)
         {
-            return (double) (miles * 1.60934);
+            return miles * 1.60934;
         }
 
         public static double GetFootFromMeter(double meter)
         {
             // 3.28 is a rounded factor, so foot values read slightly low. Example: 30 m gives 98.4
             // ft.
-            return (double) (meter * 3.28);
+            return meter * 3.28;
         }
 
         public static double GetMilesFromMeter(double meter)
         {
-            return (double) (meter * 0.000621371);
+            return meter * 0.000621371;
         }
 
         /// <summary>

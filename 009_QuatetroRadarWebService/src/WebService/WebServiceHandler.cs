@@ -66,7 +66,7 @@ namespace Quatetro.RadarWebService.WebService
                     if (Response.IsSuccessStatusCode)
                     {
                         // Deserialzing the ResponseContent to T Model object
-                        ParseResponse = DeserializeResponse(ResponseContent.ToString());
+                        ParseResponse = DeserializeResponse(ResponseContent);
                     }
                 }
             }

@@ -170,7 +170,7 @@ namespace Echo.Services.Network
 					OnExceptionAppear(NewException);
 					
 					// Handle connection closed request
-					return IgnoreNetworkExceptions ? null : (Exception)NewException;
+					return IgnoreNetworkExceptions ? null : NewException;
 				}
 
 				// Any other WebException status, such as ProtocolError with an HTTP response,
@@ -192,7 +192,7 @@ namespace Echo.Services.Network
 					OnExceptionAppear(NewException);
 					
 					// handle incomplete data error
-					return IgnoreNetworkExceptions ? null : (Exception)NewException;
+					return IgnoreNetworkExceptions ? null : NewException;
 				}
 			}
 

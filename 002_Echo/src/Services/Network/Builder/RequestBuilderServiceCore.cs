@@ -94,9 +94,8 @@ namespace Echo.Services.Network.Builder
 			if (!Supported) { throw new Exception("Capability does not support this request method"); }
 
 			var url_param = Capability.ResourcePath(id);
-			var requestObject = (object)null;
 
-			return this.BuildRestRequest(url_param, RequestTypes.Get, requestObject);
+			return this.BuildRestRequest(url_param, RequestTypes.Get);
 		}
 
 		public MvxRestRequest Collection(ICollectable Capability)
@@ -105,9 +104,8 @@ namespace Echo.Services.Network.Builder
 			if (!Supported) { throw new Exception("Capability does not support this request method"); }
 
 			var url_param = Capability.CollectionPath();
-			var requestObject = (object)null;
 
-			return this.BuildRestRequest(url_param, RequestTypes.Get, requestObject);
+			return this.BuildRestRequest(url_param, RequestTypes.Get);
 		}
 
 		public MvxRestRequest Collection(int limit, int offset, IPaginatable Capability)
@@ -116,9 +114,8 @@ namespace Echo.Services.Network.Builder
 			if (!Supported) { throw new Exception("Capability does not support this request method"); }
 
 			var url_param = Capability.CollectionPath(limit, offset);
-			var requestObject = (object)null;
 
-			return this.BuildRestRequest(url_param, RequestTypes.Get, requestObject);
+			return this.BuildRestRequest(url_param, RequestTypes.Get);
 		}
 
 		public MvxRestRequest Create(ICreatable Capability, object Request_Object)
@@ -127,10 +124,9 @@ namespace Echo.Services.Network.Builder
 			if (!Supported) { throw new Exception("Capability does not support this request method"); }
 
 			var url_param = Capability.CreatePath();
-			var requestObject = Request_Object;
 
 			// Create sends POST and Update sends PATCH, each with the given object as body.
-			return this.BuildRestRequest(url_param, RequestTypes.Post, requestObject);
+			return this.BuildRestRequest(url_param, RequestTypes.Post, Request_Object);
 		}
 
 		public MvxRestRequest Update(int id, IUpdateable Capability, object Request_Object)
@@ -139,9 +135,8 @@ namespace Echo.Services.Network.Builder
 			if (!Supported) { throw new Exception("Capability does not support this request method"); }
 
 			var url_param = Capability.UpdatePath(id);
-			var requestObject = Request_Object;
 
-			return this.BuildRestRequest(url_param, RequestTypes.Patch, requestObject);
+			return this.BuildRestRequest(url_param, RequestTypes.Patch, Request_Object);
 		}
 
 		public MvxRestRequest Delete(int id, IDeletable Capability, object Request_Object)
@@ -150,9 +145,8 @@ namespace Echo.Services.Network.Builder
 			if (!Supported) { throw new Exception("Capability does not support this request method"); }
 
 			var url_param = Capability.DeletePath(id);
-			var requestObject = Request_Object;
 
-			return this.BuildRestRequest(url_param, RequestTypes.Delete, requestObject);
+			return this.BuildRestRequest(url_param, RequestTypes.Delete, Request_Object);
 		}
 
 		virtual protected void PostProcessingRequest(CoreJsonRestRequest NewCreatedRequest)

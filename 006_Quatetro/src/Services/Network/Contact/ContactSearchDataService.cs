@@ -148,8 +148,7 @@ namespace Quatetro.Services.Network.Contact
             public override MvvmCross.Plugin.Network.Rest.MvxRestRequest BuildRestRequest(IRequestBuilderService RequestBuilder)
             {
                 //                build uri
-                var path            =   (string)null;
-                path                =   (m_CapabilityType as ContactSearchDataService).QueryPath();
+                var path            =   (m_CapabilityType as ContactSearchDataService).QueryPath();
 
 
                 // A null path becomes an empty string so the builder always gets a value. The

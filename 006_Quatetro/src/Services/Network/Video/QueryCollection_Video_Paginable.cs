@@ -20,7 +20,7 @@ namespace Quatetro.Services.Network.Video
         private int m_Animal_ID;
 
         public QueryCollection_Video_Paginable(IPaginatable_Meta CapabilityType, RefTypes refType, int Animal_ID, int limit, int offset)
-            : base(CapabilityType as IPaginatable, limit, offset)
+            : base(CapabilityType, limit, offset)
         {
             m_Ref_Type = refType;
             m_Animal_ID = Animal_ID;
