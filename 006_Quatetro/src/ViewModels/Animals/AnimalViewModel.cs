@@ -509,7 +509,7 @@ namespace Quatetro.ViewModels.Animals
 							   IGlobalWorkflowService WorkflowService)
 		{
 			m_DataService = DataService;
-			(m_DataService as AnimalDataService).ImageDim = ImageDimension.DIM_Types.DIM_350_250;
+			m_DataService.ImageDim = ImageDimension.DIM_Types.DIM_350_250;
 			m_ImageDataService = ImageDataService;
 			m_VideoDataService = VideoDataService;
 			m_WorkflowService = WorkflowService;
