@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Quatetro.RadarWebService.ResponseModel;
 using System.Threading.Tasks;
-using static Quatetro.RadarWebService.WebConstatnts.WebServiceConstants;
+using static Quatetro.RadarWebService.WebConstants.WebServiceConstants;
 
 namespace Quatetro.RadarWebService.WebService
 {
@@ -25,11 +25,11 @@ namespace Quatetro.RadarWebService.WebService
             {
                 Dictionary<string, object> Params = new Dictionary<string, object>();
               
-                Params.Add(WebConstatnts.WebServiceConstants.USER_ID_PARAM_KEY_NAME, userid);
-                Params.Add(WebConstatnts.WebServiceConstants.DEVICE_TYPE_PARAM_KEY_NAME, devicetype);
-                Params.Add(WebConstatnts.WebServiceConstants.DEVICE_ID_PARAM_KEY_NAME, deviceid);
-                Params.Add(WebConstatnts.WebServiceConstants.LATITUDE_PARAM_KEY_NAME, latitude);
-                Params.Add(WebConstatnts.WebServiceConstants.LONGITUDE_PARAM_KEY_NAME, longitude);
+                Params.Add(WebConstants.WebServiceConstants.USER_ID_PARAM_KEY_NAME, userid);
+                Params.Add(WebConstants.WebServiceConstants.DEVICE_TYPE_PARAM_KEY_NAME, devicetype);
+                Params.Add(WebConstants.WebServiceConstants.DEVICE_ID_PARAM_KEY_NAME, deviceid);
+                Params.Add(WebConstants.WebServiceConstants.LATITUDE_PARAM_KEY_NAME, latitude);
+                Params.Add(WebConstants.WebServiceConstants.LONGITUDE_PARAM_KEY_NAME, longitude);
 
                 // WebService_URL should have no trailing slash, because the path constants start
                 // with '/'.
@@ -48,23 +48,23 @@ namespace Quatetro.RadarWebService.WebService
             try
             {
                 Dictionary<string, object> Params = new Dictionary<string, object>();
-                Params.Add(WebConstatnts.WebServiceConstants.USER_ID_PARAM_KEY_NAME, userId);
-                Params.Add(WebConstatnts.WebServiceConstants.DEVICE_TYPE_PARAM_KEY_NAME, deviceType);
-                Params.Add(WebConstatnts.WebServiceConstants.DEVICE_ID_PARAM_KEY_NAME, deviceId);
-                Params.Add(WebConstatnts.WebServiceConstants.FIRST_REQUEST_KEY_NAME, isFirst);
-                Params.Add(WebConstatnts.WebServiceConstants.LOCALE_REQUEST_KEY_NAME, locale);
+                Params.Add(WebConstants.WebServiceConstants.USER_ID_PARAM_KEY_NAME, userId);
+                Params.Add(WebConstants.WebServiceConstants.DEVICE_TYPE_PARAM_KEY_NAME, deviceType);
+                Params.Add(WebConstants.WebServiceConstants.DEVICE_ID_PARAM_KEY_NAME, deviceId);
+                Params.Add(WebConstants.WebServiceConstants.FIRST_REQUEST_KEY_NAME, isFirst);
+                Params.Add(WebConstants.WebServiceConstants.LOCALE_REQUEST_KEY_NAME, locale);
                 // Empty filters are left out entirely instead of being sent as empty values.
                 if (!string.IsNullOrEmpty(radius))
                 {
-                    Params.Add(WebConstatnts.WebServiceConstants.GEOFENCE_RADIUS_PARAM_KEY_NAME, radius);
+                    Params.Add(WebConstants.WebServiceConstants.GEOFENCE_RADIUS_PARAM_KEY_NAME, radius);
                 }
                 if(!string.IsNullOrEmpty(gender))
                 {
-                    Params.Add(WebConstatnts.WebServiceConstants.GENDER_PARAM_KEY_NAME, gender);
+                    Params.Add(WebConstants.WebServiceConstants.GENDER_PARAM_KEY_NAME, gender);
                 }
                 if(!string.IsNullOrEmpty(agerange))
                 {
-                    Params.Add(WebConstatnts.WebServiceConstants.AGE_RANGE_PARAM_KEY_NAME, agerange);
+                    Params.Add(WebConstants.WebServiceConstants.AGE_RANGE_PARAM_KEY_NAME, agerange);
                 }
                 // Coordinates are sent only when at least one of them is non-empty and the pair is
                 // neither "0.0","0.0" nor "0","0", so an unknown location is not reported as 0,0.
@@ -78,14 +78,14 @@ namespace Quatetro.RadarWebService.WebService
                         {
                             // When only one value is non-empty, the other key is still added, with
                             // an empty or null value.
-                            Params.Add(WebConstatnts.WebServiceConstants.LATITUDE_PARAM_KEY_NAME, lat);
-                            Params.Add(WebConstatnts.WebServiceConstants.LONGITUDE_PARAM_KEY_NAME, lng);
+                            Params.Add(WebConstants.WebServiceConstants.LATITUDE_PARAM_KEY_NAME, lat);
+                            Params.Add(WebConstants.WebServiceConstants.LONGITUDE_PARAM_KEY_NAME, lng);
                         }
                     }
                 }
                 
 
-                return await WebServiceHandler<CommonResponseModel>.GetWebserviceResult(WebService_URL + WebConstatnts.WebServiceConstants.RADAR_MEMBERS_API_URL, Params);
+                return await WebServiceHandler<CommonResponseModel>.GetWebserviceResult(WebService_URL + WebConstants.WebServiceConstants.RADAR_MEMBERS_API_URL, Params);
             }
             catch (Exception e)
             {
@@ -102,20 +102,20 @@ namespace Quatetro.RadarWebService.WebService
             try
             {
                 Dictionary<string, object> Params = new Dictionary<string, object>();
-                Params.Add(WebConstatnts.WebServiceConstants.USER_ID_PARAM_KEY_NAME, userId);
-                Params.Add(WebConstatnts.WebServiceConstants.DEVICE_TYPE_PARAM_KEY_NAME, deviceType);
-                Params.Add(WebConstatnts.WebServiceConstants.DEVICE_ID_PARAM_KEY_NAME, deviceId);
+                Params.Add(WebConstants.WebServiceConstants.USER_ID_PARAM_KEY_NAME, userId);
+                Params.Add(WebConstants.WebServiceConstants.DEVICE_TYPE_PARAM_KEY_NAME, deviceType);
+                Params.Add(WebConstants.WebServiceConstants.DEVICE_ID_PARAM_KEY_NAME, deviceId);
                 // The int goes through ToString() while the body is built, so it becomes decimal
                 // text such as "20".
-                Params.Add(WebConstatnts.WebServiceConstants.OFFSET_PARAM_KEY_NAME, offset);
-                Params.Add(WebConstatnts.WebServiceConstants.LOCALE_REQUEST_KEY_NAME, locale);
+                Params.Add(WebConstants.WebServiceConstants.OFFSET_PARAM_KEY_NAME, offset);
+                Params.Add(WebConstants.WebServiceConstants.LOCALE_REQUEST_KEY_NAME, locale);
                 if (!string.IsNullOrEmpty(gender))
                 {
-                    Params.Add(WebConstatnts.WebServiceConstants.GENDER_PARAM_KEY_NAME, gender);
+                    Params.Add(WebConstants.WebServiceConstants.GENDER_PARAM_KEY_NAME, gender);
                 }
                 if (!string.IsNullOrEmpty(agerange))
                 {
-                    Params.Add(WebConstatnts.WebServiceConstants.AGE_RANGE_PARAM_KEY_NAME, agerange);
+                    Params.Add(WebConstants.WebServiceConstants.AGE_RANGE_PARAM_KEY_NAME, agerange);
                 }
                 if (!string.IsNullOrEmpty(lat) || !string.IsNullOrEmpty(lng))
                 {
@@ -123,14 +123,14 @@ namespace Quatetro.RadarWebService.WebService
                     {
                         if (lat != "0" || lng != "0")
                         {
-                            Params.Add(WebConstatnts.WebServiceConstants.LATITUDE_PARAM_KEY_NAME, lat);
-                            Params.Add(WebConstatnts.WebServiceConstants.LONGITUDE_PARAM_KEY_NAME, lng);
+                            Params.Add(WebConstants.WebServiceConstants.LATITUDE_PARAM_KEY_NAME, lat);
+                            Params.Add(WebConstants.WebServiceConstants.LONGITUDE_PARAM_KEY_NAME, lng);
                         }
                     }
                 }
 
 
-                return await WebServiceHandler<CommonResponseModel>.GetWebserviceResult(WebService_URL + WebConstatnts.WebServiceConstants.RADAR_MEMBER_LIST_API_URL, Params);
+                return await WebServiceHandler<CommonResponseModel>.GetWebserviceResult(WebService_URL + WebConstants.WebServiceConstants.RADAR_MEMBER_LIST_API_URL, Params);
             }
             catch (Exception e)
             {
@@ -154,7 +154,7 @@ namespace Quatetro.RadarWebService.WebService
 
                 // The key is appended without encoding; a non-success status throws instead of
                 // returning null.
-                string Url = WebConstatnts.WebServiceConstants.GOOGLE_REVERSE_GEOCODE_URL + "json?latlng=" + latstr + "," + lngstr + "&key=" + googleMapApiKey;
+                string Url = WebConstants.WebServiceConstants.GOOGLE_REVERSE_GEOCODE_URL + "json?latlng=" + latstr + "," + lngstr + "&key=" + googleMapApiKey;
 
                 return await WebServiceHandler<ReverseGeoCodeResponseModel>.GetWebserviceResultOfGetRequest(Url);
 
@@ -174,8 +174,8 @@ namespace Quatetro.RadarWebService.WebService
                 Dictionary<string, object> Params = new Dictionary<string, object>();
                 // Only the user id is sent, so the server identifies the radar to turn off by user
                 // alone.
-                Params.Add(WebConstatnts.WebServiceConstants.USER_ID_PARAM_KEY_NAME, userId);
-                return await WebServiceHandler<CommonResponseModel>.GetWebserviceResult(WebService_URL + WebConstatnts.WebServiceConstants.DEACTIVATE_RADAR_API_URL, Params);
+                Params.Add(WebConstants.WebServiceConstants.USER_ID_PARAM_KEY_NAME, userId);
+                return await WebServiceHandler<CommonResponseModel>.GetWebserviceResult(WebService_URL + WebConstants.WebServiceConstants.DEACTIVATE_RADAR_API_URL, Params);
 
             }
 

@@ -1,4 +1,4 @@
-namespace Quatetro.RadarWebService.WebConstatnts
+namespace Quatetro.RadarWebService.WebConstants
 {
     public static class WebServiceConstants
     {
