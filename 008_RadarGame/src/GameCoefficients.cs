@@ -35,7 +35,7 @@ namespace RadarGame
 
         public const float SCALE_DOWN_TIME_CENTER_DOG = 0.3f;
 
-        public const float SWEAP_ROTATE_DURATION = 1.75f;
+        public const float SWEEP_ROTATE_SPEED = 1.75f;
 
         public static byte DEFAULT_OPACITY_SWEEP = 100;
 
@@ -49,7 +49,7 @@ namespace RadarGame
 
         public const Int32 PADDING_RADAR = 120;
 
-        public const Int32 MOVE_UP_RADR_VALUE = 70;
+        public const Int32 MOVE_UP_RADAR_VALUE = 70;
 
         public const float SCALE_DOWN_VALUE_COMPASS = 0.8f;
 
@@ -73,9 +73,9 @@ namespace RadarGame
 
         public const int MEMBERS_DISTANCE_VALUE_FROM_CENTER = 10;
 
-        public const Int32 ANGLE_DEVIDER_X = 180;
+        public const Int32 ANGLE_DIVIDER_X = 180;
 
-        public const Int32 ANGLE_DEVIDER_Y = 360;
+        public const Int32 ANGLE_DIVIDER_Y = 360;
 
         public const Int32 CLICK_HANDLE_DISTANCE = 10;
 

@@ -80,34 +80,34 @@ namespace RadarGame.Entities
         private void Init()
         {
             m_Origin = new CCPoint(0, 0);
-            m_MoveUpRadarValue = (int)m_ActionTouchListener.ConvertPixelForDevice(70);
-            m_MembersDistanceValueFromCenter = (int)m_ActionTouchListener.ConvertPixelForDevice(10);
+            m_MoveUpRadarValue = (int)m_ActionTouchListener.ConvertPixelForDevice(GameCoefficients.MOVE_UP_RADAR_VALUE);
+            m_MembersDistanceValueFromCenter = (int)m_ActionTouchListener.ConvertPixelForDevice(GameCoefficients.MEMBERS_DISTANCE_VALUE_FROM_CENTER);
             m_ListRadarMember = new List<RadarMember>();
-            m_TouchAreaWidthHeightInDp = (int)m_ActionTouchListener.ConvertPixelForDevice(20);
+            m_TouchAreaWidthHeightInDp = (int)m_ActionTouchListener.ConvertPixelForDevice(GameCoefficients.TOUCH_AREA_VALUE);
         }
 
         private void InitAnimations()
         {
             //members
            
-            m_ScaleUp = new CCScaleTo(0.15f, 1.0f);
-            m_ScaleDown = new CCScaleTo(0.15f, 0.75f);
+            m_ScaleUp = new CCScaleTo(GameCoefficients.SCALE_TIME_COLLIDE, GameCoefficients.SCALE_VALUE_MEMBER_COLLIDE);
+            m_ScaleDown = new CCScaleTo(GameCoefficients.SCALE_TIME_NORMAL, GameCoefficients.SCALE_VALUE_MEMBER_NORMAL);
 
             m_ScaleUpAndDownSeq = new CCSequence(m_ScaleUp, m_ScaleDown);
 
             //dog        
-            m_ScaleUpDog = new CCScaleTo(0.6f, 0.65f);
-            m_ScaleDownDog = new CCScaleTo(0.3f, 0.5f);
+            m_ScaleUpDog = new CCScaleTo(GameCoefficients.SCALE_UP_TIME_VALUE_CENTER_DOG, GameCoefficients.SCALE_UP_VALUE_CENTER_DOG);
+            m_ScaleDownDog = new CCScaleTo(GameCoefficients.SCALE_DOWN_TIME_CENTER_DOG, GameCoefficients.SCALE_DOWN_VALUE_CENTER_DOG);
 
             m_ScaleUpAndDownSeqDog = new CCSequence(m_ScaleUpDog, m_ScaleDownDog);
 
             //sweep
-            CCFiniteTimeAction rotateForever = new CCRotateTo(3.5f, 720);
+            CCFiniteTimeAction rotateForever = new CCRotateTo(GameCoefficients.SWEEP_ROTATION_TIME, GameCoefficients.SWEEP_ROTATION_ANGLE);
             CCRepeatForever rotateForeverAction = new CCRepeatForever(rotateForever);
             // One 720-degree turn every 3.5 s, run at 1.75 times speed, takes about 2 s.
             // CCRotateTo aims at an absolute angle, so later passes of the repeat may not turn the
             // node again.
-            m_SweepRotateAction = new CCSpeed(rotateForeverAction, 1.75f);
+            m_SweepRotateAction = new CCSpeed(rotateForeverAction, GameCoefficients.SWEEP_ROTATE_SPEED);
         }
 
         private void AddDog()
@@ -170,7 +170,7 @@ namespace RadarGame.Entities
                     }
                     else
                     {
-                        member.Scale = 1.0f;
+                        member.Scale = GameCoefficients.SCALE_VALUE_MEMBER_COLLIDE;
                     }
                 }
                 else if (!collision)
@@ -178,7 +178,7 @@ namespace RadarGame.Entities
                     member.IsAnimating = collision;
                     // Outside the sweep, size is reset every frame: 1.0 if selected and 0.75 if
                     // not. This undoes any pulse left half done.
-                    member.Scale = member.IsTouched ? 1.0f : 0.75f;
+                    member.Scale = member.IsTouched ? GameCoefficients.SCALE_VALUE_MEMBER_COLLIDE : GameCoefficients.SCALE_VALUE_MEMBER_NORMAL;
                 }
             }
         }
@@ -308,7 +308,7 @@ namespace RadarGame.Entities
 
                             var finalPoint = PlacePoints(distance, radarMember.Bearing, multiplierValue);
 
-                            member.Scale = 0.75f;
+                            member.Scale = GameCoefficients.SCALE_VALUE_MEMBER_NORMAL;
                             m_ListRadarMemberSprites.Add(member);
                             this.AddChild(member, 0);
 
@@ -404,7 +404,7 @@ namespace RadarGame.Entities
             }
             CCPoint finalPosition;
 
-            var bearing = (float)bearingAngle * (1);
+            var bearing = (float)bearingAngle * GameCoefficients.BEARING_ANGLE_DIRECTION;
 
             var angleInRadians = bearing * (Math.PI / 180);
             var cosine = Math.Cos(angleInRadians);
@@ -423,7 +423,7 @@ namespace RadarGame.Entities
         /// </summary>
         public void ScaleDownRadar()
         {
-            var scaleAction = new CCScaleTo(0.1f, 0.8f);
+            var scaleAction = new CCScaleTo(0.1f, GameCoefficients.SCALE_DOWN_VALUE_COMPASS);
             CompassGameLayer.GetCompass().RunAction(scaleAction);
             MoveUpRadar();
         }
@@ -448,7 +448,7 @@ namespace RadarGame.Entities
         /// </summary>
         public void ScaleRemain()
         {
-            CompassGameLayer.GetCompass().Scale = 0.8f;
+            CompassGameLayer.GetCompass().Scale = GameCoefficients.SCALE_DOWN_VALUE_COMPASS;
             var movedAction =
                 new CCMoveTo(0.1f,
                     new CCPoint(GameScene.COMPASS_GAME_CURRENT_POS_X, GameScene.COMPASS_GAME_CURRENT_POS_Y));
@@ -460,7 +460,7 @@ namespace RadarGame.Entities
         /// </summary>
         public void ScaleNormalRadar()
         {
-            CompassGameLayer.GetCompass().Scale = 1.0f;
+            CompassGameLayer.GetCompass().Scale = GameCoefficients.SCALE_UP_VALUE_COMPASS;
             MoveDownRadar();
         }
 
@@ -529,7 +529,7 @@ namespace RadarGame.Entities
                         m_TouchEndLocation.X,
                         m_TouchEndLocation.Y);
                     //check if it's click
-                    if (distanceBetweenDown <= m_ActionTouchListener.ConvertPixelForDevice(10))
+                    if (distanceBetweenDown <= m_ActionTouchListener.ConvertPixelForDevice(GameCoefficients.CLICK_HANDLE_DISTANCE))
                     {
                         var seq = new CCSequence(new CCCallFunc(GetSelectedMembersAction));
                         RunAction(seq);
@@ -579,7 +579,7 @@ namespace RadarGame.Entities
                         CCTextureCache.SharedTextureCache.AddImage(GameUtils.GetImageIconForGender(
                             member.RadarMember.Gender, true));
                     member.IsTouched = true;
-                    member.Scale = 1.0f;
+                    member.Scale = GameCoefficients.SCALE_VALUE_MEMBER_COLLIDE;
                     spriteCollided.Add(member);
                 }
                 else
@@ -588,7 +588,7 @@ namespace RadarGame.Entities
                         CCTextureCache.SharedTextureCache.AddImage(GameUtils.GetImageIconForGender(
                             member.RadarMember.Gender, false));
                     member.IsTouched = false;
-                    member.Scale = 0.75f;
+                    member.Scale = GameCoefficients.SCALE_VALUE_MEMBER_NORMAL;
                 }
             }
             return spriteCollided;
@@ -609,7 +609,7 @@ namespace RadarGame.Entities
                     CCTextureCache.SharedTextureCache.AddImage(GameUtils.GetImageIconForGender(
                         member.RadarMember.Gender, false));
                 member.IsTouched = false;
-                member.Scale = 0.75f;
+                member.Scale = GameCoefficients.SCALE_VALUE_MEMBER_NORMAL;
             }
         }
 
@@ -740,7 +740,7 @@ namespace RadarGame.Entities
                                 var point0 = PlacePoints(maxDistance + radius,
                                     memberSprite.RadarMember.Bearing + 80 + 10,
                                     multiplierValue);
-                                var move0 = new CCMoveTo(0.0f, point0);
+                                var move0 = new CCMoveTo(GameCoefficients.MOVE_TIME_MEMBER_ZERO, point0);
 
                                 var point1 = PlacePoints(maxDistance, memberSprite.RadarMember.Bearing + 80,
                                     multiplierValue);
@@ -764,7 +764,7 @@ namespace RadarGame.Entities
                                 var finalPoint =
                                     PlacePoints(memberSprite.RadarMember.Distance, memberSprite.RadarMember.Bearing,
                                         multiplierValue);
-                                var finalAction = new CCMoveTo(0.2f, finalPoint);
+                                var finalAction = new CCMoveTo(GameCoefficients.MOVE_TIME_MEMBER, finalPoint);
 
                                 memberSprite.StopAllActions();
 
@@ -787,12 +787,12 @@ namespace RadarGame.Entities
                                 var finalPoint =
                                      PlacePoints(memberSprite.RadarMember.Distance, memberSprite.RadarMember.Bearing, 
                                         multiplierValue);
-                                var finalAction = new CCMoveTo(0.2f, finalPoint);
+                                var finalAction = new CCMoveTo(GameCoefficients.MOVE_TIME_MEMBER, finalPoint);
                                 // With no animation the move takes zero time, so the member snaps
                                 // straight to its place.
                                 if(!requiresAnim)
                                 {
-                                    finalAction = new CCMoveTo(0f, finalPoint);
+                                    finalAction = new CCMoveTo(GameCoefficients.MOVE_TIME_MEMBER_ZERO, finalPoint);
                                 }
                                 var anim = new CCSequence(
                                     show,
@@ -822,7 +822,7 @@ namespace RadarGame.Entities
                                 
                                 var finalPoint = PlacePoints(maxDistance, memberSprite.RadarMember.Bearing,
                                     multiplierValue);
-                                var finalAction = new CCMoveTo(0.2f, finalPoint);
+                                var finalAction = new CCMoveTo(GameCoefficients.MOVE_TIME_MEMBER, finalPoint);
 
                                 var hide = new CCHide();
                                 // With animation, the member first drops to the rim of the new
@@ -885,7 +885,7 @@ namespace RadarGame.Entities
 
             CCPoint finalPosition;
 
-            var bearing = (float)bearingAngle * (1);
+            var bearing = (float)bearingAngle * GameCoefficients.BEARING_ANGLE_DIRECTION;
 
             var angleInRadians = bearing * (Math.PI / 180);
             var cosine = Math.Cos(angleInRadians);
@@ -923,7 +923,7 @@ namespace RadarGame.Entities
                              GameUtils.GetImageIconForGender(
                                  memberSprite.RadarMember.Gender, true));
                     memberSprite.IsTouched = true;
-                    memberSprite.Scale = 1.0f;
+                    memberSprite.Scale = GameCoefficients.SCALE_VALUE_MEMBER_COLLIDE;
 
                     m_MembersSelected.Add(memberSprite);
                 }
@@ -974,7 +974,7 @@ namespace RadarGame.Entities
         /// </summary>
         private void HideRadarSweep()
         {
-            m_Sweep.Opacity = 0;
+            m_Sweep.Opacity = GameCoefficients.OPACITY_ZERO;
         }
 
         /// <summary>
