@@ -50,7 +50,7 @@ namespace RadarGame.Entities
         private int m_ShowMembersCount;
         private double m_TouchBeganTime;
         private double m_TouchEndTime;
-        private bool m_ShownAimation;
+        private bool m_ShowAnimation;
         private int m_MoveUpRadarValue;
         private int m_MembersDistanceValueFromCenter;
         private CCPoint m_TouchEndLocation;
@@ -131,10 +131,10 @@ namespace RadarGame.Entities
             m_Sweep.AnchorPoint = CCPoint.AnchorMiddle;
             m_Sweep.Opacity = GameCoefficients.DEFAULT_OPACITY_SWEEP;
             this.AddChild(m_Sweep, 0);
-            StartSweepRoatate();
+            StartSweepRotate();
         }
 
-        private void StartSweepRoatate()
+        private void StartSweepRotate()
         {
             // The sweep's anchor is moved to its lower-right corner after the rotation is added.
             // That corner is the pivot, so the beam sweeps round the radar centre.
@@ -256,7 +256,7 @@ namespace RadarGame.Entities
             m_MinDistance = minDistance;
             m_UserLat = userLat;
             m_UserLng = userLong;
-            m_ShownAimation = showAnimation;
+            m_ShowAnimation = showAnimation;
             await CalculateMembersPosition();
         }
 
@@ -313,7 +313,7 @@ namespace RadarGame.Entities
                             this.AddChild(member, 0);
 
                             //animate members to position
-                            if (m_ShownAimation)
+                            if (m_ShowAnimation)
                             {
                                 var finalAction = new CCMoveTo(0.2f, finalPoint);
                                 // After the move, the position is set again directly so that the
@@ -952,9 +952,9 @@ namespace RadarGame.Entities
 
                 // The pet icon is turned the opposite way so that it stays upright while the
                 // compass rotates.
-                var rotate_cneter = new CCRotateTo(0.5f, -degree);
+                var rotate_center = new CCRotateTo(0.5f, -degree);
                 CompassGameLayer.GetCompass().RunAction(rotate);
-                m_CenterDog.RunAction(rotate_cneter);
+                m_CenterDog.RunAction(rotate_center);
             }
             catch (Exception e)
             {
@@ -1012,7 +1012,7 @@ namespace RadarGame.Entities
 
         private void ActivateRadarAction()
         {
-            StartSweepRoatate();
+            StartSweepRotate();
             ShowRadarSweep();
             ActivateCenterDog();
             Schedule(PerformCollision);

@@ -54,7 +54,7 @@ namespace RadarGame.Scenes
 
         private double m_PreviousDistance;
 
-        private Int32 m_TounchBeganCount = 0;
+        private Int32 m_TouchBeganCount = 0;
 
         private Boolean m_ZoomFlag;
 
@@ -150,7 +150,7 @@ namespace RadarGame.Scenes
             m_CompassGameLayer.AddEventListener (touchListener);
         }
 
-        private void HandleTouchesEnd (IList<CCTouch> arg1, CCEvent arg2)
+        private void HandleTouchesEnd (IList<CCTouch> touches, CCEvent touchEvent)
         {
             this.m_ActionTouchListener.ShowErrorLog (TAG, "HandleTouchesEnd", "HandleTouchesEnd");
             
@@ -164,20 +164,20 @@ namespace RadarGame.Scenes
 
                 // Checked before the count is reduced, so the pinch end is still reported on the
                 // release that drops below two fingers.
-                if (m_TounchBeganCount >= 2)
+                if (m_TouchBeganCount >= 2)
                 {
                     m_ActionTouchListener.OnPinchZoomEnds();
                 }
 
-                m_TounchBeganCount -= arg1.Count;
-                m_TounchBeganCount = m_TounchBeganCount < 0 ? 0 : m_TounchBeganCount;
+                m_TouchBeganCount -= touches.Count;
+                m_TouchBeganCount = m_TouchBeganCount < 0 ? 0 : m_TouchBeganCount;
 
                 // Runs on every release, pinch included, putting the compass and background back
                 // to rest.
                 MoveCompassToDefaultPosition();
                 HandlePullToRefresh();
                 
-                m_ZoomFlag = m_ZoomFlag && m_TounchBeganCount > 0;
+                m_ZoomFlag = m_ZoomFlag && m_TouchBeganCount > 0;
                 m_ZeroDistCount = 0;
             }
             catch (Exception ex)
@@ -188,7 +188,7 @@ namespace RadarGame.Scenes
             finally
             {
                 if (UtilityQuatetro.SharedInstance.ShouldRadarDeactivated())
-                    m_TounchBeganCount = 0;
+                    m_TouchBeganCount = 0;
             }
         }
 
@@ -200,7 +200,7 @@ namespace RadarGame.Scenes
 
             // Counted before the deactivation check would matter, so fingers added over several
             // events together count as a pinch.
-            m_TounchBeganCount += touches.Count;
+            m_TouchBeganCount += touches.Count;
 
             try {
                 this.m_MovedBy = 0;
@@ -214,7 +214,7 @@ namespace RadarGame.Scenes
                 m_ListMovedByValue = new List<double> ();
                 m_ListDistanceValue = new List<double> ();
 
-                if ( m_TounchBeganCount >= 2)
+                if ( m_TouchBeganCount >= 2)
                 {
                     CCPoint other = touches.Count >= 2 ? touches[1].Location : this.m_LastBeganLocation;
                     float dx = (touches[0].Location.X - other.X);
@@ -236,7 +236,7 @@ namespace RadarGame.Scenes
                 return;
 
             try {
-                if ( m_TounchBeganCount >= 2)
+                if ( m_TouchBeganCount >= 2)
                 {
                     // Raised on every move event while two or more fingers are down, not once per
                     // gesture.
@@ -272,7 +272,7 @@ namespace RadarGame.Scenes
                     }
 
                     this.m_PreviousDistance = currentDistance;
-                } else if (touches.Count == 1 && m_TounchBeganCount <= 1) {
+                } else if (touches.Count == 1 && m_TouchBeganCount <= 1) {
 
                     CCPoint pt1 = touches [0].Location;
                     CCPoint pt2 = touches [0].PreviousLocation;
