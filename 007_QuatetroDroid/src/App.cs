@@ -198,9 +198,9 @@ namespace Quatetro.Droid
             }
         }
 
-        public async Task OnLocationUpdate(double lattitude, double longitude, bool shouldUpdateLastLocationFetchTime)
+        public async Task OnLocationUpdate(double latitude, double longitude, bool shouldUpdateLastLocationFetchTime)
         {
-            lat = lattitude;
+            lat = latitude;
             lng = longitude;
 
             // This check must run before UserLastLat is overwritten. An empty or zero stored

@@ -13,17 +13,17 @@ namespace Quatetro.Droid.Converter
 	{
         protected override int Convert(AccountTypes value, Type targetType, object parameter, CultureInfo culture)
         {
-            int bgRess = 0;
+            int bgResId = 0;
             switch (value)
             {
                 case AccountTypes.Classic:
                     if (parameter is bool && (bool)parameter)
                     {
-                        bgRess = Resource.Drawable.icon_bg_blue;
+                        bgResId = Resource.Drawable.icon_bg_blue;
                     }
                     else
                     {
-                        bgRess = Resource.Drawable.btn_bg_outline_blue;
+                        bgResId = Resource.Drawable.btn_bg_outline_blue;
                     }
                     break;
                 case AccountTypes.Moderator:
@@ -32,30 +32,30 @@ namespace Quatetro.Droid.Converter
                 case AccountTypes.Admin:
                     if (parameter is bool && (bool)parameter)
                     {
-                        bgRess = Resource.Drawable.icon_bg_yellow;
+                        bgResId = Resource.Drawable.icon_bg_yellow;
                     }
                     else
                     {
-                        bgRess = Resource.Drawable.btn_bg_outline_yellow;
+                        bgResId = Resource.Drawable.btn_bg_outline_yellow;
                     }
                     break;
                 case AccountTypes.Paytool:
                 case AccountTypes.Premium:
                     if (parameter is bool && (bool)parameter)
                     {
-                        bgRess = Resource.Drawable.icon_bg_orange;
+                        bgResId = Resource.Drawable.icon_bg_orange;
                     }
                     else
                     {
-                        bgRess = Resource.Drawable.btn_bg_outline_orange;
+                        bgResId = Resource.Drawable.btn_bg_outline_orange;
                     }
                     break;
                 // Account types without a mapping return 0, meaning no resource.
                 default:
-                    bgRess = 0;
+                    bgResId = 0;
                     break;
             }
-            return bgRess;
+            return bgResId;
         }
     }
 }

@@ -698,7 +698,7 @@ namespace Quatetro.Droid.Fragments
                                    // The radar turns only when the heading has moved more than 25°
                                    // since the last applied rotation. Small sensor jitter never
                                    // triggers a rotation animation.
-                                   if (Math.Abs(mAzimuth - m_LastAzimuth) > 25)
+                                   if (Math.Abs(mAzimuth - m_LastAzimuth) > GameCoefficients.MINIMUM_DEGREE_FOR_ROTATION)
                                    {
                                        // The new heading becomes the reference for the next 25°
                                        // test only when a rotation is due, not on every reading.
@@ -1235,11 +1235,11 @@ namespace Quatetro.Droid.Fragments
             m_DeviceDensity = (int)Android.Content.Res.Resources.System.DisplayMetrics.DensityDpi;
             // The screen size class comes from a dimension resource that differs by device
             // configuration.
-            Int32 deviceInchs = (Int32)this.Resources.GetDimension(Resource.Dimension.screen_size_normal);
+            Int32 deviceInches = (Int32)this.Resources.GetDimension(Resource.Dimension.screen_size_normal);
             // On 7 to 10 inch screens each density range maps one class higher than on phones, and
             // on 10 inch and larger screens two classes higher. Density above the last listed
             // range maps to xxhigh.
-            if (deviceInchs >= ConstantsDroid.DEVICE_INCH_SEVEN && deviceInchs < ConstantsDroid.DEVICE_INCH_TEN)
+            if (deviceInches >= ConstantsDroid.DEVICE_INCH_SEVEN && deviceInches < ConstantsDroid.DEVICE_INCH_TEN)
             {
                 if (ConstantsDroid.MAX_MEDIUM >= m_DeviceDensity)
                 {
@@ -1256,7 +1256,7 @@ namespace Quatetro.Droid.Fragments
 
                 return DensityType.Xxhigh;
             }
-            else if (deviceInchs >= ConstantsDroid.DEVICE_INCH_TEN)
+            else if (deviceInches >= ConstantsDroid.DEVICE_INCH_TEN)
             {
                 if (ConstantsDroid.MAX_MEDIUM >= m_DeviceDensity)
                 {

@@ -10,7 +10,7 @@ namespace Quatetro.Droid.Global
 		public static int DEFAULT_TAB_VALUE = 2;
 		public static string APP_TITLE = "Working Dog";
 		public static string BUNDLE_EXTRAS_LOCATION_UPDATED_KEY_NAME = "LocationUpdated";
-		public static string BRAODCAST_INTENT_FILTER_ACTION_LOCATION_UPDATED = "quatetro.droid.location_updated_action";
+		public static string BROADCAST_INTENT_FILTER_ACTION_LOCATION_UPDATED = "quatetro.droid.location_updated_action";
 		public static string AUTO_COMPLETE_GOOGLE_API = "https://maps.googleapis.com/maps/api/place/autocomplete/json?input=";
 		public static string GOOGLE_API_KEY = "YOUR_GOOGLE_API_KEY";
 		public static string GEO_CODING_URL = "https://maps.googleapis.com/maps/api/geocode/json";
@@ -33,11 +33,11 @@ namespace Quatetro.Droid.Global
         public static int ROUND_BY_TWO = 2;
         public static int THOUSAND = 1000;
         public static bool IS_LOCATION_AVAILABLE = false;
-		public static float LAST_KNOWN_LOCATOIN_MIN_REQ_ACCURACY_IN_METERS = 20.0f;
+		public static float LAST_KNOWN_LOCATION_MIN_REQ_ACCURACY_IN_METERS = 20.0f;
 		/// <summary>
 		/// 10 * 60 * 1000 = 600000 ms, which is ten minutes.
 		/// </summary>
-		public static Int64 LAST_KNOWN_LOCATOIN_MIN_SUBTRACT_MS_FRM_CURRENT_TIME = 10 * 60 * 1000;
+		public static Int64 LAST_KNOWN_LOCATION_MIN_SUBTRACT_MS_FROM_CURRENT_TIME = 10 * 60 * 1000;
 
         /// <summary>
         /// Consecutive inclusive ranges without gaps, for example 200 to 279 and then 280 to 399.

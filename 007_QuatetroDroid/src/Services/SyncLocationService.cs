@@ -178,7 +178,7 @@ namespace Quatetro.Droid.Services
             Intent i = new Intent();
 
             i.PutExtra(Global.ConstantsDroid.BUNDLE_EXTRAS_LOCATION_UPDATED_KEY_NAME, locationUpdated);
-            i.SetAction(Global.ConstantsDroid.BRAODCAST_INTENT_FILTER_ACTION_LOCATION_UPDATED);
+            i.SetAction(Global.ConstantsDroid.BROADCAST_INTENT_FILTER_ACTION_LOCATION_UPDATED);
             _context.SendBroadcast(i);
         }
 

@@ -142,11 +142,11 @@ namespace Quatetro.Droid.Utils
                 float? accuracy = (initialLocation != null) ? (float?)initialLocation.Accuracy : -1;
                 long? time = (initialLocation != null) ? (long?)initialLocation.Time : -1;
 
-                long timems = JavaSystem.CurrentTimeMillis() - ConstantsDroid.LAST_KNOWN_LOCATOIN_MIN_SUBTRACT_MS_FRM_CURRENT_TIME;
+                long timems = JavaSystem.CurrentTimeMillis() - ConstantsDroid.LAST_KNOWN_LOCATION_MIN_SUBTRACT_MS_FROM_CURRENT_TIME;
                 // The last known fix is reported only if it is accurate enough, recent enough and
                 // the time limit has passed. The false flag marks it as not a live update.
                 if (initialLocation != null && accuracy != -1 &&
-                    accuracy <= ConstantsDroid.LAST_KNOWN_LOCATOIN_MIN_REQ_ACCURACY_IN_METERS &&
+                    accuracy <= ConstantsDroid.LAST_KNOWN_LOCATION_MIN_REQ_ACCURACY_IN_METERS &&
                     time != -1 && time >= timems &&
                     UtilityDroid.GetInstance().IsCrossedRequiredTimeLimit())
                 {

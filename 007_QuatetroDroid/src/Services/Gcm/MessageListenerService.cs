@@ -219,7 +219,7 @@ namespace Quatetro.Droid.Services.Gcm
 
             }
         }
-        private void BackgrondFetch()
+        private void BackgroundFetch()
         {
 			// One-off job with a 0 to 1 second window that runs only while the device is
 			// connected.

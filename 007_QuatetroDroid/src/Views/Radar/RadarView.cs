@@ -167,7 +167,7 @@ namespace Quatetro.Droid.Views.Radar
         {
             base.OnResume();
 
-            RegisterReceiver(m_LocationUpdatedReceiver, new IntentFilter(ConstantsDroid.BRAODCAST_INTENT_FILTER_ACTION_LOCATION_UPDATED));
+            RegisterReceiver(m_LocationUpdatedReceiver, new IntentFilter(ConstantsDroid.BROADCAST_INTENT_FILTER_ACTION_LOCATION_UPDATED));
             // The permission may have been changed in the system settings meanwhile.
             Settings.IsLocationGranted = UtilityDroid.GetInstance().CheckLocationPermission(this);
 
