@@ -71,9 +71,9 @@ namespace Quatetro.Droid.Controls
 
         public override void OnScrollStateChanged(int state)
         {
-            // State 0 is idle. The sum equals the total only when the last item is in view, and
+            // The sum equals the total only when the last item is in view, and
             // this fires on every such stop.
-            if (state == 0 && m_TotalItemCount > 0 && m_FirstVisibleItem + m_VisibleItemCount == m_TotalItemCount)
+            if (state == RecyclerView.ScrollStateIdle && m_TotalItemCount > 0 && m_FirstVisibleItem + m_VisibleItemCount == m_TotalItemCount)
             {
                 if (OverScrolled != null && OverScrolled.CanExecute(null))
                 {

@@ -141,7 +141,7 @@ namespace Quatetro.Droid.Fragments
 					double distance = UtilityDroid.GetInstance().CalculateDistanceLatLong(radarMember.Coordinates.Latitude, radarMember.Coordinates.Longitude, userLatLong.Latitude, userLatLong.Longitude);
 					// The unit system follows the device country, so the same distance can show in
 					// kilometres or in miles.
-					bool useMetricSystem = UtilityQuatetro.IsMetricSystemSupported(((App)((Android.App.Activity)Activity).Application).GetDeviceCountryIso());
+					bool useMetricSystem = UtilityQuatetro.IsMetricSystemSupported(((App)Activity.Application).GetDeviceCountryIso());
 					double distanceVal = 0.0;
 					string unitVal = "";
 					radarMember.DistanceStr = UtilityQuatetro.GetDistanceWithUnit(distance, useMetricSystem, out distanceVal, out unitVal);

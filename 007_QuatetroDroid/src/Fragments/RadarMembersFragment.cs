@@ -131,7 +131,7 @@ namespace Quatetro.Droid.Fragments
                     });
 
                     // The radar is shown again only if the resume actually took effect.
-                    if ((m_GameView as AndroidGameView).Paused == false)
+                    if (m_GameView.Paused == false)
                     {
                         ShowRadarGameView();
                     }

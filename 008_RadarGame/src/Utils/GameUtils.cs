@@ -11,7 +11,7 @@ namespace RadarGame.Utils
         public static float GetBackgroundScaleValueByMove (float moveValue)
         {
             moveValue = Math.Abs (moveValue);
-            float move = (float) (moveValue / GameCoefficients.BACKGROUND_SCALE_VALUE_FACTOR);
+            float move = moveValue / GameCoefficients.BACKGROUND_SCALE_VALUE_FACTOR;
             float scaleValue = GameCoefficients.BACKGROUND_SCALE_VALUE_NORMAL + move;
             return scaleValue;
         }

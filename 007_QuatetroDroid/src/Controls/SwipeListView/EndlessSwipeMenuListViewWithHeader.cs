@@ -94,7 +94,7 @@ namespace Quatetro.Droid.Controls.SwipeListView
 			if (header != null)
 			{
 				// The fixed view is selectable and carries no data item.
-				var info = new ListView.FixedViewInfo((ListView)this)
+				var info = new ListView.FixedViewInfo(this)
 				{
 					Data = null,
 					IsSelectable = true,
