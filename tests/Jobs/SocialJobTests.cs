@@ -136,7 +136,7 @@ namespace Quatetro.Tests.Jobs
         {
             TestApp.SignIn("eva");
             var member = Open<MemberViewModel, MemberViewModel.InitParameter>(new MemberViewModel.InitParameter { Member_ID = 1003 });
-            TestApp.Until(() => member.CurrentMember?.ID == 1003 && !member.Albums_Visibility.IsLoading && member.Can_Send_Contact_Request);
+            TestApp.Until(() => member.CurrentMember?.ID == 1003 && !member.ProcessJob.IsBusy && !member.Albums_Visibility.IsLoading && member.Can_Send_Contact_Request);
             member.SendContactRequestCommand.Execute(null);
             TestApp.Until(() => member.Is_Open_Request);
 
