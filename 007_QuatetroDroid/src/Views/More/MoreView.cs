@@ -22,14 +22,7 @@ namespace Quatetro.Droid.Views.More
             SupportActionBar.SetDisplayHomeAsUpEnabled(false);
 
             // select tab. Handling comes after this call
-            m_Processing_OnTabChange = false;
-            m_currentTab = m_lookup
-                .Where(o => o.Value.ViewModelType == typeof(ViewModels.MoreViewModel))
-                .First()
-                .Value;
-
-            m_currentTab.Tab.Select();
-            m_Processing_OnTabChange = true;
+            SelectOwnTab();
         }
 
         protected override void OnResume()

@@ -133,16 +133,7 @@ namespace Quatetro.Droid.Views.News
 
             bindings.Apply();
 
-            m_Processing_OnTabChange = false;
-            // Selecting the News tab while m_Processing_OnTabChange is false keeps the tab-change
-            // handling from navigating away again; the flag is set back to true right after.
-            m_currentTab = m_lookup
-                .Where(o => o.Value.ViewModelType == typeof(NewsViewModel))
-                .First()
-                .Value;
-
-            m_currentTab.Tab.Select();
-            m_Processing_OnTabChange = true;
+            SelectOwnTab();
 
             ResetPushGroups();
 
@@ -218,14 +209,7 @@ namespace Quatetro.Droid.Views.News
 
             // the code below will be initialized when 
             // OnResume is called after first start/
-            m_Processing_OnTabChange = false;
-            m_currentTab = m_lookup
-                .Where(o => o.Value.ViewModelType == typeof(NewsViewModel))
-                .First()
-                .Value;
-
-            m_currentTab.Tab.Select();
-            m_Processing_OnTabChange = true;
+            SelectOwnTab();
 
             (ScrollView as NewsRecyclerView).HandleVisibleVideos();
         }
