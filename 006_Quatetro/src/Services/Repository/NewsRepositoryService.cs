@@ -1,6 +1,7 @@
 using Echo;
 using Echo.Services;
 using Echo.Services.Repository;
+using LiteDB;
 using Quatetro.Domains;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,19 +20,16 @@ namespace Quatetro.Services.Repository
 
         public override List<News> Paginate(int limit, int offset, System.Func<News, bool> filter = null)
         {
-            // The includes load the referenced creator, referrers and media along with each item. Filtering happens before
-            // Skip and Take, so offset counts only matching news.
+            // Filtering happens before Skip and Take, so offset counts only matching news.
             if (filter == null)
-                return _collection
-                   .Include(x => x.News_Creator).Include(x => x.News_Referrer).Include(x => x.News_Media)
+                return WithChildren
                    .FindAll()
                    .OrderByDescending(x => x.Create_Date)
                    .Skip(offset)
                    .Take(limit)
                    .ToList();
             else
-                return _collection
-                   .Include(x => x.News_Creator).Include(x => x.News_Referrer).Include(x => x.News_Media)
+                return WithChildren
                    .FindAll()
                    .Where(filter)
                    .OrderByDescending(x => x.Create_Date)
@@ -42,10 +40,14 @@ namespace Quatetro.Services.Repository
 
         public override News Find(int id)
         {
-            return _collection
-               .Include(x => x.News_Creator).Include(x => x.News_Referrer).Include(x => x.News_Media)
-               .FindById(id);
+            return WithChildren.FindById(id);
         }
+
+        /// <summary>
+        /// The news collection loading the referenced creator, referrers and media along with each item.
+        /// </summary>
+        private ILiteCollection<News> WithChildren => _collection
+            .Include(x => x.News_Creator).Include(x => x.News_Referrer).Include(x => x.News_Media);
 
         /// <summary>
         /// Sets the flag on the passed instance and writes it back to the NewsMedia collection. The
