@@ -396,11 +396,10 @@ namespace Quatetro.ViewModels.News
                     // Only the first referrer's Remote_ID is used to find the event for a result
                     // news item.
                     var evt = await eventService.Get(news.News_Referrer[0].Remote_ID);
-                    var result = await resultService.GetCollection(evt.ID);
 
-                    // The null check comes after evt.ID has already been read on the line above.
                     if (evt != null)
                     {
+                        var result = await resultService.GetCollection(evt.ID);
                         var newsEvent = new NewsEvent()
                         {
                             Name = evt.Name,
