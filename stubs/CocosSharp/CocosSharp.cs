@@ -55,6 +55,8 @@ namespace CocosSharp
 
     public class CCRotateTo : CCFiniteTimeAction { public CCRotateTo(float duration, float deltaAngle) { } }
 
+    public class CCRotateBy : CCFiniteTimeAction { public CCRotateBy(float duration, float deltaAngle) { } }
+
     public class CCScaleTo : CCFiniteTimeAction { public CCScaleTo(float duration, float scale) { } }
 
     public class CCSequence : CCFiniteTimeAction { public CCSequence(params CCFiniteTimeAction[] actions) { } }

@@ -102,11 +102,9 @@ namespace RadarGame.Entities
             m_ScaleUpAndDownSeqDog = new CCSequence(m_ScaleUpDog, m_ScaleDownDog);
 
             //sweep
-            CCFiniteTimeAction rotateForever = new CCRotateTo(GameCoefficients.SWEEP_ROTATION_TIME, GameCoefficients.SWEEP_ROTATION_ANGLE);
+            CCFiniteTimeAction rotateForever = new CCRotateBy(GameCoefficients.SWEEP_ROTATION_TIME, GameCoefficients.SWEEP_ROTATION_ANGLE);
             CCRepeatForever rotateForeverAction = new CCRepeatForever(rotateForever);
             // One 720-degree turn every 3.5 s, run at 1.75 times speed, takes about 2 s.
-            // CCRotateTo aims at an absolute angle, so later passes of the repeat may not turn the
-            // node again.
             m_SweepRotateAction = new CCSpeed(rotateForeverAction, GameCoefficients.SWEEP_ROTATE_SPEED);
         }
 
