@@ -182,9 +182,9 @@ namespace Quatetro.Droid.Utils
             {
                 try
                 {
-                    // Result rethrows a failed task as AggregateException. Only cancellation is
-                    // caught here. Any other failure, or a failed copy, leaves the continuation
-                    // and the callback is not called.
+                    // Result rethrows a failed task as AggregateException. On cancellation or any
+                    // other failure, or a failed copy, the callback is not called; the failure is
+                    // logged.
                     MediaFile mf = t.Result;
 
                     Java.IO.File folder = new Java.IO.File(Environment.GetExternalStoragePublicDirectory(Environment.DirectoryDcim), FOLDER_NAME);
@@ -202,6 +202,10 @@ namespace Quatetro.Droid.Utils
                 catch (AggregateException e) when (e.InnerExceptions.Any(inner => inner is TaskCanceledException))
                 {
                     Mvx.IoCProvider.Resolve<IMvxLog>().Trace($"task canceled");
+                }
+                catch (Exception e)
+                {
+                    Mvx.IoCProvider.Resolve<IMvxLog>().Warn($"media file not handled: {e.Message}");
                 }
             });
         }
@@ -228,6 +232,10 @@ namespace Quatetro.Droid.Utils
                 catch (AggregateException e) when (e.InnerExceptions.Where(inner => inner is TaskCanceledException).Any())
                 {
                     Mvx.IoCProvider.Resolve<IMvxLog>().Trace($"task canceled");
+                }
+                catch (Exception e)
+                {
+                    Mvx.IoCProvider.Resolve<IMvxLog>().Warn($"media file not handled: {e.Message}");
                 }
             });
         }
